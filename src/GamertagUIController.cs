@@ -1,0 +1,11 @@
+using TMPro;
+using UnityEngine;
+
+public class GamertagUIController : MonoBehaviour
+{
+    public TextMeshProUGUI text;
+
+    private void Start()
+    {
+    }
+}

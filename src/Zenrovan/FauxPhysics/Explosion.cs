@@ -1,0 +1,32 @@
+using UnityEngine;
+
+namespace Zenrovan.FauxPhysics{
+	using System.Collections;
+	public class Explosion : MonoBehaviour{
+		[Tooltip("The layers to make the explosion hit")]
+		[SerializeField]
+		private LayerMask layermask;
+		[Tooltip("The force of the explosion")]
+		[SerializeField]
+		private float force = 4;
+		[Tooltip("The radius of the explosion")]
+		[SerializeField]
+		private float radius = 10;
+		[Tooltip("The amount of upwards force to add for hollywood effect")]
+		[SerializeField]
+		private float upwardsModifier = 1;
+
+		public void Explode(){
+			StartCoroutine(CreateExplosion());
+		}
+
+		public IEnumerator CreateExplosion(){
+			yield return null;
+			Collider[] cols = Physics.OverlapSphere(transform.position, radius, (int)layermask);
+			Rigidbody[] rBodies = cols.GetComponentInParents<Rigidbody>();
+			for(int i = 0; i < rBodies.Length; i ++){
+				rBodies[i].AddExplosionForce(force, transform.position, radius, upwardsModifier, ForceMode.Impulse);
+			}
+		}
+	}
+}

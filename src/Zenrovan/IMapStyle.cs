@@ -1,0 +1,6 @@
+namespace Zenrovan
+{
+    public class IMapStyle
+    {
+    }
+}

@@ -1,0 +1,13 @@
+/*
+ * Hook called on an object when it is spawned.
+ */
+namespace Zenrovan
+{
+  /// <summary>
+  /// ISpawnable
+  /// </summary>
+  public interface ISpawnable
+  {
+    void OnSpawn();
+  }
+}
