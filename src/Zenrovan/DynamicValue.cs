@@ -101,7 +101,7 @@ namespace Zenrovan
                 // deserialization it is null and is rebuilt here.
                 if (value == null || value.GetType() != ValueSetType)
                 {
-                    if (ValueSetType.IsSubclassOf(typeof(UnityEngine.Object)))
+                    if (typeof(UnityEngine.Object).IsAssignableFrom(ValueSetType))
                     {
                         // Unity object types are restored from the serialized reference rather
                         // than from text.

@@ -1,0 +1,157 @@
+/*
+ * Extension methods that the framework's components share: turning inspector objects into the
+ * interfaces they implement, serializing values to text, comparing values, and small conversions.
+ */
+using System;
+using System.Collections;
+using System.Collections.Generic;
+using UnityEngine;
+
+namespace Zenrovan
+{
+    public static class ExtensionMethods
+    {
+        /// <summary> Wraps a value so that it can be serialized on its own </summary>
+        [Serializable]
+        private class ValueWrapper<T>
+        {
+            public T value;
+        }
+
+        /// <summary>
+        /// The object as a T: itself when it is one, else the T component of its game object
+        /// </summary>
+        public static T Validate<T>(this UnityEngine.Object obj)
+        {
+            if (obj is T)
+            {
+                return (T)(object)obj;
+            }
+            GameObject gameObject = obj as GameObject;
+            if (gameObject == null && obj is Component)
+            {
+                gameObject = ((Component)obj).gameObject;
+            }
+            return gameObject != null ? gameObject.GetComponent<T>() : default(T);
+        }
+
+        /// <summary>
+        /// The object as a T; the field is set to what was found, or cleared when nothing was
+        /// </summary>
+        public static T Validate<T>(this UnityEngine.Object obj, ref UnityEngine.Object field)
+        {
+            T result = obj.Validate<T>();
+            field = result as UnityEngine.Object;
+            return result;
+        }
+
+        /// <summary>
+        /// The input source of the object; the field is set to what was found
+        /// </summary>
+        public static UserInput.IInput Validate(UnityEngine.Object obj, ref UnityEngine.Object field)
+        {
+            return obj.Validate<UserInput.IInput>(ref field);
+        }
+
+        /// <summary>
+        /// Every object of the array that is or holds a T
+        /// </summary>
+        public static T[] Validate<T>(this UnityEngine.Object[] objects)
+        {
+            List<T> valid = new List<T>();
+            for (int i = 0; i < objects.Length; i++)
+            {
+                T result = objects[i].Validate<T>();
+                if (result != null)
+                {
+                    valid.Add(result);
+                }
+            }
+            return valid.ToArray();
+        }
+
+        public static bool IsNullOrEmpty(this ICollection collection)
+        {
+            return collection == null || collection.Count == 0;
+        }
+
+        /// <summary>
+        /// The value as text, read back by DeserializeObject
+        /// </summary>
+        public static string SerializeObject(this object obj)
+        {
+            Type wrapperType = typeof(ValueWrapper<>).MakeGenericType(obj.GetType());
+            object wrapper = Activator.CreateInstance(wrapperType);
+            wrapperType.GetField("value").SetValue(wrapper, obj);
+            return JsonUtility.ToJson(wrapper);
+        }
+
+        /// <summary>
+        /// The value of the given type that SerializeObject wrote
+        /// </summary>
+        public static object DeserializeObject(this string data, Type type)
+        {
+            Type wrapperType = typeof(ValueWrapper<>).MakeGenericType(type);
+            return wrapperType.GetField("value").GetValue(JsonUtility.FromJson(data, wrapperType));
+        }
+
+        /// <summary>
+        /// Compares two values: numbers by value, anything else by equality or its own ordering
+        /// </summary>
+        public static bool Compare(this object a, object b, ComparisonMode mode)
+        {
+            int order;
+            if (IsNumber(a) && IsNumber(b))
+            {
+                order = Convert.ToDouble(a).CompareTo(Convert.ToDouble(b));
+            }
+            else if (mode == ComparisonMode.EQUALS)
+            {
+                return a.Equals(b);
+            }
+            else if (a is IComparable && a.GetType() == b.GetType())
+            {
+                order = ((IComparable)a).CompareTo(b);
+            }
+            else
+            {
+                return false;
+            }
+            switch (mode)
+            {
+                case ComparisonMode.GREATER_THAN:
+                    return order > 0;
+                case ComparisonMode.LESS_THAN:
+                    return order < 0;
+                default:
+                    return order == 0;
+            }
+        }
+
+        private static bool IsNumber(object value)
+        {
+            return value is int || value is float || value is double || value is long || value is short || value is byte;
+        }
+
+        /// <summary>
+        /// The screen orientation that matches the device orientation, or the current one when the
+        /// device lies flat or is unknown
+        /// </summary>
+        public static ScreenOrientation ToScreenOrientation(this DeviceOrientation orientation)
+        {
+            switch (orientation)
+            {
+                case DeviceOrientation.Portrait:
+                    return ScreenOrientation.Portrait;
+                case DeviceOrientation.PortraitUpsideDown:
+                    return ScreenOrientation.PortraitUpsideDown;
+                case DeviceOrientation.LandscapeLeft:
+                    return ScreenOrientation.LandscapeLeft;
+                case DeviceOrientation.LandscapeRight:
+                    return ScreenOrientation.LandscapeRight;
+                default:
+                    return Screen.orientation;
+            }
+        }
+    }
+}

@@ -1,0 +1,24 @@
+// Stand-in for UnityEngine.ScriptableObject (Unity engine): CreateInstance with the serializer's
+// defaults, then Awake and OnEnable as Unity sends them.
+using System;
+
+namespace UnityEngine
+{
+    public class ScriptableObject : Object
+    {
+        public static T CreateInstance<T>() where T : ScriptableObject
+        {
+            return (T)CreateInstance(typeof(T));
+        }
+
+        public static ScriptableObject CreateInstance(Type type)
+        {
+            ScriptableObject so = (ScriptableObject)Engine.Create(type);
+            Serializer.FillDefaults(so);
+            Engine.Assets.Add(so);
+            Messages.Send(so, "Awake");
+            Messages.Send(so, "OnEnable");
+            return so;
+        }
+    }
+}

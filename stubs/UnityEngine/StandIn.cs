@@ -1,0 +1,157 @@
+// The host's side of the Unity engine stand-in: what Unity's player and editor would do. Runs
+// frames, resets the engine between tests, starts and quits the program, registers scenes and
+// prefabs, wires inspector events, sets private serialized fields, sets input and device values,
+// and keeps what the stand-in recorded (log lines, opened URLs, quit requests).
+using System;
+using System.Collections.Generic;
+using System.Linq;
+using System.Reflection;
+using UnityEngine.Events;
+using UnityEngine.SceneManagement;
+
+namespace UnityEngine
+{
+    public static class StandIn
+    {
+        public static readonly List<string> Log = new List<string>();
+        public static readonly List<string> OpenedURLs = new List<string>();
+        public static readonly List<string> Screenshots = new List<string>();
+        public static int QuitRequests;
+        /// <summary>When set, log lines are kept but not printed.</summary>
+        public static bool Quiet;
+
+        /// <summary>Starts the program: BeforeSceneLoad hooks, the first scene of the build list, AfterSceneLoad hooks.</summary>
+        public static void Start(params Assembly[] assemblies)
+        {
+            if (assemblies.Length == 0) assemblies = AppDomain.CurrentDomain.GetAssemblies();
+            List<MethodInfo> hooks = assemblies.SelectMany(a => a.GetTypes())
+                .SelectMany(t => t.GetMethods(BindingFlags.Static | BindingFlags.Public | BindingFlags.NonPublic))
+                .Where(m => m.IsDefined(typeof(RuntimeInitializeOnLoadMethodAttribute), false)).ToList();
+            RunHooks(hooks, RuntimeInitializeLoadType.BeforeSceneLoad);
+            if (SceneManager.buildList.Count > 0) SceneManager.Load(SceneManager.buildList[0], LoadSceneMode.Single);
+            RunHooks(hooks, RuntimeInitializeLoadType.AfterSceneLoad);
+        }
+
+        private static void RunHooks(List<MethodInfo> hooks, RuntimeInitializeLoadType type)
+        {
+            foreach (MethodInfo m in hooks.Where(h => h.GetCustomAttribute<RuntimeInitializeOnLoadMethodAttribute>().loadType == type))
+            {
+                m.Invoke(null, null);
+            }
+        }
+
+        public static void Frame(float deltaTime = 1f / 60f)
+        {
+            Engine.Frame(deltaTime);
+        }
+
+        public static void Run(float seconds, float deltaTime = 1f / 60f)
+        {
+            int frames = Mathf.CeilToInt(seconds / deltaTime - 1e-4f);
+            for (int i = 0; i < frames; i++) Frame(deltaTime);
+        }
+
+        /// <summary>A new program: no objects, no scenes, time and input at zero, PlayerPrefs read from the given data folder.</summary>
+        public static void Reset(string persistentDataPath = null)
+        {
+            Engine.Reset();
+            Time.Reset();
+            Input.Reset();
+            SceneManager.Reset();
+            Resources.loaded.Clear();
+            Log.Clear();
+            OpenedURLs.Clear();
+            Screenshots.Clear();
+            QuitRequests = 0;
+            Application.persistentDataPath = persistentDataPath ?? Application.defaultDataPath;
+            PlayerPrefs.Load();
+        }
+
+        /// <summary>The program ends: OnApplicationQuit, every object destroyed, PlayerPrefs saved.</summary>
+        public static void Quit()
+        {
+            Engine.SendToAll("OnApplicationQuit", null);
+            foreach (GameObject root in Engine.SceneObjects().Where(g => g.transform.parent == null)) Engine.DestroyNow(root);
+            PlayerPrefs.Save();
+        }
+
+        public static void Pause(bool paused)
+        {
+            Engine.SendToAll("OnApplicationPause", paused);
+        }
+
+        public static void Focus(bool focused)
+        {
+            Engine.SendToAll("OnApplicationFocus", focused);
+        }
+
+        public static void RegisterScene(string name, Action builder = null)
+        {
+            if (!SceneManager.buildList.Contains(name)) SceneManager.buildList.Add(name);
+            SceneManager.builders[name] = builder;
+        }
+
+        /// <summary>A prefab asset: not in any scene and sent no messages; build it by parenting children before adding their components.</summary>
+        public static GameObject Prefab(string name)
+        {
+            return new GameObject(name, true);
+        }
+
+        /// <summary>An event call wired in the inspector: it is copied with the object.</summary>
+        public static void AddPersistentListener(UnityEventBase unityEvent, Delegate call)
+        {
+            unityEvent.persistent.Add(call);
+        }
+
+        public static void SetField(object target, string name, object value)
+        {
+            for (Type t = target.GetType(); t != null; t = t.BaseType)
+            {
+                FieldInfo f = t.GetField(name, BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly);
+                if (f != null)
+                {
+                    f.SetValue(target, value);
+                    return;
+                }
+            }
+            throw new MissingFieldException(target.GetType().Name, name);
+        }
+
+        // ---- Input and device ----
+
+        public static void SetKey(KeyCode key, bool pressed)
+        {
+            Input.keys.Set(key.ToString(), pressed);
+        }
+
+        public static void SetButton(string button, bool pressed)
+        {
+            Input.buttons.Set(button, pressed);
+        }
+
+        public static void SetAxis(string axis, float value)
+        {
+            Input.axes[axis] = value;
+        }
+
+        public static void SetMousePosition(Vector3 position)
+        {
+            Input.mousePosition = position;
+        }
+
+        public static void SetTouches(params Touch[] touches)
+        {
+            Input.touchList = touches.ToList();
+        }
+
+        public static void SetAcceleration(Vector3 acceleration)
+        {
+            Input.acceleration = acceleration;
+        }
+
+        public static void SetDeviceOrientation(DeviceOrientation orientation)
+        {
+            Input.deviceOrientation = orientation;
+        }
+    }
+}

@@ -1,0 +1,46 @@
+// Test base: each test is a new start of the program on the engine stand-in, with its own
+// PlayerPrefs folder.
+using System;
+using System.IO;
+using UnityEngine;
+using Xunit;
+
+[assembly: CollectionBehavior(DisableTestParallelization = true)]
+
+namespace Game.Tests
+{
+    public abstract class EngineTest : IDisposable
+    {
+        protected readonly string DataPath = Path.Combine(Path.GetTempPath(), "game-tests", Guid.NewGuid().ToString("N"));
+
+        protected EngineTest()
+        {
+            StandIn.Quiet = true;
+            StandIn.Reset(DataPath);
+            StandIn.Start(typeof(ApplicationManager).Assembly);
+        }
+
+        public virtual void Dispose()
+        {
+            StandIn.Reset(DataPath);
+            if (Directory.Exists(DataPath)) Directory.Delete(DataPath, true);
+        }
+
+        /// <summary>Adds a T to a new object, sets its fields, then wakes it, as a scene load does.</summary>
+        protected static T Spawn<T>(Action<T> setup = null, string name = "Test", Transform parent = null) where T : Component
+        {
+            GameObject go = new GameObject(name);
+            go.SetActive(false);
+            if (parent != null) go.transform.SetParent(parent);
+            T component = go.AddComponent<T>();
+            setup?.Invoke(component);
+            go.SetActive(true);
+            return component;
+        }
+
+        protected static void Set(object target, string field, object value)
+        {
+            StandIn.SetField(target, field, value);
+        }
+    }
+}
