@@ -76,6 +76,29 @@ namespace Zenrovan
         }
 
         /// <summary>
+        /// If the layer is in the mask
+        /// </summary>
+        public static bool ContainsLayer(this LayerMask mask, int layer)
+        {
+            return (mask.value & (1 << layer)) != 0;
+        }
+
+        /// <summary>
+        /// If the collection holds any of the items
+        /// </summary>
+        public static bool ContainsAny<T>(this ICollection<T> collection, IEnumerable<T> items)
+        {
+            foreach (T item in items)
+            {
+                if (collection.Contains(item))
+                {
+                    return true;
+                }
+            }
+            return false;
+        }
+
+        /// <summary>
         /// The value as text, read back by DeserializeObject
         /// </summary>
         public static string SerializeObject(this object obj)

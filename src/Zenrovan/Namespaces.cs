@@ -16,11 +16,3 @@ namespace Zenrovan.Notification.Status
 namespace Zenrovan.FauxPhysics.Events
 {
 }
-
-namespace Zenrovan.Serialization
-{
-}
-
-namespace Zenrovan.SceneUtility
-{
-}

@@ -55,8 +55,18 @@ namespace UnityEngine
         public static void Reset(string persistentDataPath = null)
         {
             Engine.Reset();
+            Physics.Reset();
+            UnityEngine.EventSystems.EventSystem.Reset();
+            Graphics.Reset();
             Time.Reset();
             Input.Reset();
+            DG.Tweening.DOTween.Reset();
+            UnityStandardAssets.CrossPlatformInput.CrossPlatformInputManager.Reset();
+            Rewired.ReInput.Reset();
+            UnityEngine.Analytics.Analytics.Reset();
+            Social.Reset();
+            AndroidJavaObject.Reset();
+            UnityEngine.Purchasing.StandardPurchasingModule.Reset();
             SceneManager.Reset();
             Resources.loaded.Clear();
             Log.Clear();
@@ -152,6 +162,48 @@ namespace UnityEngine
         public static void SetDeviceOrientation(DeviceOrientation orientation)
         {
             Input.deviceOrientation = orientation;
+        }
+
+        public static void ConnectGamepad(bool connected)
+        {
+            Rewired.ReInput.ConnectGamepad(connected);
+        }
+
+        public static void SetGamepadButton(string action, bool pressed, int gamepad = 0)
+        {
+            Rewired.ReInput.Gamepad(gamepad).Set(action, pressed ? 1f : 0f);
+        }
+
+        public static void SetGamepadAxis(string action, float value, int gamepad = 0)
+        {
+            Rewired.ReInput.Gamepad(gamepad).Set(action, value);
+        }
+
+        public static void VideoError(UnityEngine.Video.VideoPlayer player, string message)
+        {
+            player.RaiseError(message);
+        }
+
+        // ---- What the stand-ins recorded ----
+
+        public static string[] Commands(UnityEngine.Rendering.CommandBuffer buffer)
+        {
+            return buffer.commands.ToArray();
+        }
+
+        public static List<(Mesh mesh, Matrix4x4 matrix, Material material, int layer)> MeshDraws()
+        {
+            return Graphics.drawn.Select(d => (d.mesh, d.matrix, d.material, d.layer)).ToList();
+        }
+
+        public static IReadOnlyList<(string className, string method, object[] args)> AndroidCalls
+        {
+            get { return AndroidJavaObject.calls; }
+        }
+
+        public static IReadOnlyList<(string name, Dictionary<string, object> data)> AnalyticsEvents
+        {
+            get { return UnityEngine.Analytics.Analytics.events; }
         }
     }
 }

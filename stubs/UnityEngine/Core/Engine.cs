@@ -19,9 +19,6 @@ namespace UnityEngine
         internal static int deferWake;
         private static readonly List<Component> deferred = new List<Component>();
 
-        /// <summary>Raised after each FixedUpdate pass: the physics stand-ins run their step here.</summary>
-        internal static event Action PhysicsStep;
-
         internal static IEnumerable<GameObject> SceneObjects()
         {
             return objects.Where(g => !g.destroyed && !g.InAsset).ToList();
@@ -247,19 +244,24 @@ namespace UnityEngine
             Time.BeginFrame(dt);
             Input.BeginFrame();
             SceneManager.ProcessPending();
+            AudioSource.Tick();
+            ParticleSystem.Tick();
+            Video.VideoPlayer.Tick();
             RunStarts();
             while (Time.fixedTime + Time.fixedDeltaTime <= Time.time + 1e-5f && Time.fixedDeltaTime > 0f)
             {
                 Time.fixedTime += Time.fixedDeltaTime;
                 inFixedStep = true;
                 Call("FixedUpdate");
-                if (PhysicsStep != null) PhysicsStep();
+                Physics.Step();
                 inFixedStep = false;
                 Coroutines.ResumeFixed();
             }
             Call("Update");
             Invokes.Process();
             Coroutines.ResumeUpdate();
+            DG.Tweening.DOTween.Update();
+            UnityEngine.AI.NavMeshAgent.UpdateAll();
             Call("LateUpdate");
             Coroutines.ResumeEndOfFrame();
             ProcessDestroys();

@@ -1,14 +1,126 @@
-// Stand-in for UnityEngine.Renderer and MeshRenderer (Unity engine): plain holders of their
-// values; nothing is drawn.
+// Stand-in for UnityEngine.Renderer and MeshRenderer (Unity engine): plain holders of their values with
+// Unity's material instancing rule (reading material gives the renderer its own copy); nothing is drawn.
+using System.Collections.Generic;
+using System.Linq;
+
 namespace UnityEngine
 {
     public class Renderer : Component
     {
-        public bool enabled { get; set; } = true;
-        public int sortingLayerID { get; set; }
+        private static readonly Dictionary<int, string> layerNames = new Dictionary<int, string> { { 0, "Default" } };
+
+        [SerializeField] private Material[] materialSlots = new Material[0];
+        private readonly HashSet<Material> instances = new HashSet<Material>();
+        private MaterialPropertyBlock block;
+
+        [field: SerializeField] public bool enabled { get; set; } = true;
+        [field: SerializeField] public int sortingLayerID { get; set; }
+        [field: SerializeField] public int sortingOrder { get; set; }
+
+        public string sortingLayerName
+        {
+            get { string n; return layerNames.TryGetValue(sortingLayerID, out n) ? n : ""; }
+            set
+            {
+                int id = value == "Default" ? 0 : Animator.StringToHash(value);
+                layerNames[id] = value;
+                sortingLayerID = id;
+            }
+        }
+
+        public Material sharedMaterial
+        {
+            get { return materialSlots.Length > 0 ? materialSlots[0] : null; }
+            set
+            {
+                if (materialSlots.Length == 0) materialSlots = new Material[1];
+                materialSlots[0] = value;
+            }
+        }
+
+        public Material[] sharedMaterials
+        {
+            get { return (Material[])materialSlots.Clone(); }
+            set { materialSlots = (Material[])value.Clone(); }
+        }
+
+        public Material material
+        {
+            get { return materialSlots.Length > 0 ? Own(0) : null; }
+            set { sharedMaterial = value; }
+        }
+
+        public Material[] materials
+        {
+            get
+            {
+                for (int i = 0; i < materialSlots.Length; i++) Own(i);
+                return sharedMaterials;
+            }
+            set { sharedMaterials = value; }
+        }
+
+        private Material Own(int slot)
+        {
+            Material m = materialSlots[slot];
+            if (m == null || instances.Contains(m)) return m;
+            Material copy = new Material(m);
+            copy.name = m.name + " (Instance)";
+            instances.Add(copy);
+            materialSlots[slot] = copy;
+            return copy;
+        }
+
+        public void SetPropertyBlock(MaterialPropertyBlock properties)
+        {
+            block = new MaterialPropertyBlock();
+            if (properties != null) block.CopyFrom(properties);
+        }
+
+        public void GetPropertyBlock(MaterialPropertyBlock dest)
+        {
+            dest.Clear();
+            if (block != null) dest.CopyFrom(block);
+        }
+
+        internal virtual Bounds LocalBounds()
+        {
+            return new Bounds();
+        }
+
+        /// <summary>The world axis-aligned box around the local bounds.</summary>
+        public Bounds bounds
+        {
+            get
+            {
+                Bounds b = LocalBounds();
+                Matrix4x4 m = transform.localToWorldMatrix;
+                Vector3 e = b.extents;
+                Vector3 extents = new Vector3(
+                    Mathf.Abs(m.m00) * e.x + Mathf.Abs(m.m01) * e.y + Mathf.Abs(m.m02) * e.z,
+                    Mathf.Abs(m.m10) * e.x + Mathf.Abs(m.m11) * e.y + Mathf.Abs(m.m12) * e.z,
+                    Mathf.Abs(m.m20) * e.x + Mathf.Abs(m.m21) * e.y + Mathf.Abs(m.m22) * e.z);
+                return new Bounds(m.MultiplyPoint3x4(b.center), extents * 2f);
+            }
+        }
+
+        /// <summary>True when enabled, active and inside the view of an enabled camera that renders its layer.</summary>
+        public bool isVisible
+        {
+            get
+            {
+                int layerBit = 1 << gameObject.layer;
+                return enabled && gameObject.activeInHierarchy && Camera.allCameras.Any(c => (c.cullingMask & layerBit) != 0 && c.Sees(bounds));
+            }
+        }
     }
 
     public class MeshRenderer : Renderer
     {
+        internal override Bounds LocalBounds()
+        {
+            MeshFilter filter = GetComponent<MeshFilter>();
+            return filter != null && filter.sharedMesh != null ? filter.sharedMesh.bounds : new Bounds();
+        }
     }
 }

@@ -53,7 +53,7 @@ namespace Zenrovan.FauxPhysics.Triggers
 
                 if (portalEvent != null)
                 {
-                    var eventAgent = collider.GetComponentInParent<Events.EventAgent>();
+                    var eventAgent = collider.GetComponentInParent<Zenrovan.Events.EventAgent>();
                     if (eventAgent)
                     {
                         eventAgent.InvokeEvent(portalEvent);

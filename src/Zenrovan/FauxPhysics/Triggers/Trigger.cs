@@ -115,7 +115,7 @@ namespace Zenrovan.FauxPhysics.Triggers
             {
                 // The agent is looked up on this trigger's parents, not on the colliders inside
                 // it.
-                var eventAgent = GetComponentInParent<Events.EventAgent>();
+                var eventAgent = GetComponentInParent<Zenrovan.Events.EventAgent>();
                 if (eventAgent)
                 {
                     eventAgent.InvokeEvent(eventData);

@@ -1,0 +1,32 @@
+// Stand-in for UnityEngine.Sprite (Unity engine): a rectangle of a texture with its pivot (in pixels,
+// as Unity reports it) and pixels per unit; bounds in world units around the pivot.
+namespace UnityEngine
+{
+    public sealed class Sprite : Object
+    {
+        private Sprite()
+        {
+        }
+
+        public Texture2D texture { get; private set; }
+        public Rect rect { get; private set; }
+        public Vector2 pivot { get; private set; }
+        public float pixelsPerUnit { get; private set; }
+
+        public Bounds bounds
+        {
+            get
+            {
+                Vector2 size = rect.size / pixelsPerUnit;
+                Vector2 center = (rect.size * 0.5f - pivot) / pixelsPerUnit;
+                return new Bounds(new Vector3(center.x, center.y, 0f), new Vector3(size.x, size.y, 0.2f));
+            }
+        }
+
+        /// <summary>pivot is given relative to the rectangle (0.5, 0.5 = centre).</summary>
+        public static Sprite Create(Texture2D texture, Rect rect, Vector2 pivot, float pixelsPerUnit = 100f)
+        {
+            return new Sprite { texture = texture, rect = rect, pivot = Vector2.Scale(pivot, rect.size), pixelsPerUnit = pixelsPerUnit };
+        }
+    }
+}
