@@ -201,6 +201,11 @@ namespace UnityEngine
             get { return AndroidJavaObject.calls; }
         }
 
+        public static IReadOnlyList<(string id, double progress)> Achievements
+        {
+            get { return Social.reported; }
+        }
+
         public static IReadOnlyList<(string name, Dictionary<string, object> data)> AnalyticsEvents
         {
             get { return UnityEngine.Analytics.Analytics.events; }

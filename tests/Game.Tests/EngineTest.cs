@@ -42,5 +42,26 @@ namespace Game.Tests
         {
             StandIn.SetField(target, field, value);
         }
+
+        /// <summary>An array of the owner's private serialized class, each entry's fields set from name, value pairs.</summary>
+        protected static Array Entries(Type owner, string type, params object[][] entries)
+        {
+            Type entryType = owner.GetNestedType(type, System.Reflection.BindingFlags.NonPublic);
+            Array array = Array.CreateInstance(entryType, entries.Length);
+            for (int i = 0; i < entries.Length; i++)
+            {
+                object entry = Activator.CreateInstance(entryType, true);
+                for (int f = 0; f < entries[i].Length; f += 2) Set(entry, (string)entries[i][f], entries[i][f + 1]);
+                array.SetValue(entry, i);
+            }
+            return array;
+        }
+
+        protected static UnityEngine.Events.UnityEvent Event(UnityEngine.Events.UnityAction call)
+        {
+            UnityEngine.Events.UnityEvent e = new UnityEngine.Events.UnityEvent();
+            e.AddListener(call);
+            return e;
+        }
     }
 }

@@ -1,10 +1,15 @@
 // Jobs B1-B4: global events, relays, data and context.
+using System;
 using System.Collections.Generic;
 using UnityEngine;
 using Xunit;
 using Zenrovan;
+using Zenrovan.Context;
+using Zenrovan.Events;
 using Zenrovan.SceneUtility;
+using Zenrovan.UI;
 using Zenrovan.Utility;
+using Object = UnityEngine.Object;
 
 namespace Game.Tests
 {
@@ -16,6 +21,170 @@ namespace Game.Tests
             public bool initialized;
             public bool Initialized { get { return initialized; } }
             public void Initialize() { calls++; }
+        }
+
+        internal static EventAgent Agent(Key key, UnityEngine.Events.UnityAction onEvent, Action<object> onData = null)
+        {
+            UnitySystemObjectEvent data = new UnitySystemObjectEvent();
+            if (onData != null) data.AddListener(d => onData(d));
+            return Spawn<EventAgent>(a => Set(a, "responses", Entries(typeof(EventAgent), "Response",
+                new object[] { "key", key, "onEvent", Event(onEvent), "onEventData", data })));
+        }
+
+        [Fact]
+        public void B1_GlobalEvents()
+        {
+            GlobalEvent finished = ScriptableObject.CreateInstance<GlobalEvent>();
+            int handled = 0, heard = 0, other = 0;
+            object data = null;
+            EventHandlerBasic handler = new EventHandlerBasic { globalEvent = finished };
+            handler.Initialize(null);
+            handler.onInvoke += () => handled++;
+            EventAgent agent = Agent(finished, () => heard++, d => data = d);
+            Agent(finished, () => other++);
+
+            finished.InvokeGlobal();
+            finished.InvokeGlobal(5);
+            Assert.Equal((2, 2, 2, (object)5), (handled, heard, other, data));
+
+            finished.InvokeOn(agent, "here");
+            Assert.Equal((2, 3, 2, (object)"here"), (handled, heard, other, data));
+
+            handler.Destroy();
+            finished.InvokeGlobalAfter(0.5f);
+            StandIn.Run(0.4f);
+            Assert.Equal(3, heard);
+            StandIn.Run(0.2f);
+            Assert.Equal((2, 4, 3), (handled, heard, other));
+        }
+
+        [Fact]
+        public void B1_EventTimelineFiresItsListWithDelaysLockAndStop()
+        {
+            GlobalEvent first = ScriptableObject.CreateInstance<GlobalEvent>();
+            GlobalEvent later = ScriptableObject.CreateInstance<GlobalEvent>();
+            int firsts = 0, laters = 0;
+            Agent(first, () => firsts++);
+            EventAgent agent = Agent(later, () => laters++);
+            EventTimeline timeline = ScriptableObject.CreateInstance<EventTimeline>();
+            Set(timeline, "lockWhenCalled", true);
+            Set(timeline, "events", Entries(typeof(EventTimeline), "EventPlayer",
+                new object[] { "globalEvent", first }, new object[] { "globalEvent", later, "time", 0.5f }));
+
+            timeline.InvokeGlobal();
+            timeline.InvokeGlobal();
+            Assert.Equal((1, 0), (firsts, laters));
+            timeline.Stop();
+            StandIn.Run(1f);
+            Assert.Equal((1, 0), (firsts, laters));
+
+            timeline.InvokeOn(agent);
+            StandIn.Run(0.4f);
+            Assert.Equal((1, 0), (firsts, laters));
+            StandIn.Run(0.2f);
+            Assert.Equal((1, 1), (firsts, laters));
+        }
+
+        [Fact]
+        public void B2_Relays()
+        {
+            List<string> said = new List<string>();
+            LifecycleSpawnEvents life = Spawn<LifecycleSpawnEvents>(l =>
+            {
+                l.onInitialize.AddListener(() => said.Add("awake"));
+                l.onDeinitialize.AddListener(() => said.Add("destroy"));
+                l.onSpawned.AddListener(() => said.Add("spawned"));
+            });
+            Type monoType = typeof(MonoEvents).GetNestedType("MonoEventType", System.Reflection.BindingFlags.NonPublic);
+            MonoEvents mono = Spawn<MonoEvents>(m => Set(m, "events", Entries(typeof(MonoEvents), "MonoEvent",
+                new object[] { "eventType", Enum.Parse(monoType, "Start"), "monoEvent", Event(() => said.Add("start")) },
+                new object[] { "eventType", Enum.Parse(monoType, "OnDisable"), "monoEvent", Event(() => said.Add("disable")) })));
+            Spawn<TimerEvent>(t =>
+            {
+                Set(t, "startOnAwake", true);
+                Set(t, "delay", 0.5f);
+                Set(t, "onComplete", Event(() => said.Add("timer")));
+            });
+            Assert.Equal(new[] { "awake" }, said);
+            StandIn.Frame();
+            life.OnSpawn();
+            Object.Destroy(life.gameObject);
+            mono.gameObject.SetActive(false);
+            Assert.Equal(new[] { "awake", "start", "spawned", "disable" }, said);
+            StandIn.Run(0.5f);
+            Assert.Equal(new[] { "awake", "start", "spawned", "disable", "destroy", "timer" }, said);
+
+            GlobalEvent hit = ScriptableObject.CreateInstance<GlobalEvent>();
+            Agent(hit, () => said.Add("near")).gameObject.AddComponent<BoxCollider>();
+            Agent(hit, () => said.Add("far")).gameObject.AddComponent<BoxCollider>().transform.position = Vector3.right * 5;
+            Spawn<OverlapEvent>(o => Set(o, "layerMask", (LayerMask)(-1))).InvokeOverlap(hit);
+            Assert.Equal("near", said[said.Count - 1]);
+            Assert.DoesNotContain("far", said);
+        }
+
+        [Fact]
+        public void B4_Context()
+        {
+            ContextManager context = ScriptableObject.CreateInstance<ContextManager>();
+            GameObject target = new GameObject("Target");
+            target.transform.position = new Vector3(1, 2, 3);
+            int selected = 0, deselected = 0;
+            Spawn<ContextEvents>(e =>
+            {
+                Set(e, "contextManager", context);
+                Set(e, "contextObject", target);
+                Set(e, "onSelected", Event(() => selected++));
+                Set(e, "onDeselected", Event(() => deselected++));
+            });
+            Transform follower = Spawn<ContextListener>(l =>
+            {
+                Set(l, "contextManager", context);
+                l.gameObject.AddComponent<ContextTargeter>();
+            }).transform;
+            TargetPointer pointer = Spawn<ContextListener>(l =>
+            {
+                Set(l, "contextManager", context);
+                l.gameObject.AddComponent<TargetPointer>();
+            }).GetComponent<TargetPointer>();
+
+            context.Set(target);
+            Assert.Same(target, context.GetContext<GameObject>());
+            Assert.Null(context.GetContext<Transform>());
+            Assert.Equal((1, 0), (selected, deselected));
+            StandIn.Frame();
+            Assert.Equal(target.transform.position, follower.position);
+
+            context.Set(target.transform);
+            Assert.Equal((1, 1), (selected, deselected));
+            Assert.Same(target.transform, pointer.Target);
+            context.Clear();
+            Assert.False(pointer.gameObject.activeSelf);
+
+            context.Add(follower);
+            context.Add(target);
+            Assert.Equal((2, 1), (selected, deselected));
+            Assert.True(context.IsInContext(target) && context.IsInContext(follower));
+            context.Remove(target);
+            Assert.False(context.IsInContext(target));
+            Assert.Equal((2, 2), (selected, deselected));
+        }
+
+        [Fact]
+        public void B4_ContextIsSavedAndLoadedWithItsTypes()
+        {
+            ContextManager asset = ScriptableObject.CreateInstance<ContextManager>();
+            asset.name = "Chosen";
+            Set(asset, "save", true);
+            ContextManager saving = Object.Instantiate(asset);
+            saving.Add(9);
+            saving.Add((object)"C1Level1");
+            Object.DestroyImmediate(saving);
+
+            ContextManager loaded = Object.Instantiate(asset);
+            Assert.True(loaded.IsInContext(9) && loaded.IsInContext("C1Level1"));
+            loaded.Set(new GameObject());
+            Object.DestroyImmediate(loaded);
+            Assert.Contains(StandIn.Log, l => l.Contains("Can not serialize an object of type UnityEngine.GameObject"));
         }
 
         [Fact]

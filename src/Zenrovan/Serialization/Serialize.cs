@@ -1,7 +1,7 @@
 /*
  * Saves any serializable object to PlayerPrefs under exactly the given key, as text that keeps the
- * runtime types of the object and of everything it holds, so Load returns the same kinds of
- * objects that were saved.
+ * runtime types of the object and of everything it holds, numbers included, so Load returns the
+ * same kinds of objects that were saved.
  */
 using System;
 using System.Collections.Generic;
@@ -44,10 +44,40 @@ namespace Zenrovan.Serialization
             }
         }
 
+        /// <summary> Writes numbers and flags with their type, so an int held as an object loads as an int </summary>
+        private class PrimitiveWriter : JsonConverter
+        {
+            public override bool CanRead
+            {
+                get { return false; }
+            }
+
+            public override bool CanConvert(Type objectType)
+            {
+                return objectType.IsPrimitive;
+            }
+
+            public override void WriteJson(JsonWriter writer, object value, JsonSerializer serializer)
+            {
+                writer.WriteStartObject();
+                writer.WritePropertyName("$type");
+                writer.WriteValue(value.GetType().FullName);
+                writer.WritePropertyName("$value");
+                writer.WriteValue(value);
+                writer.WriteEndObject();
+            }
+
+            public override object ReadJson(JsonReader reader, Type objectType, object existingValue, JsonSerializer serializer)
+            {
+                throw new NotSupportedException();
+            }
+        }
+
         private static readonly JsonSerializerSettings settings = new JsonSerializerSettings
         {
             TypeNameHandling = TypeNameHandling.All,
             ContractResolver = new FieldResolver(),
+            Converters = { new PrimitiveWriter() },
         };
 
         public static void Save(string key, object obj)
