@@ -2,8 +2,13 @@
 // game's objects as a scene would, runs frames, feeds input and prints what happened.
 using System;
 using System.Collections;
+using System.Collections.Generic;
+using System.Linq;
 using UnityEngine;
+using UnityEngine.SceneManagement;
 using Zenrovan;
+using Zenrovan.Events;
+using Zenrovan.SceneUtility;
 
 public static class Program
 {
@@ -21,9 +26,60 @@ public static class Program
         application.StartCoroutine(Countdown());
         StandIn.Run(1f);
 
+        PlayLevel();
+
         StandIn.Quit();
         Console.WriteLine("Quit: saved ExampleRuns = " + PlayerPrefs.GetInt("ExampleRuns"));
         return 0;
+    }
+
+    /// <summary>Launches level 9 through LevelLoader, then finishes it, which saves the progress.</summary>
+    private static void PlayLevel()
+    {
+        // The level's data as the editor keeps it, and its content as its scene builder makes it
+        SceneData data = ScriptableObject.CreateInstance<SceneData>();
+        data.name = "C1Level1";
+        StandIn.SetField(data, "sceneName", data.name);
+        data.Initialize(new Dictionary<string, object> { { "LevelNumber", 9 }, { "Chapter", 1 } });
+        SceneControls scenes = ScriptableObject.CreateInstance<SceneControls>();
+        StandIn.SetField(scenes, "scenes", new[] { data });
+        GlobalEvent finishLevel = ScriptableObject.CreateInstance<GlobalEvent>();
+        StandIn.RegisterScene(data.name, () =>
+        {
+            GameObject level = new GameObject("Level");
+            StandIn.SetField(level.AddComponent<SceneBuilder>(), "sceneName", data.name);
+            LevelUnlocker unlocker = level.AddComponent<LevelUnlocker>();
+            StandIn.SetField(unlocker, "sceneControls", scenes);
+            StandIn.SetField(unlocker, "finishLevelEvent", finishLevel);
+        });
+        new GameObject("SocialPlatformManager").AddComponent<SocialPlatformManager>();
+        LevelUnlocker.ReloadUnlockedLevel();
+
+        LevelLoader loader = ScriptableObject.CreateInstance<LevelLoader>();
+        loader.sceneControls = scenes;
+        loader.preEnterLevelEvent = Announce("preEnterLevelEvent");
+        loader.transitionEvent = Announce("transitionEvent");
+        loader.enterLevelEvent = Announce("enterLevelEvent");
+        loader.transitionDelay = 0.25f;
+        loader.enterDelay = 0.5f;
+        loader.openLevelDelay = 0.75f;
+        SceneControls.onSceneStart += () => Console.WriteLine("Scene " + SceneManager.GetActiveScene().name + " started at "
+            + Time.time.ToString("0.00") + "s: level " + scenes.GetSceneProperty<int>(scenes.CurrentScene, "LevelNumber"));
+        Console.WriteLine("LevelLoader.LoadLevel(\"C1Level1\"); unlocked level before: " + LevelUnlocker.GetUnlockedLevel());
+        loader.LoadLevel(data.name);
+        StandIn.Run(1f);
+
+        finishLevel.InvokeGlobal();
+        Console.WriteLine("Level finished: UnlockedLevel = " + PlayerPrefs.GetInt("UnlockedLevel") + ", achievements reported: "
+            + (StandIn.Achievements.Count == 0 ? "none" : string.Join(", ", StandIn.Achievements.Select(a => a.id))));
+    }
+
+    private static GlobalEvent Announce(string name)
+    {
+        EventHandlerBasic handler = new EventHandlerBasic { globalEvent = ScriptableObject.CreateInstance<GlobalEvent>() };
+        handler.Initialize(null);
+        handler.onInvoke += () => Console.WriteLine(name + " at " + Time.time.ToString("0.00") + "s");
+        return handler.globalEvent;
     }
 
     private static IEnumerator Countdown()

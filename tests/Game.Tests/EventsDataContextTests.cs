@@ -167,6 +167,24 @@ namespace Game.Tests
             context.Remove(target);
             Assert.False(context.IsInContext(target));
             Assert.Equal((2, 2), (selected, deselected));
+
+            ContextManager levels = ScriptableObject.CreateInstance<ContextManager>();
+            Sprite[] icons = new Sprite[3];
+            for (int i = 0; i < 3; i++) icons[i] = Sprite.Create(new Texture2D(1, 1), new Rect(0, 0, 1, 1), Vector2.zero);
+            UnityEngine.UI.Image icon = new GameObject("Icon").AddComponent<UnityEngine.UI.Image>();
+            Spawn<TransitionDisplay>(d =>
+            {
+                Set(d, "contextManager", levels);
+                Set(d, "sceneControls", ScriptableObject.CreateInstance<SceneControls>());
+                Set(d, "chapterNumber", Spawn<LocalizeText>().GetComponent<UnityEngine.UI.Text>());
+                Set(d, "chapterName", Spawn<LocalizeText>().GetComponent<UnityEngine.UI.Text>());
+                Set(d, "chapterIcon", icon);
+                Set(d, "icons", icons);
+            });
+            SceneData chapter = ScriptableObject.CreateInstance<SceneData>();
+            chapter.Initialize(new Dictionary<string, object> { { "Chapter", 2 } });
+            levels.Set(chapter);
+            Assert.Same(icons[1], icon.sprite);
         }
 
         [Fact]

@@ -46,6 +46,16 @@ namespace Zenrovan.SceneUtility
             get { return GetScene(SceneManager.GetActiveScene().name); }
         }
 
+        // Statics outlive a play session when the domain is not reloaded: start each one empty
+        [RuntimeInitializeOnLoadMethod(RuntimeInitializeLoadType.BeforeSceneLoad)]
+        private static void ResetStatics()
+        {
+            sceneBuilders.Clear();
+            onSceneStart = null;
+            onSceneRestart = null;
+            LastSceneRestarted = false;
+        }
+
         public static void RegisterScene(SceneBuilder builder)
         {
             sceneBuilders.Add(builder);
