@@ -70,6 +70,97 @@ namespace Zenrovan
             return valid.ToArray();
         }
 
+        /// <summary>
+        /// The object as a T, as Validate finds it
+        /// </summary>
+        public static T GetAs<T>(this UnityEngine.Object obj)
+        {
+            return obj.Validate<T>();
+        }
+
+        /// <summary>
+        /// The dictionary, made when null, with each key paired to the value at its index
+        /// </summary>
+        public static Dictionary<TKey, TValue> Initialize<TKey, TValue>(this Dictionary<TKey, TValue> dictionary, TKey[] keys, TValue[] values)
+        {
+            if (dictionary == null)
+            {
+                dictionary = new Dictionary<TKey, TValue>();
+            }
+            for (int i = 0; i < keys.Length; i++)
+            {
+                dictionary[keys[i]] = values[i];
+            }
+            return dictionary;
+        }
+
+        /// <summary>
+        /// A random value between x and y, both included
+        /// </summary>
+        public static float Range(this Vector2 range)
+        {
+            return UnityEngine.Random.Range(range.x, range.y);
+        }
+
+        /// <summary>
+        /// A rectangle given in fractions of the screen, in pixels
+        /// </summary>
+        public static Rect PixelValues(this Rect rect)
+        {
+            return new Rect(rect.x * Screen.width, rect.y * Screen.height, rect.width * Screen.width, rect.height * Screen.height);
+        }
+
+        /// <summary>
+        /// A point or distance given in pixels, in fractions of the screen
+        /// </summary>
+        public static Vector2 ScreenPercentageValues(this Vector2 pixels)
+        {
+            return new Vector2(pixels.x / Screen.width, pixels.y / Screen.height);
+        }
+
+        /// <summary>
+        /// The unit vector along the axis
+        /// </summary>
+        public static Vector3 ToVector3(this Axis3 axis)
+        {
+            switch (axis)
+            {
+                case Axis3.X:
+                    return Vector3.right;
+                case Axis3.Y:
+                    return Vector3.up;
+                default:
+                    return Vector3.forward;
+            }
+        }
+
+        /// <summary>
+        /// The signed degrees to turn about the rotation's own x axis to face as the target does
+        /// </summary>
+        public static float SignedXAngle(this Quaternion rotation, Quaternion target)
+        {
+            Vector3 v = Quaternion.Inverse(rotation) * target * Vector3.up;
+            return Mathf.Atan2(v.z, v.y) * Mathf.Rad2Deg;
+        }
+
+        /// <summary>
+        /// The signed degrees to turn about the rotation's own y axis to face as the target does
+        /// </summary>
+        public static float SignedYAngle(this Quaternion rotation, Quaternion target)
+        {
+            Vector3 v = Quaternion.Inverse(rotation) * target * Vector3.forward;
+            return Mathf.Atan2(v.x, v.z) * Mathf.Rad2Deg;
+        }
+
+        /// <summary>
+        /// The signed degrees to turn about the rotation's own z axis to face as the target does
+        /// </summary>
+        public static float SignedZAngle(this Quaternion rotation, Quaternion target)
+        {
+            Vector3 v = Quaternion.Inverse(rotation) * target * Vector3.right;
+            return Mathf.Atan2(v.y, v.x) * Mathf.Rad2Deg;
+        }
+
         public static bool IsNullOrEmpty(this ICollection collection)
         {
             return collection == null || collection.Count == 0;

@@ -142,7 +142,7 @@ namespace Zenrovan {
 				StartCoroutine (SpawnAtPostionsWithDelay (positions, delay));
 			} else {
 				for (int i = 0; i < positions.Length; i++) {
-					SpawnPoint.Set (positions[i]);
+					SetSpawnPoint (positions[i]);
 					Spawn ();
 				}
 			}
@@ -291,7 +291,7 @@ namespace Zenrovan {
 
 		private IEnumerator SpawnAtPostionsWithDelay (Vector3[] positions, float delay) {
 			for (int i = 0; i < positions.Length; i++) {
-				SpawnPoint.Set (positions[i]);
+				SetSpawnPoint (positions[i]);
 				Spawn ();
 				// The wait follows each spawn, so the first position spawns at once and the final
 				// wait ends with no further spawn.
