@@ -4,6 +4,7 @@ using System;
 using System.Collections;
 using UnityEngine;
 using Zenrovan;
+using Zenrovan.Audio;
 
 public static class Program
 {
@@ -20,6 +21,7 @@ public static class Program
 
         application.StartCoroutine(Countdown());
         StandIn.Run(1f);
+        PlaySound();
 
         StandIn.Quit();
         Console.WriteLine("Quit: saved ExampleRuns = " + PlayerPrefs.GetInt("ExampleRuns"));
@@ -34,5 +36,15 @@ public static class Program
             yield return new WaitForSeconds(0.25f);
         }
         Console.WriteLine("Coroutine on ApplicationManager: done at frame " + Time.frameCount);
+    }
+
+    // Audio over the pool: the sound's source comes from a pool and goes back to it when the sound ends.
+    private static void PlaySound()
+    {
+        AudioClip clip = AudioClip.Create("Chime", 22050, 1, 44100, false);
+        AudioSource source = AudioManager.Instance.PlayWorldAudio(clip, Vector3.zero, ScriptableObject.CreateInstance<AudioSetting>());
+        Console.WriteLine("Audio: " + clip.name + " plays from a pooled source: " + source.isPlaying);
+        StandIn.Run(1f);
+        Console.WriteLine("Audio: after its " + clip.length + "s the source is back in its pool: " + !source.gameObject.activeSelf);
     }
 }

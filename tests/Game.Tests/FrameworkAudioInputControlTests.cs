@@ -106,17 +106,16 @@ namespace Game.Tests
             Assert.True(volume.IsOn);
             volume.SetValue(-20f);
             Assert.Equal(-20f, volume.Value);
-            volume.Toggle(false);
-            Assert.False(volume.IsOn);
 
             StandIn.Quit();
             StandIn.Reset(DataPath);
             mixer = new AudioMixer("Master");
             MixerControl restored = Control(true);
+            Assert.Equal(-20f, restored.Value);
+            Assert.Equal(-20f, restored.GetComponent<Slider>().value);
+            restored.Toggle(false);
+            Assert.False(restored.IsOn);
             Assert.Equal(-80f, restored.Value);
-            Assert.Equal(-80f, restored.GetComponent<Slider>().value);
-            restored.Toggle(true);
-            Assert.True(restored.IsOn);
         }
 
         [Fact]
@@ -145,7 +144,7 @@ namespace Game.Tests
             Assert.Same(sized, PoolManager.GetPool(ball));
             foreach (Poolable b in balls) b.Kill();
             StandIn.Run(0.5f);
-            Assert.Equal(2, sized.TotalPoolableCount);
+            Assert.Equal((2, 2), (sized.TotalPoolableCount, sized.transform.childCount));
 
             Pool duplicate = Spawn<Pool>(p => p.poolablePrefab = ball);
             Assert.True(duplicate == null);
@@ -302,9 +301,8 @@ namespace Game.Tests
 
         private static T Dragged<T>(params (string field, object value)[] fields) where T : Dragable
         {
-            Box("Block", Vector3.zero).gameObject.AddComponent<Rigidbody>();
-            GameObject block = GameObject.Find("Block");
-            block.name = typeof(T).Name;
+            GameObject block = Box(typeof(T).Name, Vector3.zero).gameObject;
+            block.AddComponent<Rigidbody>();
             block.SetActive(false);
             T drag = block.AddComponent<T>();
             Set(drag, "inputObject", ScriptableObject.CreateInstance<CrossPlatformUserInput>());
