@@ -84,6 +84,104 @@ namespace Zenrovan
         }
 
         /// <summary>
+        /// The force of the hit: the impulse that resolved it
+        /// </summary>
+        public static float GetForce(this Collision collision)
+        {
+            return collision.impulse.magnitude;
+        }
+
+        /// <summary>
+        /// The force of the hit: the relative speed times the bodies' reduced mass, a missing
+        /// body counting as immovable
+        /// </summary>
+        public static float GetForce(this Collision2D collision, Rigidbody2D body, Rigidbody2D other)
+        {
+            float mass = body && other ? body.mass * other.mass / (body.mass + other.mass) : body ? body.mass : other ? other.mass : 1f;
+            return collision.relativeVelocity.magnitude * mass;
+        }
+
+        /// <summary>
+        /// The angle in degrees from one direction to the other, negative when it turns left
+        /// about the up axis
+        /// </summary>
+        public static float SignedAngle(this Vector3 from, Vector3 to)
+        {
+            return Vector3.SignedAngle(from, to, Vector3.up);
+        }
+
+        /// <summary>
+        /// The signed angle in degrees about x from one rotation to the other
+        /// </summary>
+        public static float SignedXAngle(this Quaternion from, Quaternion to)
+        {
+            return Mathf.DeltaAngle(from.eulerAngles.x, to.eulerAngles.x);
+        }
+
+        public static float SignedYAngle(this Quaternion from, Quaternion to)
+        {
+            return Mathf.DeltaAngle(from.eulerAngles.y, to.eulerAngles.y);
+        }
+
+        public static float SignedZAngle(this Quaternion from, Quaternion to)
+        {
+            return Mathf.DeltaAngle(from.eulerAngles.z, to.eulerAngles.z);
+        }
+
+        /// <summary>
+        /// The unit vector along the axis
+        /// </summary>
+        public static Vector3 ToVector3(this Axis3 axis)
+        {
+            return axis == Axis3.X ? Vector3.right : axis == Axis3.Y ? Vector3.up : Vector3.forward;
+        }
+
+        /// <summary>
+        /// The T of each component's object or its parents, each found once
+        /// </summary>
+        public static T[] GetComponentInParents<T>(this Component[] components) where T : Component
+        {
+            HashSet<T> found = new HashSet<T>();
+            for (int i = 0; i < components.Length; i++)
+            {
+                T item = components[i].GetComponentInParent<T>();
+                if (item != null)
+                {
+                    found.Add(item);
+                }
+            }
+            T[] result = new T[found.Count];
+            found.CopyTo(result);
+            return result;
+        }
+
+        /// <summary>
+        /// Pushes the body away from the explosion (seen lowered by upwardsModifier), fading to
+        /// nothing at the radius, as Rigidbody.AddExplosionForce does in 3D
+        /// </summary>
+        public static void AddExplosionForce(this Rigidbody2D body, float explosionForce, Vector2 explosionPosition, float explosionRadius, float upwardsModifier = 0f, ForceMode2D mode = ForceMode2D.Force)
+        {
+            float distance = Vector2.Distance(body.position, explosionPosition);
+            if (distance <= explosionRadius)
+            {
+                Vector2 direction = (body.position - (explosionPosition - Vector2.up * upwardsModifier)).normalized;
+                body.AddForce(direction * explosionForce * (1f - distance / explosionRadius), mode);
+            }
+        }
+
+        /// <summary>
+        /// Sorts the first count items by their distance from the position, closest first or last
+        /// </summary>
+        public static void SortByDistanceFromPosition<T>(this T[] items, Vector3 position, bool closestFirst, int count) where T : Component
+        {
+            Array.Sort(items, 0, count, Comparer<T>.Create((a, b) =>
+            {
+                int order = (a.transform.position - position).sqrMagnitude.CompareTo((b.transform.position - position).sqrMagnitude);
+                return closestFirst ? order : -order;
+            }));
+        }
+
+        /// <summary>
         /// If the collection holds any of the items
         /// </summary>
         public static bool ContainsAny<T>(this ICollection<T> collection, IEnumerable<T> items)

@@ -10,7 +10,7 @@ namespace Zenrovan.FauxPhysics{
 		}
 
 		public void Initialize(){
-			receivers = GetComponentsInChildren<IForceReceiver>();
+			receivers = System.Array.FindAll(GetComponentsInChildren<IForceReceiver>(), receiver => receiver != (IForceReceiver)this);
 		}
 
 		public void ApplyForce(Vector3 position, Vector3 force){

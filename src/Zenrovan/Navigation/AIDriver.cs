@@ -9,7 +9,7 @@ namespace Zenrovan.Navigation
     using UnityEngine;
 
     [RequireComponent(typeof(RigidbodyExtension))]
-    public abstract class AIDriver : MonoBehaviour, Zenrovan.UserInput.IInput
+    public abstract class AIDriver : MonoBehaviour, Zenrovan.UserInput.IInput, IWaypointAgent
     {
         [Header("Steering")]
         [SerializeField]
@@ -31,6 +31,26 @@ namespace Zenrovan.Navigation
         [SerializeField]
         [Tooltip("The desired speed of the object")]
         protected float desiredSpeed = 10f;
+
+        [SerializeField]
+        [Tooltip("The key that waypoints know this driver by")]
+        protected Entity key;
+
+        public Entity Key
+        {
+            get { return key; }
+        }
+
+        /// <summary> A waypoint hands the driver its next target </summary>
+        public Transform Target
+        {
+            set { target = value; }
+        }
+
+        public float DesiredSpeed
+        {
+            set { desiredSpeed = value; }
+        }
 
         public Vector3 mousePosition
         {

@@ -73,9 +73,9 @@ namespace Zenrovan.FauxPhysics.Triggers
 
             // The null check below comes first because a dictionary lookup with a null key would
             // throw.
-            Collider c = (Collider)collider;
+            Collider c = collider as Collider;
             // Hit a material that has something set for it
-            if (c.sharedMaterial != null && materialEvents.ContainsKey(c.sharedMaterial))
+            if (c != null && c.sharedMaterial != null && materialEvents.ContainsKey(c.sharedMaterial))
             {
                 materialEvents[c.sharedMaterial].onMaterialEntered.Invoke();
             }

@@ -1,0 +1,332 @@
+// Jobs H6-H10: the framework's vehicle kit, faux physics, trigger zones, movers and paths, and AI.
+using System.Collections.Generic;
+using UnityEngine;
+using UnityEngine.Events;
+using Xunit;
+using Zenrovan.FauxPhysics;
+using Zenrovan.FauxPhysics.Triggers;
+
+namespace Game.Tests
+{
+    public class FrameworkPhysicsNavigationAiTests : EngineTest
+    {
+        private static void Step(int steps = 1)
+        {
+            for (int i = 0; i < steps; i++) StandIn.Frame(0.02f);
+        }
+
+        /// <summary>A box collider on a new object; with body, it has a Rigidbody too (one side of a trigger pair must move).</summary>
+        private static BoxCollider Box(Vector3 position, bool trigger = false, bool body = false, int layer = 0)
+        {
+            GameObject go = new GameObject("Box");
+            go.transform.position = position;
+            go.layer = layer;
+            if (body) go.AddComponent<Rigidbody>();
+            BoxCollider box = go.AddComponent<BoxCollider>();
+            box.isTrigger = trigger;
+            return box;
+        }
+
+        private static T Zone<T>(Vector3 position, System.Action<T> setup = null) where T : Component
+        {
+            return Spawn<T>(t =>
+            {
+                t.transform.position = position;
+                t.gameObject.AddComponent<BoxCollider>().isTrigger = true;
+                setup?.Invoke(t);
+            });
+        }
+
+        private static UnityEvent Listen(UnityAction call)
+        {
+            UnityEvent e = new UnityEvent();
+            e.AddListener(call);
+            return e;
+        }
+
+        /// <summary>An inspector array of one private [Serializable] entry: its first field holds key, its second an event calling call.</summary>
+        private static System.Array Entries(System.Type owner, string entryType, object key, UnityAction call)
+        {
+            System.Type type = owner.GetNestedType(entryType, System.Reflection.BindingFlags.NonPublic);
+            object entry = System.Activator.CreateInstance(type, true);
+            System.Reflection.FieldInfo[] fields = type.GetFields();
+            fields[0].SetValue(entry, key);
+            fields[1].SetValue(entry, Listen(call));
+            System.Array array = System.Array.CreateInstance(type, 1);
+            array.SetValue(entry, 0);
+            return array;
+        }
+
+        [Fact]
+        public void H8_TriggerZones()
+        {
+            var entered = new List<Component>();
+            var exited = new List<Component>();
+            Trigger trigger = Zone<Trigger>(Vector3.zero, t =>
+            {
+                t.monitorColliders = true;
+                Set(t, "layerFilter", (LayerMask)(1 << 8));
+                t.OnTriggerEntered.AddListener(entered.Add);
+                t.OnTriggerExited.AddListener(exited.Add);
+            });
+            int intersect = 0, clear = 0;
+            TriggerGroup group = Spawn<TriggerGroup>(g =>
+            {
+                Set(g, "triggers", new[] { trigger });
+                g.onIntersect.AddListener(() => intersect++);
+                g.onNotIntersect.AddListener(() => clear++);
+            });
+            BoxCollider other = Box(new Vector3(5, 0, 0), body: true);
+            BoxCollider player = Box(new Vector3(5, 0, 0), body: true, layer: 8);
+            Step();
+            Assert.Empty(entered);
+
+            other.transform.position = player.transform.position = new Vector3(0.5f, 0, 0);
+            Step(2);
+            Assert.Equal(new Component[] { player }, entered);
+            Assert.True(trigger.IsIntersecting());
+            Assert.False(trigger.IsIntersecting(new List<GameObject> { player.gameObject }));
+            Assert.Equal(1, intersect);
+
+            player.transform.position = new Vector3(5, 0, 0);
+            Step();
+            Assert.Equal(new Component[] { player }, exited);
+            Assert.False(trigger.IsIntersecting());
+            Assert.Equal(1, clear);
+        }
+
+        [Fact]
+        public void H8_PortalPositionAndSpeedZones()
+        {
+            PortalTrigger a = Zone<PortalTrigger>(Vector3.zero), b = Zone<PortalTrigger>(new Vector3(10, 0, 0));
+            Set(a, "linkedPortal", b);
+            Set(b, "linkedPortal", a);
+            var traversed = new List<Component>();
+            b.onPortalTraversed.AddListener(traversed.Add);
+            BoxCollider traveller = Box(new Vector3(0.5f, 0, 0), body: true);
+            Step();
+            Assert.Equal(new Vector3(10.5f, 0, 0), traveller.transform.position);
+            Assert.Equal(new Component[] { traveller }, traversed);
+            Step(2);
+            Assert.Equal(new Vector3(10.5f, 0, 0), traveller.transform.position);
+            traveller.transform.position = new Vector3(20, 0, 0);
+            Step();
+            traveller.transform.position = new Vector3(10.2f, 0, 0);
+            Step();
+            Assert.True(new Vector3(0.2f, 0, 0) == traveller.transform.position);
+
+            string side = "";
+            Zone<PositionTrigger>(new Vector3(0, 0, 50), p =>
+            {
+                Set(p, "onEnterDirectionCorrect", Listen(() => side += "correct "));
+                Set(p, "onEnterDirectionIncorrect", Listen(() => side += "incorrect "));
+            });
+            Box(new Vector3(0.4f, 0, 50), body: true);
+            Step();
+            Box(new Vector3(-0.4f, 0, 50), body: true);
+            Step();
+            Assert.Equal("correct incorrect ", side);
+
+            var caught = new List<float>();
+            SpeedTrigger speed = Zone<SpeedTrigger>(new Vector3(0, 0, 100));
+            speed.OnSpeedCaught.AddListener((c, v) => caught.Add(v));
+            Box(new Vector3(0, 0, 100), body: true).GetComponent<Rigidbody>().velocity = new Vector3(0, 10, 0);
+            Box(new Vector3(0, 0, 100), body: true).GetComponent<Rigidbody>().velocity = new Vector3(0, 12, 0);
+            Step();
+            Assert.Equal(new[] { 12f }, caught);
+        }
+
+        [Fact]
+        public void H8_DelayedStayProximityRaycastAndMaterialZones()
+        {
+            var delayed = new List<Component>();
+            Zone<DelayedTrigger>(Vector3.zero, d => d.onDelayedEnter.AddListener(delayed.Add));
+            BoxCollider stays = Box(Vector3.zero, body: true), leaves = Box(Vector3.zero, body: true);
+            Step(25);
+            leaves.transform.position = new Vector3(5, 0, 0);
+            StandIn.Run(1);
+            Assert.Equal(new Component[] { stays }, delayed);
+
+            var stayed = new List<Component>();
+            Zone<TriggerStay>(new Vector3(0, 0, 50), t =>
+            {
+                t.positionPerfect = true;
+                t.onTriggerStay.AddListener(stayed.Add);
+            });
+            BoxCollider inside = Box(new Vector3(0, 0, 50.2f), body: true);
+            Box(new Vector3(0, 0, 50.9f), body: true);
+            Step(3);
+            Assert.Equal(new Component[] { inside, inside }, stayed);
+
+            var sensed = new List<float>();
+            ProximitySensor sensor = Zone<ProximitySensor>(new Vector3(0, 0, 100), p => Set(p, "range", 2f));
+            Box(new Vector3(0, 0, 100.5f), body: true);
+            Box(new Vector3(0, 0, 100.8f), body: true);
+            Step(2);
+            Assert.Equal(0.75f, sensor.Value, 3);
+
+            var hits = new List<Component>();
+            Transform eye = new GameObject("Eye").transform;
+            eye.position = new Vector3(0, 0, 150);
+            Spawn<RaycastTrigger>(r =>
+            {
+                Set(r, "raycastPoint", eye);
+                Set(r, "raycastLength", 3f);
+                r.OnRaycastHit.AddListener(hits.Add);
+            });
+            BoxCollider wall = Box(new Vector3(0, 0, 152));
+            Step(2);
+            wall.transform.position = new Vector3(0, 0, 154);
+            Step();
+            Assert.Equal(new Component[] { wall, wall }, hits);
+
+            PhysicMaterial ice = new PhysicMaterial();
+            int onIce = 0;
+            MaterialTrigger material = Zone<MaterialTrigger>(new Vector3(0, 0, 200), m => Set(m, "materialTriggers", Entries(typeof(MaterialTrigger), "MaterialEvent", ice, () => onIce++)));
+            Box(new Vector3(0, 0, 200), body: true).sharedMaterial = ice;
+            Box(new Vector3(0, 0, 200), body: true).sharedMaterial = new PhysicMaterial();
+            Step();
+            Assert.Equal(1, onIce);
+
+            // In 2D the zone takes 2D colliders, which carry no 3D material: nothing fires, nothing throws.
+            Spawn<MaterialTrigger>(m =>
+            {
+                m.is2D = true;
+                m.gameObject.AddComponent<BoxCollider2D>().isTrigger = true;
+                Set(m, "materialTriggers", Entries(typeof(MaterialTrigger), "MaterialEvent", ice, () => onIce++));
+            });
+            GameObject body2D = new GameObject("Body2D");
+            body2D.AddComponent<Rigidbody2D>();
+            body2D.AddComponent<BoxCollider2D>();
+            Step();
+            Assert.Equal(1, onIce);
+            Assert.DoesNotContain(StandIn.Log, line => line.StartsWith("Exception"));
+        }
+
+        [Fact]
+        public void H7_SpringAndThruster()
+        {
+            Rigidbody car = new GameObject("Car").AddComponent<Rigidbody>();
+            Box(new Vector3(0, -0.5f, 0));
+            RaycastSpring spring = Spawn<RaycastSpring>(r =>
+            {
+                Set(r, "rBody", car);
+                Set(r, "forcePoint", r.transform);
+                Set(r, "damping", 0f);
+                Set(r, "layerMask", (LayerMask)1);
+                Set(r, "compressionGraph", AnimationCurve.Constant(0, 1, 1));
+            }, parent: car.transform);
+            RaycastSpring flying = Spawn<RaycastSpring>(r =>
+            {
+                Set(r, "rBody", new GameObject("Plane").AddComponent<Rigidbody>());
+                Set(r, "forcePoint", r.transform);
+                Set(r, "compressionGraph", AnimationCurve.Constant(0, 1, 1));
+            });
+            car.transform.position = new Vector3(0, 0.3f, 0);
+            flying.transform.position = new Vector3(0, 10, 0);
+            StandIn.Run(0.2f);
+            Assert.True(spring.Grounded);
+            Assert.True(car.velocity.y > 0);
+            Assert.False(flying.Grounded);
+
+            Rigidbody rocket = new GameObject("Rocket").AddComponent<Rigidbody>();
+            Spawn<Thruster>(t =>
+            {
+                Set(t, "force", new Vector3(0, 0, 10));
+                Set(t, "fuel", 0.05f);
+                Set(t, "fuelRate", 1f);
+            }, parent: rocket.transform);
+            Step(10);
+            Assert.Equal(0.6f, rocket.velocity.z, 3);
+        }
+
+        [Fact]
+        public void H7_RailSteeringRotationCorrectionAndGroundContact()
+        {
+            RailMovement rail = Spawn<RailMovement>(r => Set(r, "autoSteer", true));
+            rail.SetTarget(Box(new Vector3(10, 0, 10)).transform);
+            rail.RigidBody.velocity = new Vector3(2, 0, 5);
+            Step();
+            Assert.True(rail.RigidBody.angularVelocity.y > 0);
+            Assert.Equal(0, rail.RigidBody.velocity.x, 3);
+
+            Rigidbody tilted = new GameObject("Tilted").AddComponent<Rigidbody>();
+            tilted.transform.rotation = Quaternion.Euler(0, 0, 30);
+            tilted.gameObject.AddComponent<CorrectRotation>();
+            Step();
+            Assert.True(tilted.angularVelocity.z < 0);
+
+            PhysicMaterial mud = new PhysicMaterial();
+            int entered = 0;
+            Rigidbody buggy = new GameObject("Buggy").AddComponent<Rigidbody>();
+            GroundSubstanceReactions wheel = Spawn<GroundSubstanceReactions>(g =>
+            {
+                Set(g, "checkPoint", g.transform);
+                Set(g, "layerMask", (LayerMask)1);
+                Set(g, "substanceReactions", Entries(typeof(GroundSubstanceReactions), "SubstanceReaction", mud, () => entered++));
+                g.gameObject.AddComponent<Thruster>();
+                Set(g.GetComponent<Thruster>(), "mustBeGrounded", true);
+                Set(g.GetComponent<Thruster>(), "force", Vector3.up);
+            }, parent: buggy.transform);
+            Box(new Vector3(0, -0.55f, 50)).sharedMaterial = mud;
+            buggy.transform.position = new Vector3(0, 1, 50);
+            Step(2);
+            Assert.False(wheel.Contacting);
+            Assert.Equal(Vector3.zero, buggy.velocity);
+            buggy.transform.position = new Vector3(0, 0, 50);
+            Step(2);
+            Assert.True(wheel.Contacting);
+            Assert.Same(mud, wheel.CurrentSubstance);
+            Assert.Equal(1, entered);
+            Assert.True(buggy.velocity.y > 0);
+        }
+
+        private class ForceProbe : MonoBehaviour, IForceReceiver
+        {
+            public readonly List<Vector3> forces = new List<Vector3>();
+
+            public void ApplyForce(Vector3 position, Vector3 force)
+            {
+                forces.Add(force);
+            }
+        }
+
+        [Fact]
+        public void H7_ExplosionsHollywoodHitsPropagationAndSeparation()
+        {
+            Explosion explosion = Spawn<Explosion>(e => Set(e, "layermask", (LayerMask)~0));
+            Rigidbody near = Box(new Vector3(2, 0, 0), body: true).GetComponent<Rigidbody>();
+            Rigidbody far = Box(new Vector3(20, 0, 0), body: true).GetComponent<Rigidbody>();
+            explosion.Explode();
+            Explosion2D explosion2D = Spawn<Explosion2D>(e => Set(e, "layermask", (LayerMask)~0));
+            Rigidbody2D near2D = new GameObject("Near2D").AddComponent<Rigidbody2D>();
+            near2D.transform.position = new Vector3(0, -2, 0);
+            near2D.gameObject.AddComponent<BoxCollider2D>();
+            explosion2D.Explode();
+            Step(2);
+            Assert.True(near.velocity.x > 0);
+            Assert.Equal(Vector3.zero, far.velocity);
+            Assert.True(near2D.velocity.y < 0);
+
+            Rigidbody stunt = Spawn<HollywoodCollisions>(h => Set(h, "layerMask", (LayerMask)1), "Stunt").GetComponent<Rigidbody>();
+            stunt.transform.position = new Vector3(0, 0, 50);
+            Collider wall = Box(new Vector3(-1, 0, 50));
+            stunt.SendMessage("OnCollisionEnter", new Collision(wall, Vector3.right, new Vector3(1, 0, 0), new ContactPoint(new Vector3(-0.5f, 0, 50), Vector3.right)));
+            Assert.Equal(Vector3.zero, stunt.velocity);
+            stunt.SendMessage("OnCollisionEnter", new Collision(wall, Vector3.right, new Vector3(5, 0, 0), new ContactPoint(new Vector3(-0.5f, 0, 50), Vector3.right)));
+            Assert.True(stunt.velocity.x > 0);
+
+            ForcePropagator propagator = Spawn<ForcePropagator>(p =>
+            {
+                new GameObject("Part").AddComponent<ForceProbe>().transform.SetParent(p.transform);
+                new GameObject("Part").AddComponent<ForceProbe>().transform.SetParent(p.transform);
+            });
+            propagator.ApplyForce(Vector3.zero, Vector3.up);
+            Assert.All(propagator.GetComponentsInChildren<ForceProbe>(), probe => Assert.Equal(new[] { Vector3.up }, probe.forces));
+
+            GameObject panel = new GameObject("Panel");
+            Spawn<RigidbodySeperator>(r => Set(r, "seperationObjects", new[] { panel })).Seperate();
+            Assert.NotNull(panel.GetComponent<Rigidbody>());
+        }
+    }
+}
