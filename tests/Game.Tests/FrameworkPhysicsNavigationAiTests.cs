@@ -2,9 +2,12 @@
 using System.Collections.Generic;
 using UnityEngine;
 using UnityEngine.Events;
+using UnityEngine.UI;
 using Xunit;
 using Zenrovan.FauxPhysics;
 using Zenrovan.FauxPhysics.Triggers;
+using Zenrovan.UserInput;
+using Zenrovan.Vehicle;
 
 namespace Game.Tests
 {
@@ -44,14 +47,13 @@ namespace Game.Tests
             return e;
         }
 
-        /// <summary>An inspector array of one private [Serializable] entry: its first field holds key, its second an event calling call.</summary>
-        private static System.Array Entries(System.Type owner, string entryType, object key, UnityAction call)
+        /// <summary>An inspector array of one private [Serializable] entry whose fields take the values in order.</summary>
+        private static System.Array Entries(System.Type owner, string entryType, params object[] values)
         {
             System.Type type = owner.GetNestedType(entryType, System.Reflection.BindingFlags.NonPublic);
             object entry = System.Activator.CreateInstance(type, true);
-            System.Reflection.FieldInfo[] fields = type.GetFields();
-            fields[0].SetValue(entry, key);
-            fields[1].SetValue(entry, Listen(call));
+            System.Reflection.FieldInfo[] fields = type.GetFields(System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.Public | System.Reflection.BindingFlags.NonPublic);
+            for (int i = 0; i < values.Length; i++) fields[i].SetValue(entry, values[i]);
             System.Array array = System.Array.CreateInstance(type, 1);
             array.SetValue(entry, 0);
             return array;
@@ -182,7 +184,7 @@ namespace Game.Tests
 
             PhysicMaterial ice = new PhysicMaterial();
             int onIce = 0;
-            MaterialTrigger material = Zone<MaterialTrigger>(new Vector3(0, 0, 200), m => Set(m, "materialTriggers", Entries(typeof(MaterialTrigger), "MaterialEvent", ice, () => onIce++)));
+            MaterialTrigger material = Zone<MaterialTrigger>(new Vector3(0, 0, 200), m => Set(m, "materialTriggers", Entries(typeof(MaterialTrigger), "MaterialEvent", ice, Listen(() => onIce++))));
             Box(new Vector3(0, 0, 200), body: true).sharedMaterial = ice;
             Box(new Vector3(0, 0, 200), body: true).sharedMaterial = new PhysicMaterial();
             Step();
@@ -193,7 +195,7 @@ namespace Game.Tests
             {
                 m.is2D = true;
                 m.gameObject.AddComponent<BoxCollider2D>().isTrigger = true;
-                Set(m, "materialTriggers", Entries(typeof(MaterialTrigger), "MaterialEvent", ice, () => onIce++));
+                Set(m, "materialTriggers", Entries(typeof(MaterialTrigger), "MaterialEvent", ice, Listen(() => onIce++)));
             });
             GameObject body2D = new GameObject("Body2D");
             body2D.AddComponent<Rigidbody2D>();
@@ -263,7 +265,7 @@ namespace Game.Tests
             {
                 Set(g, "checkPoint", g.transform);
                 Set(g, "layerMask", (LayerMask)1);
-                Set(g, "substanceReactions", Entries(typeof(GroundSubstanceReactions), "SubstanceReaction", mud, () => entered++));
+                Set(g, "substanceReactions", Entries(typeof(GroundSubstanceReactions), "SubstanceReaction", mud, Listen(() => entered++)));
                 g.gameObject.AddComponent<Thruster>();
                 Set(g.GetComponent<Thruster>(), "mustBeGrounded", true);
                 Set(g.GetComponent<Thruster>(), "force", Vector3.up);
@@ -327,6 +329,122 @@ namespace Game.Tests
             GameObject panel = new GameObject("Panel");
             Spawn<RigidbodySeperator>(r => Set(r, "seperationObjects", new[] { panel })).Seperate();
             Assert.NotNull(panel.GetComponent<Rigidbody>());
+        }
+
+        private static VehicleController Car(bool automatic, out WheelCollider[] wheels)
+        {
+            WheelCollider[] made = wheels = new WheelCollider[2];
+            return Spawn<VehicleController>(c =>
+            {
+                for (int i = 0; i < 2; i++)
+                {
+                    made[i] = new GameObject("Wheel").AddComponent<WheelCollider>();
+                    made[i].transform.SetParent(c.transform);
+                }
+                Set(c, "driveWheels", made);
+                Set(c, "brakingWheels", Entries(typeof(VehicleController), "BrakeWheel", made[0], 1000f));
+                Set(c, "handbrakeWheels", Entries(typeof(VehicleController), "BrakeWheel", made[1], 500f));
+                Set(c.GetComponent<Gearbox>(), "automatic", automatic);
+                Set(c.GetComponent<Gearbox>(), "forwardGears", new[] { new Gearbox.Gear { maxSpeed = 20 }, new Gearbox.Gear { maxSpeed = 40 } });
+                Set(c.GetComponent<Motor>(), "torqueCurve", AnimationCurve.Constant(0, 1, 0.5f));
+                Set(c.GetComponent<Motor>(), "inputObject", ScriptableObject.CreateInstance<CrossPlatformUserInput>());
+                Set(c.GetComponent<Motor>(), "refillOnAwake", true);
+            });
+        }
+
+        [Fact]
+        public void H6_VehicleDrivesShiftsBrakesAndBoosts()
+        {
+            VehicleController car = Car(true, out WheelCollider[] wheels);
+            Gearbox gearbox = car.GetComponent<Gearbox>();
+            Motor motor = car.GetComponent<Motor>();
+            int shifts = 0;
+            gearbox.onGearChanged.AddListener(() => shifts++);
+            Step();
+            car.Accelerate(1);
+            Assert.Equal(25f, wheels[0].motorTorque);
+            Assert.Equal(25f, wheels[1].motorTorque);
+
+            StandIn.SetButton("Boost", true);
+            StandIn.Run(1);
+            car.Accelerate(1);
+            Assert.Equal(37.5f, wheels[0].motorTorque, 3);
+            Assert.Equal(4f, motor.BoostLevel, 1);
+            StandIn.SetButton("Boost", false);
+
+            Gearbox.Gear first = gearbox.CurrentGear;
+            car.RigidBody.velocity = new Vector3(0, 0, 20);
+            car.Accelerate(1);
+            Assert.Equal(1, shifts);
+            Assert.Same(first, gearbox.CurrentGear);
+            StandIn.Run(0.2f);
+            Assert.NotSame(first, gearbox.CurrentGear);
+            Assert.Equal(40f, car.MaxSpeed);
+            car.RigidBody.velocity = new Vector3(0, 0, 30);
+            car.Accelerate(1);
+            Assert.Equal(0.75f, motor.TorquePoint, 3);
+            Assert.Equal(25f, wheels[0].motorTorque);
+
+            car.Brake(-0.5f);
+            car.Handbrake(1);
+            Assert.Equal(500f, wheels[0].brakeTorque);
+            Assert.Equal(500f, wheels[1].brakeTorque);
+
+            Gearbox manual = Car(false, out WheelCollider[] manualWheels).GetComponent<Gearbox>();
+            Step();
+            manual.ChangeUpGear();
+            Assert.Equal("N", manual.CurrentGear.name);
+            StandIn.Run(0.2f);
+            Assert.Equal(20f, manual.GetComponent<VehicleController>().MaxSpeed);
+        }
+
+        [Fact]
+        public void H6_VehicleHealthDisplayAndWheels()
+        {
+            PhysicMaterial rock = new PhysicMaterial();
+            VehicleController car = Car(true, out WheelCollider[] wheels);
+            VehicleHealth health = car.gameObject.AddComponent<VehicleHealth>();
+            Set(health, "damagingMaterials", new[] { rock });
+            Collider boulder = Box(new Vector3(0, 0, 5)), bush = Box(new Vector3(0, 0, -5));
+            boulder.sharedMaterial = rock;
+            Slider slider = Spawn<MotorRPMSlider>(m =>
+            {
+                Set(m, "motorSimulator", car.GetComponent<Motor>());
+                AnimationClip flash = new AnimationClip { name = "Limiter" };
+                flash.SetCurve("", typeof(Image), "m_Color.a", AnimationCurve.Linear(0, 1, 1, 0));
+                Set(m, "limiterClip", flash);
+            }).GetComponent<Slider>();
+            Transform rolling = Spawn<RollingWheel>(r => Set(r, "wheelCollider", wheels[0])).transform;
+            Transform mesh = Spawn<WheelMovement>(parent: car.transform).transform;
+            var emits = new List<bool>();
+            Spawn<WheelTracks>(w =>
+            {
+                Set(w, "wheelCollider", wheels[0]);
+                w.OnEmit.AddListener(emits.Add);
+            });
+            Step();
+
+            car.SendMessage("OnCollisionEnter", new Collision(boulder, Vector3.forward, new Vector3(0, 0, 100)));
+            car.SendMessage("OnCollisionEnter", new Collision(bush, Vector3.forward, new Vector3(0, 0, 700)));
+            Assert.Equal(100, health.HealthAmount);
+            car.SendMessage("OnCollisionEnter", new Collision(boulder, Vector3.forward, new Vector3(0, 0, 700)));
+            Assert.Equal(50, health.HealthAmount);
+
+            car.RigidBody.velocity = new Vector3(0, 0, 19.8f);
+            Step();
+            car.Accelerate(1);
+            car.Accelerate(1);
+            Step();
+            Assert.Equal(1f, slider.value, 3);
+            Assert.True(slider.GetComponent<Animation>().IsPlaying("Limiter"));
+            Assert.NotEqual(Quaternion.identity, mesh.localRotation);
+            Assert.True(new Vector3(0, -0.3f, 0) == rolling.position);
+
+            Box(new Vector3(0, -1.1f, 0));
+            wheels[0].forwardSlip = 0.5f;
+            Step();
+            Assert.True(new Vector3(0, -0.1f, 0) == rolling.position);
+            Assert.Equal(new[] { false, false, true }, emits.GetRange(emits.Count - 3, 3));
         }
     }
 }

@@ -1,6 +1,6 @@
 // Stand-in for UnityEngine.WheelCollider and WheelHit (Unity's vehicle wheel): it keeps its settings
 // and finds the ground with a ray down from its center over suspension plus radius (its own body's
-// colliders ignored); rpm is the rolling rate for its body's speed; no tyre or suspension simulation.
+// colliders ignored); rpm is the rolling rate for its body's speed; no tyre or suspension simulation (the host sets the slip).
 namespace UnityEngine
 {
     public struct WheelHit
@@ -8,7 +8,7 @@ namespace UnityEngine
         public Collider collider { get; set; }
         public Vector3 point { get; set; }
         public Vector3 normal { get; set; }
-        /// <summary>Always 0: no tyre simulation.</summary>
+        /// <summary>What the wheel's forwardSlip is set to: there is no tyre simulation.</summary>
         public float forwardSlip { get; set; }
     }
 
@@ -20,6 +20,8 @@ namespace UnityEngine
         public float motorTorque { get; set; }
         public float brakeTorque { get; set; }
         public float steerAngle { get; set; }
+        /// <summary>Not Unity's: the host's part, the slip that ground hits report (0 unless set).</summary>
+        public float forwardSlip { get; set; }
 
         public override Bounds bounds
         {
@@ -56,7 +58,7 @@ namespace UnityEngine
             RaycastHit ground;
             hit = new WheelHit();
             if (!Physics.Cast(new Ray(transform.TransformPoint(center), -transform.up), 0f, out ground, suspensionDistance + radius, Physics.DefaultRaycastLayers, QueryTriggerInteraction.Ignore, attachedBody)) return false;
-            hit = new WheelHit { collider = ground.collider, point = ground.point, normal = ground.normal };
+            hit = new WheelHit { collider = ground.collider, point = ground.point, normal = ground.normal, forwardSlip = forwardSlip };
             return true;
         }
 
