@@ -4,8 +4,12 @@ using UnityEngine;
 using UnityEngine.Events;
 using UnityEngine.UI;
 using Xunit;
+using Zenrovan;
 using Zenrovan.FauxPhysics;
 using Zenrovan.FauxPhysics.Triggers;
+using Zenrovan.Navigation;
+using Zenrovan.Navigation.AStar;
+using Zenrovan.Navigation.Avoidance;
 using Zenrovan.UserInput;
 using Zenrovan.Vehicle;
 
@@ -445,6 +449,115 @@ namespace Game.Tests
             Step();
             Assert.True(new Vector3(0, -0.1f, 0) == rolling.position);
             Assert.Equal(new[] { false, false, true }, emits.GetRange(emits.Count - 3, 3));
+        }
+
+        [Fact]
+        public void H9_MapPathAroundObstaclesAndAgent()
+        {
+            Map map = Spawn<Map>();
+            Spawn<MapGenerator>(g =>
+            {
+                Set(g, "map", map);
+                Set(g, "dimensions", new Vector2(10, 10));
+            });
+            Assert.Equal(100, map.Size);
+            var wall = new List<Vector3>();
+            for (int z = -5; z <= 2; z++) wall.Add(new Vector3(0, 0, z + 0.5f));
+            Spawn<MapObstacle>(o =>
+            {
+                o.transform.position = new Vector3(0.5f, 0, 0);
+                Set(o, "map", map);
+                Set(o, "points", wall);
+            });
+            Assert.False(map.GetNode(new Vector3(0.5f, 0, -4.5f)).available);
+            Vector3[] path = map.FindPath(new Vector3(-3.5f, 0, 0.5f), new Vector3(3.5f, 0, 0.5f));
+            Assert.Contains(new Vector3(0.5f, 0, 3.5f), path);
+            Assert.Equal(new Vector3(3.5f, 0, 0.5f), path[path.Length - 1]);
+            Assert.All(path, point => Assert.True(map.GetNode(point).available));
+
+            int reached = 0;
+            MapAgent agent = null;
+            TransformMovement mover = Spawn<TransformMovement>(m =>
+            {
+                m.transform.position = new Vector3(-3.5f, 0, 0.5f);
+                Set(m, "stoppingDistance", 0.3f);
+                Set(m, "maxSpeed", 5f);
+                agent = m.gameObject.AddComponent<MapAgent>();
+                Set(agent, "map", map);
+                Set(agent, "turnDistance", 0.5f);
+            });
+            agent.onTargetReached += () => reached++;
+            agent.OurTarget = new Target(new Vector3(3.5f, 0, 0.5f));
+            StandIn.Run(10);
+            Assert.True(reached > 0);
+            Assert.False(mover.CanMove);
+            Assert.True(Vector3.Distance(mover.transform.position, new Vector3(3.5f, 0, 0.5f)) < 0.5f);
+        }
+
+        /// <summary>A driver moving forward at 5 with speed checks on, and optionally a forward ray probe.</summary>
+        private static ObstacleAvoidance Driver(Entity key, float z, bool withProbe)
+        {
+            ObstacleAvoidance driver = Spawn<ObstacleAvoidance>(d =>
+            {
+                d.transform.position = new Vector3(0, 0, z);
+                d.gameObject.AddComponent<BoxCollider>();
+                Set(d, "key", key);
+                Set(d, "checkSpeed", true);
+                var probes = new List<AvoidanceBase>();
+                if (withProbe)
+                {
+                    GameObject probe = new GameObject("Probe");
+                    probe.SetActive(false);
+                    probe.transform.SetParent(d.transform, false);
+                    probes.Add(probe.AddComponent<AvoidanceRay>());
+                    Set(probes[0], "baseRangeOnSpeed", false);
+                    Set(probes[0], "layerMask", (LayerMask)1);
+                    probe.SetActive(true);
+                }
+                Set(d, "avoidanceObjects", probes.ToArray());
+            });
+            driver.GetComponent<Rigidbody>().velocity = new Vector3(0, 0, 5);
+            return driver;
+        }
+
+        [Fact]
+        public void H9_MoversAvoidanceAndWaypoints()
+        {
+            string events = "";
+            TransformMovement walker = Spawn<TransformMovement>(m => Set(m, "stoppingDistance", 0.5f));
+            DirectionalMovement flyer = Spawn<DirectionalMovement>(m => Set(m, "stoppingDistance", 0.5f));
+            walker.OnNewTarget += () => events += "walker ";
+            flyer.OnTargetReached += () => events += "flyer ";
+            walker.Move(new Target(new Vector3(3, 0, 4)));
+            flyer.Move(new Target(new Vector3(0, 0, 5)));
+            Assert.Equal("walker ", events);
+            StandIn.Run(5);
+            Assert.True(Vector3.Distance(walker.transform.position, new Vector3(3, 0, 4)) < 0.6f);
+            Assert.True(Vector3.Distance(flyer.transform.position, new Vector3(0, 0, 5)) < 0.6f);
+            Assert.StartsWith("walker flyer", events);
+
+            Entity car = ScriptableObject.CreateInstance<Entity>();
+            ObstacleAvoidance driver = Driver(car, 50, true), other = Driver(ScriptableObject.CreateInstance<Entity>(), 100, false);
+            Collider rock = Box(new Vector3(0, 0, 60));
+            Step(2);
+            Assert.Equal(1f, driver.GetAxis("Horizontal"));
+
+            rock.transform.position = new Vector3(0, 0, -100);
+            foreach (ObstacleAvoidance agent in new[] { driver, other })
+            {
+                Spawn<SpeedWaypoint>(w =>
+                {
+                    w.transform.position = agent.transform.position + new Vector3(-1, 0, 20);
+                    BoxCollider area = w.gameObject.AddComponent<BoxCollider>();
+                    area.isTrigger = true;
+                    area.center = new Vector3(1, 0, -20);
+                    Set(w, "key", car);
+                    Set(w, "desiredSpeed", 1f);
+                });
+            }
+            Step(10);
+            Assert.Equal(-1f, driver.GetAxis("Horizontal"));
+            Assert.Equal(0f, other.GetAxis("Horizontal"));
         }
     }
 }

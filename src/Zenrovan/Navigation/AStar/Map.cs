@@ -359,7 +359,7 @@ namespace Zenrovan.Navigation.AStar
             List<Vector3> waypoints = new List<Vector3>();
             // The path arrives ordered from end to start; a waypoint is kept wherever the step
             // direction changes, and the first step always counts because the old direction starts
-            // at zero. Steps (1,0), (1,0), (0,1) keep path[1] and path[3].
+            // at zero. Steps (1,0), (1,0), (0,1) keep path[0] and path[2], the end and the corner.
             Vector2 directionOld = Vector2.zero;
 
             for (int i = 1; i < path.Count; i++)
@@ -367,7 +367,7 @@ namespace Zenrovan.Navigation.AStar
                 Vector2 directionNew = new Vector2(path[i - 1].x - path[i].x, path[i - 1].y - path[i].y);
                 if (directionNew != directionOld)
                 {
-                    waypoints.Add(path[i].position);
+                    waypoints.Add(path[i - 1].position);
                 }
                 directionOld = directionNew;
             }

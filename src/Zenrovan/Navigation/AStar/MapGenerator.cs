@@ -18,7 +18,7 @@ namespace Zenrovan.Navigation.AStar
         [Tooltip("The area that we are going to generate the nodes in")]
         private Vector2 dimensions;
 
-        private void Awake() { }
+        private void Awake() { GenerateMap(); }
 
         void OnDrawGizmos()
         {
