@@ -5,6 +5,8 @@ using UnityEngine.Events;
 using UnityEngine.UI;
 using Xunit;
 using Zenrovan;
+using Zenrovan.Behavioural;
+using Zenrovan.Behavioural.UtilityMachine;
 using Zenrovan.FauxPhysics;
 using Zenrovan.FauxPhysics.Triggers;
 using Zenrovan.Navigation;
@@ -558,6 +560,106 @@ namespace Game.Tests
             Step(10);
             Assert.Equal(-1f, driver.GetAxis("Horizontal"));
             Assert.Equal(0f, other.GetAxis("Horizontal"));
+        }
+
+        private class RivalTargeter : Targeter
+        {
+        }
+
+        private static Identification Creature(Entity entity, Vector3 position)
+        {
+            return Spawn<Identification>(i =>
+            {
+                i.transform.position = position;
+                i.gameObject.AddComponent<BoxCollider>();
+                Set(i, "entity", entity);
+            });
+        }
+
+        /// <summary>A utility machine with a map agent to aim, run by the given targeters that read the sensor under key.</summary>
+        private static MapAgent Hunter(Key key, params (Targeter targeter, int priority, Entity[] preferred)[] controllers)
+        {
+            foreach (var c in controllers)
+            {
+                Set(c.targeter, "sensorKey", key);
+                Set(c.targeter, "priorityMultiplier", c.priority);
+                Set(c.targeter, "preferedTargets", new List<Entity>(c.preferred));
+            }
+            return Spawn<UtilityMachine>(m =>
+            {
+                m.gameObject.AddComponent<TransformMovement>();
+                m.gameObject.AddComponent<MapAgent>();
+                Set(m, "controllers", System.Array.ConvertAll(controllers, c => (AIController)c.targeter));
+            }).GetComponent<MapAgent>();
+        }
+
+        [Fact]
+        public void H10_TargeterAimsAtPreferredSensedInterest()
+        {
+            Entity boss = ScriptableObject.CreateInstance<Entity>(), grunt = ScriptableObject.CreateInstance<Entity>();
+            Key key = ScriptableObject.CreateInstance<Key>();
+            GlobalSensor sensor = Spawn<GlobalSensor>(g =>
+            {
+                Set(g, "key", key);
+                Set(g, "interestMask", (LayerMask)~0);
+                Set(g, "interests", new List<Interest> { new Interest { entity = boss, value = 5 }, new Interest { entity = grunt, value = 1 } });
+            });
+            Identification far = Creature(boss, new Vector3(0, 0, 8)), near = Creature(grunt, new Vector3(0, 0, 3));
+            Creature(ScriptableObject.CreateInstance<Entity>(), new Vector3(0, 0, 1));
+            Creature(boss, new Vector3(0, 0, 30));
+            MapAgent agent = Hunter(key, (ScriptableObject.CreateInstance<Targeter>(), 1, new[] { boss, grunt }));
+            StandIn.Run(1.1f);
+            Assert.Equal(2, sensor.DetectionCount);
+            Assert.Same(near, GlobalSensor.GetClosestInterest(key, Vector3.zero));
+            Assert.Same(far, GlobalSensor.GetPriorityInterest(key, false));
+            Assert.Same(far.transform, agent.OurTarget.Transform);
+            far.transform.position = new Vector3(0, 0, 50);
+            StandIn.Run(1);
+            Assert.Equal(1, sensor.DetectionCount);
+            Assert.Same(near.transform, agent.OurTarget.Transform);
+        }
+
+        [Fact]
+        public void H10_MemoryPriorityLocksAndHealth()
+        {
+            Entity boss = ScriptableObject.CreateInstance<Entity>(), grunt = ScriptableObject.CreateInstance<Entity>();
+            Key key = ScriptableObject.CreateInstance<Key>();
+            Spawn<GlobalSensor>(g =>
+            {
+                Set(g, "key", key);
+                Set(g, "interestMask", (LayerMask)~0);
+            });
+            Identification bossCreature = Creature(boss, new Vector3(0, 0, 8)), gruntCreature = Creature(grunt, new Vector3(0, 0, 3));
+            MapAgent agent = Hunter(key, (ScriptableObject.CreateInstance<Targeter>(), 1, new[] { boss }), (ScriptableObject.CreateInstance<RivalTargeter>(), 2, new[] { grunt }));
+            StandIn.Run(1.1f);
+            Assert.Same(gruntCreature.transform, agent.OurTarget.Transform);
+            MapAgent loyal = Hunter(key, (ScriptableObject.CreateInstance<Targeter>(), 2, new[] { boss }), (ScriptableObject.CreateInstance<RivalTargeter>(), 1, new[] { grunt }));
+            StandIn.Run(1.1f);
+            Assert.Same(bossCreature.transform, loyal.OurTarget.Transform);
+
+            AIMachine memory = agent.GetComponent<UtilityMachine>();
+            int sets = 0;
+            memory.onMemorySet += () => sets++;
+            memory.IncrementInt("kills");
+            memory.IncrementInt("kills");
+            memory.SetBoolTrue("angry");
+            Assert.Equal(2, memory.GetMemory<int>("kills"));
+            Assert.True(memory.GetMemory<bool>("angry"));
+            memory.Reset();
+            Assert.Equal(0, memory.GetMemory<int>("kills"));
+            Assert.Equal(4, sets);
+
+            int depleted = 0;
+            Health health = Spawn<Health>(h => Set(h, "regenerate", true));
+            health.OnHealthDepleted += () => depleted++;
+            Step();
+            health.Hurt(30);
+            StandIn.Run(0.5f);
+            Assert.InRange(health.HealthAmount, 74, 76);
+            health.Hurt(200f);
+            StandIn.Run(0.5f);
+            Assert.Equal(0, health.HealthAmount);
+            Assert.Equal(1, depleted);
         }
     }
 }

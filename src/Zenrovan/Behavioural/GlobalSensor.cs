@@ -27,7 +27,7 @@ namespace Zenrovan.Behavioural
                 float closestDistance = float.MaxValue;
                 IIdentity closest = null;
 
-                for (int i = 0; i < interests.Length; i++)
+                for (int i = 0; i < sensors[key].DetectionCount; i++)
                 {
                     float distance = Vector3.Distance(position, interests[i].identity.RepresentedObject.transform.position);
 

@@ -111,7 +111,7 @@ namespace Zenrovan.Behavioural
             int currentPriority = 0;
             int index = Detections.Length;
 
-            for (int i = 0; i < Detections.Length; i++)
+            for (int i = 0; i < DetectionCount; i++)
             {
                 if (Detections[i].identity.RepresentedObject != null)
                 {
@@ -203,7 +203,7 @@ namespace Zenrovan.Behavioural
 
             sensorResults.SortByDistanceFromPosition(this.transform.position, true, DetectionCount);
 
-            for (int i = 0; i < sensorResults.Length; i++)
+            for (int i = 0; i < DetectionCount; i++)
             {
                 if (!sensorResults[i])
                 {

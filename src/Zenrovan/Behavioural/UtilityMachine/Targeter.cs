@@ -66,7 +66,7 @@ namespace Zenrovan.Behavioural.UtilityMachine
 
             float closestEnemyDistance = float.MaxValue;
 
-            for (int i = 0; i < enemySensor.Detections.Length; i++)
+            for (int i = 0; i < enemySensor.DetectionCount; i++)
             {
                 if(enemySensor.Detections[i].identity == null)
                 {
