@@ -232,10 +232,17 @@ namespace Game.Tests
             });
             car.transform.position = new Vector3(0, 0.3f, 0);
             flying.transform.position = new Vector3(0, 10, 0);
+            Zenrovan.Vehicle.GroundedControl control = Spawn<Zenrovan.Vehicle.GroundedControl>(g =>
+            {
+                Set(g, "controlSprings", new[] { spring, flying });
+                Set(g, "driveSprings", new[] { flying, spring });
+            });
             StandIn.Run(0.2f);
             Assert.True(spring.Grounded);
             Assert.True(car.velocity.y > 0);
             Assert.False(flying.Grounded);
+            Assert.False(control.ControlGrounded);
+            Assert.True(control.DriveGrounded);
 
             Rigidbody rocket = new GameObject("Rocket").AddComponent<Rigidbody>();
             Spawn<Thruster>(t =>
@@ -473,9 +480,7 @@ namespace Game.Tests
             });
             Assert.False(map.GetNode(new Vector3(0.5f, 0, -4.5f)).available);
             Vector3[] path = map.FindPath(new Vector3(-3.5f, 0, 0.5f), new Vector3(3.5f, 0, 0.5f));
-            Assert.Contains(new Vector3(0.5f, 0, 3.5f), path);
-            Assert.Equal(new Vector3(3.5f, 0, 0.5f), path[path.Length - 1]);
-            Assert.All(path, point => Assert.True(map.GetNode(point).available));
+            Assert.Equal(new[] { new Vector3(0.5f, 0, 3.5f), new Vector3(3.5f, 0, 0.5f) }, path);
 
             int reached = 0;
             MapAgent agent = null;
@@ -530,13 +535,18 @@ namespace Game.Tests
             DirectionalMovement flyer = Spawn<DirectionalMovement>(m => Set(m, "stoppingDistance", 0.5f));
             walker.OnNewTarget += () => events += "walker ";
             flyer.OnTargetReached += () => events += "flyer ";
+            NavMovement navigator = Spawn<NavMovement>(m => Set(m, "stoppingDistance", 0.5f));
+            navigator.OnTargetReached += () => events += "navigator ";
             walker.Move(new Target(new Vector3(3, 0, 4)));
             flyer.Move(new Target(new Vector3(0, 0, 5)));
+            navigator.Move(new Target(new Vector3(-5, 0, 0)));
             Assert.Equal("walker ", events);
             StandIn.Run(5);
             Assert.True(Vector3.Distance(walker.transform.position, new Vector3(3, 0, 4)) < 0.6f);
             Assert.True(Vector3.Distance(flyer.transform.position, new Vector3(0, 0, 5)) < 0.6f);
-            Assert.StartsWith("walker flyer", events);
+            Assert.True(new Vector3(-5, 0, 0) == navigator.transform.position);
+            Assert.Contains("flyer", events);
+            Assert.Contains("navigator", events);
 
             Entity car = ScriptableObject.CreateInstance<Entity>();
             ObstacleAvoidance driver = Driver(car, 50, true), other = Driver(ScriptableObject.CreateInstance<Entity>(), 100, false);
