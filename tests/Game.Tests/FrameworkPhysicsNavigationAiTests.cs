@@ -25,15 +25,13 @@ namespace Game.Tests
         }
 
         /// <summary>A box collider on a new object; with body, it has a Rigidbody too (one side of a trigger pair must move).</summary>
-        private static BoxCollider Box(Vector3 position, bool trigger = false, bool body = false, int layer = 0)
+        private static BoxCollider Box(Vector3 position, bool body = false, int layer = 0)
         {
             GameObject go = new GameObject("Box");
             go.transform.position = position;
             go.layer = layer;
             if (body) go.AddComponent<Rigidbody>();
-            BoxCollider box = go.AddComponent<BoxCollider>();
-            box.isTrigger = trigger;
-            return box;
+            return go.AddComponent<BoxCollider>();
         }
 
         private static T Zone<T>(Vector3 position, System.Action<T> setup = null) where T : Component
