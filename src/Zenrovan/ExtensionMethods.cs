@@ -161,6 +161,40 @@ namespace Zenrovan
             return Mathf.Atan2(v.y, v.x) * Mathf.Rad2Deg;
         }
 
+        /// <summary>
+        /// The force of the collision: its impulse over one physics step
+        /// </summary>
+        public static float GetForce(this Collision collision)
+        {
+            return collision.impulse.magnitude / Time.fixedDeltaTime;
+        }
+
+        /// <summary>
+        /// Swaps the two items of the array
+        /// </summary>
+        public static void Swap<T>(this T[] array, int a, int b)
+        {
+            T item = array[a];
+            array[a] = array[b];
+            array[b] = item;
+        }
+
+        /// <summary>
+        /// The flags as bits, the first flag as the lowest bit
+        /// </summary>
+        public static int GetBitmask(this bool[] flags)
+        {
+            int bitmask = 0;
+            for (int i = 0; i < flags.Length; i++)
+            {
+                if (flags[i])
+                {
+                    bitmask |= 1 << i;
+                }
+            }
+            return bitmask;
+        }
+
         public static bool IsNullOrEmpty(this ICollection collection)
         {
             return collection == null || collection.Count == 0;

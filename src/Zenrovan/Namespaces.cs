@@ -16,3 +16,7 @@ namespace Zenrovan.Notification.Status
 namespace Zenrovan.FauxPhysics.Events
 {
 }
+
+namespace Zenrovan.Extensions
+{
+}

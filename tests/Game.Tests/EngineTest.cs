@@ -38,6 +38,14 @@ namespace Game.Tests
             return component;
         }
 
+        /// <summary>A new asset of T with the given fields set.</summary>
+        protected static T Asset<T>(params (string field, object value)[] fields) where T : ScriptableObject
+        {
+            T asset = ScriptableObject.CreateInstance<T>();
+            foreach (var f in fields) Set(asset, f.field, f.value);
+            return asset;
+        }
+
         protected static void Set(object target, string field, object value)
         {
             StandIn.SetField(target, field, value);

@@ -23,13 +23,6 @@ namespace Game.Tests
 {
     public class FrameworkAudioInputControlTests : EngineTest
     {
-        private static T Asset<T>(params (string field, object value)[] fields) where T : ScriptableObject
-        {
-            T asset = ScriptableObject.CreateInstance<T>();
-            foreach (var f in fields) Set(asset, f.field, f.value);
-            return asset;
-        }
-
         private static GameObject PoolablePrefab(string name)
         {
             GameObject prefab = StandIn.Prefab(name);

@@ -33,6 +33,7 @@ namespace Zenrovan.Scoring {
 
 		private void OnEnable () {
 			ApplicationManager.onLostFocus += SaveScore;
+			LoadScore ();
 		}
 
 		private void OnDisable () {

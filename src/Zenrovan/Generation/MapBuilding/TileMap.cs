@@ -78,6 +78,69 @@ namespace Zenrovan.Generation.MapBuilding
 
         public override void GenerateRandomMap()
         {
+            map = new MapBit[Count];
+            var mapTiles = new TileStyle[Count];
+            CreateMap(mapTiles);
+            for (int i = 0; i < smoothPasses; i++)
+            {
+                SmoothMap(mapTiles);
+            }
+            RemoveIsolatedRegions(mapTiles);
+            for (int i = 0; i < Count; i++)
+            {
+                AddMapPiece((byte)Array.IndexOf(tileStyles, mapTiles[i]), GetCoordinates(i));
+            }
+
+            if (heightMap != null)
+            {
+                editedHeightMap = new Texture2D(heightMap.width, heightMap.height);
+                editedHeightMap.wrapMode = TextureWrapMode.Clamp;
+                editedHeightMap.SetPixels(heightMap.GetPixels());
+                SetEdgeHeights();
+            }
+
+            BuildMeshes();
+            MapUpdated();
+        }
+
+        // The collider shares the corners between the tiles, each drawn tile has its own corners
+        // so that its uvs pick its style's column of the texture
+        private void BuildMeshes()
+        {
+            int corners = Width + 1;
+            colliderVertices = new BuildVertex[corners * (Length + 1)];
+            for (int i = 0; i < colliderVertices.Length; i++)
+            {
+                colliderVertices[i] = new BuildVertex(i, GetPosition(i % corners, i / corners), new Vector2((float)(i % corners) / Width, (float)(i / corners) / Length));
+            }
+
+            colliderTiles = new BuildTile[Count];
+            buildTiles = new BuildTile[Count];
+            buildVertices = new BuildVertex[Count * 4];
+            for (int i = 0; i < Count; i++)
+            {
+                Int2 coords = GetCoordinates(i);
+                int corner = coords.y * corners + coords.x;
+                var tile = new BuildTile
+                {
+                    topLeft = colliderVertices[corner + corners],
+                    topRight = colliderVertices[corner + corners + 1],
+                    bottomRight = colliderVertices[corner + 1],
+                    bottomLeft = colliderVertices[corner]
+                };
+                tile.AddTriangle(tile.topLeft.index, tile.topRight.index, tile.bottomRight.index);
+                tile.AddTriangle(tile.topLeft.index, tile.bottomRight.index, tile.bottomLeft.index);
+                colliderTiles[i] = tile;
+
+                buildTiles[i] = new BuildTile();
+                for (int j = 0; j < 4; j++)
+                {
+                    var uv = new Vector2((map[i].id + (j == 1 || j == 2 ? 1 : 0)) / (float)tileStyles.Length, j < 2 ? 1 : 0);
+                    buildVertices[i * 4 + j] = new BuildVertex(i * 4 + j, tile.Vertices[j].position, uv);
+                    buildTiles[i].vertices.Add(buildVertices[i * 4 + j]);
+                }
+                buildTiles[i].AddQuad();
+            }
         }
 
         private void CreateMap(TileStyle[] mapTiles)
