@@ -5,6 +5,7 @@ using UnityEngine.Events;
 using UnityEngine.UI;
 using Xunit;
 using Zenrovan;
+using Zenrovan.Audio;
 using Zenrovan.Behavioural;
 using Zenrovan.Behavioural.UtilityMachine;
 using Zenrovan.FauxPhysics;
@@ -425,6 +426,12 @@ namespace Game.Tests
                 flash.SetCurve("", typeof(Image), "m_Color.a", AnimationCurve.Linear(0, 1, 1, 0));
                 Set(m, "limiterClip", flash);
             }).GetComponent<Slider>();
+            Text rpm = Spawn<MotorDisplay>(m =>
+            {
+                Set(m, "targetMotor", car.GetComponent<Motor>());
+                Set(m, "rpmDisplay", m.GetComponent<Text>());
+                Set(m, "unitMultiplier", 1000f);
+            }).GetComponent<Text>();
             Transform rolling = Spawn<RollingWheel>(r => Set(r, "wheelCollider", wheels[0])).transform;
             Transform mesh = Spawn<WheelMovement>(parent: car.transform).transform;
             var emits = new List<bool>();
@@ -447,6 +454,7 @@ namespace Game.Tests
             car.Accelerate(1);
             Step();
             Assert.Equal(1f, slider.value, 3);
+            Assert.Equal("1990.00rpm", rpm.text);
             Assert.True(slider.GetComponent<Animation>().IsPlaying("Limiter"));
             Assert.NotEqual(Quaternion.identity, mesh.localRotation);
             Assert.True(new Vector3(0, -0.3f, 0) == rolling.position);
@@ -668,6 +676,50 @@ namespace Game.Tests
             StandIn.Run(0.5f);
             Assert.Equal(0, health.HealthAmount);
             Assert.Equal(1, depleted);
+        }
+
+        [Fact]
+        public void H10_DamagersHurtHealthInRangeWithCooldown()
+        {
+            DataDictionary attack = ScriptableObject.CreateInstance<DataDictionary>();
+            attack.Initialize(new Dictionary<string, object> { { "AnimatorTrigger", "Bite" }, { "Damage", 30 }, { "Range", 2f }, { "AttackRate", 1f }, { "DamageDelay", 0.2f } });
+            AudioCollection sounds = ScriptableObject.CreateInstance<AudioCollection>();
+            Set(sounds, "audios", new[] { AudioClip.Create("Hit", 4410, 1, 44100, false) });
+            Set(sounds, "setting", ScriptableObject.CreateInstance<AudioSetting>());
+            Health near = Spawn<Health>(h => h.gameObject.AddComponent<BoxCollider>());
+            Health far = Spawn<Health>(h => { h.transform.position = new Vector3(0, 0, 5); h.gameObject.AddComponent<BoxCollider>(); });
+            int damaged = 0;
+            Damager biter = Spawn<Damager>(d =>
+            {
+                d.transform.position = new Vector3(0, 0, 1);
+                Set(d, "attackData", attack);
+                d.onDamage += () => damaged++;
+            });
+            biter.OurTarget = new Target(far.transform);
+            StandIn.Run(1.5f);
+            Assert.Equal(100, far.HealthAmount);
+            biter.OurTarget = new Target(near.transform);
+            StandIn.Run(0.1f);
+            Assert.Equal(100, near.HealthAmount);
+            StandIn.Run(0.3f);
+            Assert.Equal(70, near.HealthAmount);
+            StandIn.Run(0.5f);
+            Assert.Equal(70, near.HealthAmount);
+            StandIn.Run(0.7f);
+            Assert.Equal((40, 2), (near.HealthAmount, damaged));
+
+            AreaDamager blast = Spawn<AreaDamager>(d =>
+            {
+                Set(d, "attackData", attack);
+                Set(d, "attackSounds", sounds);
+                Set(d, "particleEffect", d.gameObject.AddComponent<ParticleSystem>());
+                Set(d, "damageMask", (LayerMask)~0);
+                Set(d, "damageRadius", 1.5f);
+            });
+            blast.Attack();
+            StandIn.Run(0.3f);
+            Assert.Equal((10, 100), (near.HealthAmount, far.HealthAmount));
+            Assert.True(blast.GetComponent<ParticleSystem>().isPlaying);
         }
     }
 }
