@@ -73,6 +73,7 @@ namespace UnityEngine
             OpenedURLs.Clear();
             Screenshots.Clear();
             QuitRequests = 0;
+            Application.systemLanguage = SystemLanguage.English;
             Application.persistentDataPath = persistentDataPath ?? Application.defaultDataPath;
             PlayerPrefs.Load();
         }
@@ -162,6 +163,11 @@ namespace UnityEngine
         public static void SetDeviceOrientation(DeviceOrientation orientation)
         {
             Input.deviceOrientation = orientation;
+        }
+
+        public static void SetSystemLanguage(SystemLanguage language)
+        {
+            Application.systemLanguage = language;
         }
 
         public static void ConnectGamepad(bool connected)
