@@ -5,6 +5,7 @@ using System.Collections;
 using System.Collections.Generic;
 using System.Linq;
 using UnityEngine;
+using UnityEngine.EventSystems;
 using UnityEngine.SceneManagement;
 using Zenrovan;
 using Zenrovan.Audio;
@@ -46,8 +47,10 @@ public static class Program
         SceneControls scenes = ScriptableObject.CreateInstance<SceneControls>();
         StandIn.SetField(scenes, "scenes", new[] { data });
         GlobalEvent finishLevel = ScriptableObject.CreateInstance<GlobalEvent>();
-        StandIn.RegisterScene(data.name, () =>
+        PuzzleLevel puzzle = null;
+        PuzzleLevel.Register(2, built =>
         {
+            puzzle = built;
             GameObject level = new GameObject("Level");
             StandIn.SetField(level.AddComponent<SceneBuilder>(), "sceneName", data.name);
             LevelUnlocker unlocker = level.AddComponent<LevelUnlocker>();
@@ -70,10 +73,40 @@ public static class Program
         Console.WriteLine("LevelLoader.LoadLevel(\"C1Level1\"); unlocked level before: " + LevelUnlocker.GetUnlockedLevel());
         loader.LoadLevel(data.name);
         StandIn.Run(1f);
+        PlayPuzzle(puzzle);
 
         finishLevel.InvokeGlobal();
         Console.WriteLine("Level finished: UnlockedLevel = " + PlayerPrefs.GetInt("UnlockedLevel") + ", achievements reported: "
             + (StandIn.Achievements.Count == 0 ? "none" : string.Join(", ", StandIn.Achievements.Select(a => a.id))));
+    }
+
+    /// <summary>Clicks the block button, drags the block onto its solution, releases it, then asks for a hint.</summary>
+    private static void PlayPuzzle(PuzzleLevel level)
+    {
+        new GameObject("NotificationManager").AddComponent<NotificationManager>();
+        CursorController cursor = Singleton<CursorController>.Instance;
+        StandIn.SetMousePosition(level.Placeholder.position);
+        StandIn.SetButton("Fire1", true);
+        ExecuteEvents.Execute(level.Button.gameObject, new PointerEventData(EventSystem.current), ExecuteEvents.pointerDownHandler);
+        BlockController block = BlockController.AllBlockControllers.Last();
+        string result = "none";
+        block.matchTarget.onMatch.AddListener(() => result = "onMatch");
+        block.matchTarget.onMismatch.AddListener(() => result = "onMismatch");
+        Console.WriteLine("Puzzle: the block button spawned " + block.name + ", selected: " + block.IsSelected + "; stock left " + level.Inventory.GetCount(level.Block));
+        for (int i = 1; i <= 10; i++)
+        {
+            StandIn.SetMousePosition(Vector3.Lerp(level.Placeholder.position, level.Camera.WorldToScreenPoint(PuzzleLevel.Slots[0]), i / 10f));
+            StandIn.Frame();
+        }
+        Console.WriteLine("Puzzle: dragged onto the slot: the block at " + block.transform.position + ", its mirror at " + block.MirrorTransform.transform.position);
+        StandIn.SetButton("Fire1", false);
+        StandIn.Run(3.5f);
+        Console.WriteLine("Puzzle: released: match result " + result + ", selected: " + block.IsSelected + "; stock left " + level.Inventory.GetCount(level.Block));
+        level.Hints.CheckNextHint();
+        StandIn.Run(2f);
+        BlockController ghost = BlockController.AllBlockControllers.Last();
+        Console.WriteLine("Puzzle: a hint placed a ghost block (" + ghost.IsHint() + ") at " + ghost.transform.position + "; saved hints: "
+            + GameSaveManager.Instance.GetInt("AvailableHints", 3) + "; gamepad in use: " + CursorController.UsingController + ", " + cursor.name + " up");
     }
 
     private static GlobalEvent Announce(string name)

@@ -7,7 +7,7 @@ using UnityEngine.Serialization;
 using UnityEngine.UI;
 using UnityEngine.EventSystems;
 
-public class BlockButtonController : Selectable, IConfirmButtonHandler
+public class BlockButtonController : UnityEngine.UI.Selectable, IConfirmButtonHandler
 {
     private static int currentIndex = 0;
     private static List<BlockButtonController> controllers = new List<BlockButtonController>();

@@ -5,13 +5,13 @@ using Zenrovan;
 
 public class IAPManager : IStoreListener
 {
-	public const string Wheel1Chapter34ProductID = "com.galbeto.samsara.wheel1.chapter_3_4";
-	public const string Wheel1Chapter56ProductID = "com.galbeto.samsara.wheel1.chapter_5_6";
-	public const string Wheel1Chapter78ProductID = "com.galbeto.samsara.wheel1.chapter_7_8";
-	public const string Wheel1Chapter9ProductID = "com.galbeto.samsara.wheel1.chapter_9";
-	public const string Wheel1Chapter56789ProductID = "com.galbeto.samsara.wheel1.chapter_5_6_7_8_9";
-	public const string Wheel1Chapter789ProductID = "com.galbeto.samsara.wheel1.chapter_7_8_9";
-	public const string Hints10ProductID = "com.galbeto.samsara.hints10";
+	public const string Wheel1Chapter34ProductID = "com.marker.samsara.wheel1.chapter_3_4";
+	public const string Wheel1Chapter56ProductID = "com.marker.samsara.wheel1.chapter_5_6";
+	public const string Wheel1Chapter78ProductID = "com.marker.samsara.wheel1.chapter_7_8";
+	public const string Wheel1Chapter9ProductID = "com.marker.samsara.wheel1.chapter_9";
+	public const string Wheel1Chapter56789ProductID = "com.marker.samsara.wheel1.chapter_5_6_7_8_9";
+	public const string Wheel1Chapter789ProductID = "com.marker.samsara.wheel1.chapter_7_8_9";
+	public const string Hints10ProductID = "com.marker.samsara.hints10";
 	public const string Wheel1Chapter3456789ProductID = "com.marker.samsara.wheel1.chapter_3_4_5_6_7_8_9";
 	public const string Wheel1Chapter3456789ProductIDiOS = "com.marker.samsara.wheel1.chapter_3_4_5_6_7_8_9_unlock";
 	public const string PurchasedLevelPrefsKey = "PurchasedLevel";

@@ -21,6 +21,7 @@ public class IAPStoreButton : MonoBehaviour, IConfirmButtonHandler, IDismissButt
 	{
 		Purchase = 0, 
 		Restore = 1,
+		ProductInfo = 2,
 	}
 	
 	public string productId;
@@ -121,7 +122,6 @@ public class IAPStoreButton : MonoBehaviour, IConfirmButtonHandler, IDismissButt
                     }
                 };
                 NotificationManager.loadAd(100);
-                NotificationManager.instance.OnShowAdSuccess("100");
             }
             else
             {

@@ -13,6 +13,7 @@ using System.Text;
 using System.Collections;
 using System.Collections.Generic;
 using UnityEngine.SceneManagement;
+using Selectable = UnityEngine.UI.Selectable;
 
 public class IAPUIController : MonoBehaviour
 {
@@ -151,6 +152,11 @@ public class IAPUIController : MonoBehaviour
         this.purchaseCompleteCallback = onPurchaseCompleteCallback;
         chapterUnlockMenu.SetActive(true);
         LoadButtons();
+    }
+
+    public void ShowHintsMenu()
+    {
+        ShowHintsMenu(null);
     }
 
     public void ShowHintsMenu(Action onPurchaseCompleteCallback)

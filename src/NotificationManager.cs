@@ -34,18 +34,41 @@ public class NotificationManager : MonoBehaviour
 
     void Start()
     {
-
+#if UNITY_ANDROID && !UNITY_EDITOR
+        notificationService = new NotificationServiceAndroid();
+#else
+        notificationService = new NotificationServiceEditor();
+#endif
+        LocalizationManager localization = Zenrovan.Singleton<LocalizationManager>.Instance;
+        title = localization.GetLocalizedString(NotificationTitleStringID);
+        body1 = localization.GetLocalizedString(NotificationBody1StringID);
+        body2 = localization.GetLocalizedString(NotificationBody2StringID);
+        body3 = localization.GetLocalizedString(NotificationBody3StringID);
+        ClearNotifications();
     }
 
     #region notification
 
     private void ClearNotifications()
     {
+        notificationService.ClearLocalNotifications();
+        notificationService.RemoveLocalNotification(NotificationId1);
+        notificationService.RemoveLocalNotification(NotificationId2);
+        notificationService.RemoveLocalNotification(NotificationId3);
     }
 
     private void OnApplicationPause(bool pauseStatus)
     {
-
+        if (pauseStatus)
+        {
+            notificationService.ScheduleLocalNotification(NotificationId1, DateTime.Now.AddDays(1), title, body1);
+            notificationService.ScheduleLocalNotification(NotificationId2, DateTime.Now.AddDays(3), title, body2);
+            notificationService.ScheduleLocalNotification(NotificationId3, DateTime.Now.AddDays(7), title, body3);
+        }
+        else
+        {
+            ClearNotifications();
+        }
     }
 
 
@@ -179,6 +202,11 @@ public class NotificationManager : MonoBehaviour
 
     public void OnBannerClosed(string adId)
     {
+    }
+
+    public static void loadAd(AD_TYPE adType)
+    {
+        loadAd((int)adType);
     }
 
     public static void loadAd(int adId)

@@ -1074,7 +1074,7 @@ namespace Zenrovan
         /// <param name="direction">The direction to travel</param>
         /// <param name="fromTransform">From the given transform</param>
         /// <returns>The next block in the specified direction</returns>
-        public static GameObject GetNextBlock(MoveDirection direction, Transform fromTransform)
+        public static GameObject GetNextBlock(MoveDirection direction, Transform fromTransform = null)
         {
             GameObject goToReturn = null;
             float positionValue = 0;

@@ -168,7 +168,7 @@ namespace Zenrovan
             blockController.BlockRenderer.sortingLayerName = "Block";
             blockController.BlockRenderer.sortingOrder = UnselectedSortingOrder;
 
-            if (blockController.BlockType == BlockController.BlockEnumType.Left && mirrorRBody != null)
+            if (blockController.BlockType == BlockController.BlockBehaviour.Mirrored && mirrorRBody != null)
             {
                 mirrorRBody.isKinematic = false;
             }

@@ -248,6 +248,42 @@ namespace Zenrovan
         }
 
         /// <summary>
+        /// If the object is a T, given out as one
+        /// </summary>
+        public static bool TryCast<T>(this object obj, out T result)
+        {
+            result = obj is T ? (T)obj : default(T);
+            return obj is T;
+        }
+
+        /// <summary>
+        /// The names from below the root down to the transform, as Transform.Find takes them
+        /// </summary>
+        public static string GetPath(this Transform transform, Transform root)
+        {
+            if (transform == root)
+            {
+                return "";
+            }
+            string path = transform.name;
+            for (Transform parent = transform.parent; parent != null && parent != root; parent = parent.parent)
+            {
+                path = parent.name + "/" + path;
+            }
+            return path;
+        }
+
+        /// <summary>
+        /// The force of a 2D hit on the body: the relative speed times the lighter of its mass and
+        /// the other body's, when one is given
+        /// </summary>
+        public static float GetForce(this Collision2D collision, Rigidbody2D body, Rigidbody2D other)
+        {
+            float mass = other != null ? Mathf.Min(body.mass, other.mass) : body.mass;
+            return collision.relativeVelocity.magnitude * mass;
+        }
+
+        /// <summary>
         /// The screen orientation that matches the device orientation, or the current one when the
         /// device lies flat or is unknown
         /// </summary>

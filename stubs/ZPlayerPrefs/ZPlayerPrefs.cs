@@ -9,7 +9,8 @@ public static class ZPlayerPrefs
         PlayerPrefs.SetInt(key, value);
     }
 
-    public static int GetInt(string key, int defaultValue = 0)
+    /// <summary>decrypt: whether the stored value is read as encrypted; here nothing is.</summary>
+    public static int GetInt(string key, int defaultValue = 0, bool decrypt = true)
     {
         return PlayerPrefs.GetInt(key, defaultValue);
     }

@@ -72,6 +72,9 @@ namespace Zenrovan.AnalyticData
 
         public void Send()
         {
+            if (this.addSceneName)
+                this.data[NAME_KEY] = this.sceneControls.CurrentScene.Name;
+            this.MonitorResult(Analytics.CustomEvent(this.name, this.data));
         }
 
         private void MonitorResult(AnalyticsResult result)

@@ -42,6 +42,11 @@ namespace Zenrovan.AnalyticData
             this.SetData((object) value);
         }
 
+        public void Increment()
+        {
+            this.Increment(1);
+        }
+
         public void Increment(int amount)
         {
             for (int index = 0; index < this.analyticsManagers.Length; ++index)

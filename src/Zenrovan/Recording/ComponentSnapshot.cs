@@ -49,9 +49,15 @@ namespace Zenrovan.Recording
 			}
 		}
 
+		/// <summary>
+		/// If a snapshot is held that has not been rewound to yet
+		/// </summary>
+		public bool Recording { get; private set; }
+
 		// Save states
 		public void Record() 
 		{
+			Recording = true;
 			for (int i = 0; i < snapshotStates.Length; ++i) 
 			{
 				snapshotStates[i].CreateSnapshot();
@@ -61,6 +67,7 @@ namespace Zenrovan.Recording
 		// Revert to states
 		public void Rewind() 
 		{
+			Recording = false;
 			for (int i = 0; i < snapshotStates.Length; ++i) 
 			{
 				snapshotStates[i].LoadSnapshot();

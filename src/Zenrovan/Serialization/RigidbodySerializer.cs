@@ -24,6 +24,20 @@ namespace Zenrovan.Serialization {
 		public float velocity;
 		public Float3 angularVelocity;
 
+		/// <summary>
+		/// Reads the values from the rigidbody, its velocity as its speed
+		/// </summary>
+		public RigidbodySerializer (Rigidbody rigidbody) {
+			drag = rigidbody.drag;
+			angularDrag = rigidbody.angularDrag;
+			useGravity = rigidbody.useGravity;
+			isKinematic = rigidbody.isKinematic;
+			freezeRotation = rigidbody.freezeRotation;
+			constraints = rigidbody.constraints;
+			velocity = rigidbody.velocity.magnitude;
+			angularVelocity = new Float3 (rigidbody.angularVelocity);
+		}
+
 		public override void Apply<T> (T obj) {
 			if (obj.TryCast (out Rigidbody rigidbody)) {
 				rigidbody.drag = drag;

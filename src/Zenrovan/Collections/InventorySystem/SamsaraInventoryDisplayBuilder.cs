@@ -4,6 +4,8 @@ using UnityEngine.UI;
 
 namespace Zenrovan.Collections.InventorySystem
 {
+    using Navigation = UnityEngine.UI.Navigation;
+    using Selectable = UnityEngine.UI.Selectable;
 
     public class SamsaraInventoryDisplayBuilder : MonoBehaviour
     {
