@@ -5,7 +5,6 @@ using System.Collections;
 using System.Collections.Generic;
 using System.Linq;
 using UnityEngine;
-using UnityEngine.EventSystems;
 using UnityEngine.SceneManagement;
 using Zenrovan;
 using Zenrovan.Audio;
@@ -85,28 +84,22 @@ public static class Program
     {
         new GameObject("NotificationManager").AddComponent<NotificationManager>();
         CursorController cursor = Singleton<CursorController>.Instance;
-        StandIn.SetMousePosition(level.Placeholder.position);
-        StandIn.SetButton("Fire1", true);
-        ExecuteEvents.Execute(level.Button.gameObject, new PointerEventData(EventSystem.current), ExecuteEvents.pointerDownHandler);
-        BlockController block = BlockController.AllBlockControllers.Last();
+        BlockController block = level.PressButton();
         string result = "none";
         block.matchTarget.onMatch.AddListener(() => result = "onMatch");
         block.matchTarget.onMismatch.AddListener(() => result = "onMismatch");
         Console.WriteLine("Puzzle: the block button spawned " + block.name + ", selected: " + block.IsSelected + "; stock left " + level.Inventory.GetCount(level.Block));
-        for (int i = 1; i <= 10; i++)
-        {
-            StandIn.SetMousePosition(Vector3.Lerp(level.Placeholder.position, level.Camera.WorldToScreenPoint(PuzzleLevel.Slots[0]), i / 10f));
-            StandIn.Frame();
-        }
+        level.DragTo(PuzzleLevel.Slots[0], 10);
         Console.WriteLine("Puzzle: dragged onto the slot: the block at " + block.transform.position + ", its mirror at " + block.MirrorTransform.transform.position);
-        StandIn.SetButton("Fire1", false);
-        StandIn.Run(3.5f);
+        level.Release();
         Console.WriteLine("Puzzle: released: match result " + result + ", selected: " + block.IsSelected + "; stock left " + level.Inventory.GetCount(level.Block));
         level.Hints.CheckNextHint();
         StandIn.Run(2f);
-        BlockController ghost = BlockController.AllBlockControllers.Last();
-        Console.WriteLine("Puzzle: a hint placed a ghost block (" + ghost.IsHint() + ") at " + ghost.transform.position + "; saved hints: "
-            + GameSaveManager.Instance.GetInt("AvailableHints", 3) + "; gamepad in use: " + CursorController.UsingController + ", " + cursor.name + " up");
+        BlockController ghost = BlockController.AllBlockControllers.LastOrDefault(b => b.IsHint());
+        Console.WriteLine(ghost != null ? "Puzzle: a hint placed a ghost block at " + ghost.transform.position
+            : "Puzzle: no hints left: the hints store opened with " + level.Store.GetComponentsInChildren<IAPStoreButton>().Length / 2 + " offers");
+        Console.WriteLine("Puzzle: saved hints: " + GameSaveManager.Instance.GetInt("AvailableHints", 3) + "; gamepad in use: " + CursorController.UsingController
+            + " (" + cursor.name + ")");
     }
 
     private static GlobalEvent Announce(string name)

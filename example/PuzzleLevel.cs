@@ -45,6 +45,33 @@ public class PuzzleLevel
         StandIn.RegisterScene(Scene, () => built(Build(stock)));
     }
 
+    /// <summary>The host's input: presses the pointer on the block button; the newest block, the one it spawned when it had stock.</summary>
+    public BlockController PressButton()
+    {
+        StandIn.SetMousePosition(Placeholder.position);
+        StandIn.SetButton("Fire1", true);
+        ExecuteEvents.Execute(Button.gameObject, new PointerEventData(EventSystem.current), ExecuteEvents.pointerDownHandler);
+        return BlockController.AllBlockControllers.LastOrDefault();
+    }
+
+    /// <summary>The host's input: moves the held pointer to the world point over the frames.</summary>
+    public void DragTo(Vector3 world, int frames = 1)
+    {
+        Vector3 from = Input.mousePosition;
+        for (int i = 1; i <= frames; i++)
+        {
+            StandIn.SetMousePosition(Vector3.Lerp(from, Camera.WorldToScreenPoint(world), (float)i / frames));
+            StandIn.Frame();
+        }
+    }
+
+    /// <summary>The host's input: lets go of the pointer, then waits out the block's deselect timer.</summary>
+    public void Release()
+    {
+        StandIn.SetButton("Fire1", false);
+        StandIn.Run(3.5f);
+    }
+
     private static PuzzleLevel Build(int stock)
     {
         PuzzleLevel level = new PuzzleLevel();
@@ -63,7 +90,7 @@ public class PuzzleLevel
         level.Tutorial = Asset<TutorialData>(("onTutorialStepChange", Asset<GlobalEvent>()),
             ("tutorialSteps", Enumerable.Range(0, 27).Select(i => new TutorialData.TutorialStep()).ToArray()));
         level.Inventory = Asset<Inventory>();
-        GameObject block = BlockPrefab(level, sounds);
+        GameObject block = BlockPrefab(level, sounds, setting);
         level.Block = Asset<PrefabConnection>(("prefab", block));
         StandIn.SetField(block.GetComponent<BlockController>(), "prefabConnection", level.Block);
 
@@ -103,7 +130,7 @@ public class PuzzleLevel
         return level;
     }
 
-    private static GameObject BlockPrefab(PuzzleLevel level, AudioCollection sounds)
+    private static GameObject BlockPrefab(PuzzleLevel level, AudioCollection sounds, AudioSetting setting)
     {
         GameObject prefab = StandIn.Prefab("Block");
         SpriteRenderer sprite = Child(prefab, "Sprite").AddComponent<SpriteRenderer>();
@@ -137,12 +164,12 @@ public class PuzzleLevel
         StandIn.SetField(selected, "circleUiControl", Child(prefab, "Circle"));
         BlockHintState hinted = new BlockHintState();
         StandIn.SetField(hinted, "hintSprite", hint);
-        DotweenRotation Turn(float degrees) => Asset<DotweenRotation>(("degrees", degrees), ("axis", Vector3.forward));
+        DotweenRotation Turn(float degrees) => Asset<DotweenRotation>(("degrees", degrees), ("axis", Vector3.forward), ("snapAngle", 90f), ("duration", 0.25f));
         BlockController block = Add<BlockController>(prefab, ("blockType", BlockController.BlockBehaviour.Mirrored), ("dissolveAudio", sounds),
             ("destroyeAudio", sounds), ("inventory", level.Inventory), ("missplacementAnalytics", Counter("Missplacements", level.Analytics)),
             ("rotationsAnalytics", Counter("Rotations", level.Analytics)), ("originalErrorState", error), ("blockRenderer", sprite),
             ("mirroredRenderer", mirror.AddComponent<SpriteRenderer>()), ("mirrorTransform", mirroring), ("userInput", Asset<CrossPlatformUserInput>()),
-            ("uiControlTransform", control.transform), ("rotateClockwise", Turn(-90)), ("rotateAntiClockwise", Turn(90)), ("collisionSounds", sounds),
+            ("uiControlTransform", control.transform), ("rotateClockwise", Turn(-90)), ("rotateAntiClockwise", Turn(90)), ("collisionSounds", sounds), ("collisionAudioSetting", setting),
             ("blockSelectedState", selected), ("blockHintState", hinted));
         MatchTarget match = Add<MatchTarget>(prefab, ("matchID", 1), ("needExactMatch", true));
         RewindPosition rewind = Add<RewindPosition>(prefab, ("duration", 0.5f));

@@ -1,0 +1,373 @@
+// Jobs D1-D6 and D9's TutorialData: spawning blocks from their buttons, dragging and snapping, the block rules,
+// gamepad play, match targets, rewind and the tutorial steps, on the puzzle level that the start plays.
+using System.Collections.Generic;
+using System.Linq;
+using UnityEngine;
+using UnityEngine.EventSystems;
+using UnityEngine.SceneManagement;
+using Xunit;
+using Zenrovan;
+using Zenrovan.Collections.InventorySystem;
+using Zenrovan.Events;
+using Zenrovan.Recording;
+
+namespace Game.Tests
+{
+    /// <summary>A test on the puzzle level's scene, loaded as a new program would (no blocks or buttons from before).</summary>
+    public abstract class PuzzleTest : EngineTest
+    {
+        protected PuzzleLevel Load(int stock)
+        {
+            BlockController.AllBlockControllers.Clear();
+            BlockButtonController.AllControllers.Clear();
+            CursorController.UsingController = false;
+            typeof(IAPManager).GetField("instance", System.Reflection.BindingFlags.Static | System.Reflection.BindingFlags.NonPublic).SetValue(null, null);
+            PuzzleLevel level = null;
+            PuzzleLevel.Register(stock, built => level = built);
+            SceneManager.LoadScene(PuzzleLevel.Scene);
+            StandIn.Frame();
+            return level;
+        }
+
+        /// <summary>Presses and lets go of a gamepad button, a frame each.</summary>
+        protected static void Pad(string action)
+        {
+            StandIn.SetGamepadButton(action, true);
+            StandIn.Frame();
+            StandIn.SetGamepadButton(action, false);
+            StandIn.Frame();
+        }
+
+        protected static GameObject Selected
+        {
+            get { return EventSystem.current.currentSelectedGameObject; }
+        }
+
+        /// <summary>Records what a global event carries.</summary>
+        protected class Heard : IZenrovanEvent
+        {
+            public readonly List<object> values = new List<object>();
+
+            public Heard(GlobalEvent globalEvent)
+            {
+                GlobalEvent.RegisterHandler(this, globalEvent);
+            }
+
+            public Object Owner
+            {
+                get { return null; }
+            }
+
+            public void InvokeEvent()
+            {
+                values.Add(null);
+            }
+
+            public void InvokeEvent(object value)
+            {
+                values.Add(value);
+            }
+        }
+    }
+
+    public class BlockPuzzleTests : PuzzleTest
+    {
+        [Fact]
+        public void D1_SpawnBlockFromButton()
+        {
+            PuzzleLevel level = Load(1);
+            BlockButtonController button = level.Button;
+            Assert.True(!button.IsEmpty() && button.transform.Find("Card").gameObject.activeSelf);
+            Assert.Same(level.Block.Prefab, button.Spawner.Prefab);
+
+            BlockController block = level.PressButton();
+            Assert.True(block.IsSelected && block.GetComponent<Rigidbody2D>().isKinematic);
+            Assert.Same(block.gameObject, Selected);
+            Assert.Equal(0, level.Inventory.GetCount(level.Block));
+            Assert.True(button.IsEmpty() && !button.transform.Find("Card").gameObject.activeSelf);
+            level.DragTo(new Vector3(-4, 5, 0));
+            Assert.True(new Vector3(-4, 5, 0) == block.transform.position);
+
+            // With no stock the button blocks the pointer, and a gamepad confirm does nothing
+            ExecuteEvents.Execute<IConfirmButtonHandler>(button.gameObject, null, (h, e) => h.OnConfirmButton(e));
+            Assert.Single(BlockController.AllBlockControllers);
+        }
+
+        [Fact]
+        public void D1_InventoryCountsAndEmptyClearsTheButtons()
+        {
+            PuzzleLevel level = Load(2);
+            level.Inventory.RemoveItem(level.Block);
+            level.Inventory.RemoveItem(level.Block);
+            level.Inventory.RemoveItem(level.Block);
+            Assert.Equal(0, level.Inventory.GetCount(level.Block));
+            Assert.True(level.Button.IsEmpty());
+            level.Inventory.AddItem(level.Block);
+            Assert.False(level.Button.IsEmpty());
+            Assert.Single(level.Inventory.Items);
+
+            level.Inventory.Empty();
+            StandIn.Frame();
+            Assert.Empty(level.Inventory.Items);
+            Assert.Equal(0, level.Placeholder.childCount);
+        }
+
+        [Fact]
+        public void D2_DragAndSnap()
+        {
+            PuzzleLevel level = Load(1);
+            BlockController block = level.PressButton();
+            level.DragTo(PuzzleLevel.Slots[0] + new Vector3(0.4f, 0.3f, 0), 5);
+            Assert.True(PuzzleLevel.Slots[0] == block.transform.position);
+            Assert.True(new Vector3(1, -1.13f, 0) == block.MirrorTransform.transform.position);
+
+            StandIn.SetButton("Fire1", false);
+            StandIn.Frame();
+            Assert.True(block.IsSelected);
+            StandIn.Run(3.5f);
+            Assert.False(block.IsSelected || block.GetComponent<Rigidbody2D>().isKinematic || block.MirrorTransform.enabled);
+            Assert.True(PuzzleLevel.Slots[0] == block.transform.position);
+        }
+
+        [Fact]
+        public void D3_BlockRulesAfterRelease()
+        {
+            PuzzleLevel level = Load(3);
+            BlockController placed = level.PressButton();
+            level.DragTo(PuzzleLevel.Slots[0]);
+            level.Release();
+            Assert.True(placed != null && !placed.IsSelected);
+
+            // A block released onto a taken slot goes back to its button, and its item back to the inventory
+            BlockController overlapping = level.PressButton();
+            level.DragTo(PuzzleLevel.Slots[0]);
+            level.Release();
+            StandIn.Run(1f);
+            Assert.True(overlapping == null);
+            Assert.Equal(2, level.Inventory.GetCount(level.Block));
+            Assert.Equal(1, level.Analytics.GetData<int>("Missplacements"));
+
+            // A block released off the slots is dismissed too
+            BlockController loose = level.PressButton();
+            level.DragTo(new Vector3(-5, 5.13f, 0));
+            level.Release();
+            StandIn.Run(1f);
+            Assert.True(loose == null);
+
+            // A hit on another block plays a sound by its force
+            Collider2D other = new GameObject("Other").AddComponent<BoxCollider2D>();
+            placed.SendMessage("OnCollisionEnter2D", new Collision2D(other, placed.GetComponent<Collider2D>(), new Vector2(0, 5)));
+            Assert.Contains(Object.FindObjectsOfType<AudioSource>(), s => s.isPlaying && s.volume == 0.5f);
+
+            // Settled off the grid (an even column), a block dissolves; destroying it returns its item
+            placed.transform.position = new Vector3(2, 1.13f, 0);
+            StandIn.Run(0.5f);
+            Assert.True(placed.GetComponent<Animator>().GetBool("Dissolve"));
+            placed.TryDestroy();
+            StandIn.Frame();
+            Assert.Equal(3, level.Inventory.GetCount(level.Block));
+        }
+
+        [Fact]
+        public void D4_GamepadPlay()
+        {
+            PuzzleLevel level = Load(3);
+            StandIn.ConnectGamepad(true);
+            Assert.NotNull(Singleton<CursorController>.Instance);
+            EventSystem.current.SetSelectedGameObject(level.Button.gameObject);
+            Pad("ButtonA");
+            BlockController block = Selected.GetComponent<BlockController>();
+            Assert.True(CursorController.UsingController && block.IsSelected);
+            Assert.True(new Vector3(9, 7.13f, 0) == block.transform.position);
+
+            Pad("Left");
+            Pad("Down");
+            Pad("Down");
+            Pad("Down");
+            Assert.True(new Vector3(7, 1.13f, 0) == block.transform.position);
+            Pad("Down");
+            Assert.True(new Vector3(7, -1.13f, 0) == block.transform.position);
+            Pad("Up");
+            Pad("RightShoulderPad");
+            StandIn.Run(0.5f);
+            Assert.Equal(270f, block.transform.eulerAngles.z, 2);
+            Assert.Equal(1, level.Analytics.GetData<int>("Rotations"));
+
+            int mismatches = 0;
+            block.matchTarget.onMismatch.AddListener(() => mismatches++);
+            Pad("ButtonA");
+            Assert.False(block.IsSelected);
+            Assert.Equal(1, mismatches);
+
+            // From the button, left goes to the block; from the block, right finds no block and goes back to the button
+            block.GetComponent<Animator>().SetBool("Showing", true);
+            EventSystem.current.SetSelectedGameObject(level.Button.gameObject);
+            Pad("Left");
+            Assert.Same(block.gameObject, Selected);
+            Pad("Right");
+            Assert.Same(level.Button.gameObject, Selected);
+
+            // Swap replaces the held block with the next button's at the same place
+            Pad("ButtonA");
+            BlockController held = Selected.GetComponent<BlockController>();
+            Pad("Left");
+            Pad("ButtonX");
+            BlockController swapped = Selected.GetComponent<BlockController>();
+            Assert.True(held == null && swapped.IsSelected && new Vector3(7, 7.13f, 0) == swapped.transform.position);
+            Assert.Equal(1, level.Inventory.GetCount(level.Block));
+
+            // Dismiss sends it back to its button and selects the next shown block; drop lets a held block go
+            Pad("ButtonB");
+            StandIn.Run(1f);
+            Assert.True(swapped == null);
+            Assert.Same(block.gameObject, Selected);
+            Pad("ButtonA");
+            Assert.True(block.IsSelected);
+            Pad("RightStick");
+            Assert.False(block.IsSelected);
+        }
+
+        [Fact]
+        public void D4_CutsceneAndStoreTakeTheGamepad()
+        {
+            PuzzleLevel level = Load(1);
+            StandIn.ConnectGamepad(true);
+            CursorController cursor = Singleton<CursorController>.Instance;
+            EventSystem.current.SetSelectedGameObject(level.Button.gameObject);
+            int cutsceneA = 0, handlerA = 0;
+            CutSceneController cutscene = Spawn<CutSceneController>(c => c.OnButtonA = Event(() => cutsceneA++));
+            Spawn<ControllerButtonEventsHandler>(h => h.OnButtonA = Event(() => handlerA++));
+            StandIn.Frame();
+            Pad("ButtonA");
+            Assert.Equal((1, 1), (cutsceneA, handlerA));
+            Assert.Empty(BlockController.AllBlockControllers);
+
+            cutscene.gameObject.SetActive(false);
+            cursor.EnterIAP();
+            Pad("ButtonA");
+            BlockController block = Selected.GetComponent<BlockController>();
+            Pad("RightShoulderPad");
+            StandIn.Run(0.5f);
+            Assert.Equal(0f, block.transform.eulerAngles.z);
+            cursor.ExitIAP();
+            Pad("RightShoulderPad");
+            StandIn.Run(0.5f);
+            Assert.Equal(270f, block.transform.eulerAngles.z, 2);
+        }
+
+        [Fact]
+        public void D5_MatchTargets()
+        {
+            PuzzleLevel level = Load(1);
+            BlockController block = level.PressButton();
+            MatchTarget match = block.matchTarget;
+            List<string> heard = new List<string>();
+            match.onMatch.AddListener(() => heard.Add("match"));
+            match.onMismatch.AddListener(() => heard.Add("mismatch"));
+            match.onExactMatch.AddListener(() => heard.Add("exact"));
+            match.onMatchRotation.AddListener(() => heard.Add("rotation"));
+            match.onRotationMismatch.AddListener(() => heard.Add("rotation mismatch"));
+
+            level.DragTo(PuzzleLevel.Slots[1]);
+            match.CheckPosition();
+            Assert.Equal(new[] { "mismatch" }, heard);
+            level.DragTo(PuzzleLevel.Slots[0]);
+            match.CheckPosition();
+            Assert.Equal(new[] { "mismatch", "exact", "match" }, heard.Distinct());
+
+            heard.Clear();
+            match.CheckRotation();
+            StandIn.Run(0.3f);
+            block.RotateBlock(true);
+            StandIn.Run(0.3f);
+            match.CheckRotation();
+            StandIn.Run(0.3f);
+            Assert.Equal(new[] { "rotation", "rotation mismatch" }, heard.Where(h => h.StartsWith("rotation")));
+
+            level.Solution.HideMatchTarget(2);
+            Assert.True(level.Solution.gameObject.activeSelf);
+            level.Solution.HideMatchTarget(1);
+            Assert.False(level.Solution.gameObject.activeSelf);
+            level.Solution.ShowMatchTarget(1);
+            Assert.True(level.Solution.gameObject.activeSelf);
+
+            // The tutorial's release sends the block back and undoes its step
+            match.tutorialData = level.Tutorial;
+            match.tutorialID = 11;
+            level.Tutorial.CompleteTutorialUpTo(11);
+            match.TutorialOnRelease();
+            StandIn.Run(1f);
+            Assert.True(block == null);
+            Assert.Equal(TutorialData.TutorialStepName.C1L1_2, level.Tutorial.CurrentStep);
+        }
+
+        [Fact]
+        public void D6_Rewind()
+        {
+            PuzzleLevel level = Load(1);
+            BlockController block = level.PressButton();
+            level.DragTo(PuzzleLevel.Slots[0]);
+            level.Release();
+            Rigidbody2D body = block.GetComponent<Rigidbody2D>();
+            ComponentSnapshot snapshot = block.GetComponent<ComponentSnapshot>();
+            block.Lock();
+            Assert.True(snapshot.Recording && !block.UIControlTransform.gameObject.activeSelf);
+
+            block.PreRewind();
+            block.transform.position = new Vector3(5, -3, 0);
+            block.transform.eulerAngles = new Vector3(0, 0, 40);
+            body.velocity = new Vector2(1, 2);
+            body.isKinematic = true;
+            block.Rewind();
+            Assert.True(PuzzleLevel.Slots[0] == block.transform.position && block.transform.eulerAngles.z == 0);
+            Assert.True(body.velocity == Vector2.zero && !body.isKinematic);
+            Assert.True(!snapshot.Recording && block.UIControlTransform.gameObject.activeSelf && !block.IsSelected);
+
+            // A 3D body rewinds its settings and speed; a component with no record is refused
+            Rigidbody rigidbody = new GameObject("Body").AddComponent<Rigidbody>();
+            rigidbody.velocity = new Vector3(0, 0, 3);
+            ComponentSnapshot.SnapshotState state = new ComponentSnapshot.SnapshotState();
+            Set(state, "component", rigidbody);
+            ComponentSnapshot snapshot3D = Spawn<ComponentSnapshot>(s => Set(s, "snapshotStates", new[] { state }));
+            snapshot3D.Record();
+            rigidbody.velocity = Vector3.up;
+            rigidbody.isKinematic = true;
+            snapshot3D.Rewind();
+            Assert.True(rigidbody.velocity == new Vector3(0, 0, 3) && !rigidbody.isKinematic);
+            Set(state, "component", rigidbody.gameObject.AddComponent<BoxCollider>());
+            Assert.Throws<System.Exception>(() => snapshot3D.Record());
+        }
+
+        [Fact]
+        public void D9_TutorialData()
+        {
+            PuzzleLevel level = Load(2);
+            TutorialData tutorial = level.Tutorial;
+            Heard steps = new Heard((GlobalEvent)Get(tutorial, "onTutorialStepChange"));
+            tutorial.SetTutorialStep(TutorialData.TutorialStepName.C1L1_2);
+            Assert.True(tutorial.InTutorial());
+
+            // The tutorial's step that points at the hint keeps the block buttons shut
+            level.PressButton();
+            Assert.Empty(BlockController.AllBlockControllers);
+
+            tutorial.CompleteTutorial(1);
+            tutorial.CompleteTutorialUpTo(TutorialData.TutorialStepName.C1L1_1);
+            tutorial.UndoCompleteTutorial(5);
+            Assert.True(tutorial.Completed(4) && !tutorial.Completed(5));
+            Assert.Equal(new object[] { 11, 2, 11, 5 }, steps.values);
+            Assert.Equal(TutorialData.TutorialStepName.Prologue1_5, tutorial.CurrentStep);
+            tutorial.CompleteTutorialStop(5);
+            Assert.Equal(11, tutorial.GetNextTutorialStep());
+
+            tutorial.ResetTutorials();
+            Assert.False(tutorial.InTutorial() || tutorial.Completed(1));
+            Assert.NotNull(level.PressButton());
+        }
+
+        private static object Get(object target, string field)
+        {
+            return target.GetType().GetField(field, System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.NonPublic).GetValue(target);
+        }
+    }
+}
