@@ -21,6 +21,7 @@ namespace Game.Tests
             BlockController.AllBlockControllers.Clear();
             BlockButtonController.AllControllers.Clear();
             CursorController.UsingController = false;
+            NotificationManager.isPayAvail = false;
             typeof(IAPManager).GetField("instance", System.Reflection.BindingFlags.Static | System.Reflection.BindingFlags.NonPublic).SetValue(null, null);
             PuzzleLevel level = null;
             PuzzleLevel.Register(stock, built => level = built);
