@@ -46,8 +46,10 @@ public static class Program
         SceneControls scenes = ScriptableObject.CreateInstance<SceneControls>();
         StandIn.SetField(scenes, "scenes", new[] { data });
         GlobalEvent finishLevel = ScriptableObject.CreateInstance<GlobalEvent>();
-        StandIn.RegisterScene(data.name, () =>
+        PuzzleLevel puzzle = null;
+        PuzzleLevel.Register(2, built =>
         {
+            puzzle = built;
             GameObject level = new GameObject("Level");
             StandIn.SetField(level.AddComponent<SceneBuilder>(), "sceneName", data.name);
             LevelUnlocker unlocker = level.AddComponent<LevelUnlocker>();
@@ -70,10 +72,34 @@ public static class Program
         Console.WriteLine("LevelLoader.LoadLevel(\"C1Level1\"); unlocked level before: " + LevelUnlocker.GetUnlockedLevel());
         loader.LoadLevel(data.name);
         StandIn.Run(1f);
+        PlayPuzzle(puzzle);
 
         finishLevel.InvokeGlobal();
         Console.WriteLine("Level finished: UnlockedLevel = " + PlayerPrefs.GetInt("UnlockedLevel") + ", achievements reported: "
             + (StandIn.Achievements.Count == 0 ? "none" : string.Join(", ", StandIn.Achievements.Select(a => a.id))));
+    }
+
+    /// <summary>Clicks the block button, drags the block onto its solution, releases it, then asks for a hint.</summary>
+    private static void PlayPuzzle(PuzzleLevel level)
+    {
+        new GameObject("NotificationManager").AddComponent<NotificationManager>();
+        CursorController cursor = Singleton<CursorController>.Instance;
+        BlockController block = level.PressButton();
+        string result = "none";
+        block.matchTarget.onMatch.AddListener(() => result = "onMatch");
+        block.matchTarget.onMismatch.AddListener(() => result = "onMismatch");
+        Console.WriteLine("Puzzle: the block button spawned " + block.name + ", selected: " + block.IsSelected + "; stock left " + level.Inventory.GetCount(level.Block));
+        level.DragTo(PuzzleLevel.Slots[0], 10);
+        Console.WriteLine("Puzzle: dragged onto the slot: the block at " + block.transform.position + ", its mirror at " + block.MirrorTransform.transform.position);
+        level.Release();
+        Console.WriteLine("Puzzle: released: match result " + result + ", selected: " + block.IsSelected + "; stock left " + level.Inventory.GetCount(level.Block));
+        level.Hints.CheckNextHint();
+        StandIn.Run(2f);
+        BlockController ghost = BlockController.AllBlockControllers.LastOrDefault(b => b.IsHint());
+        Console.WriteLine(ghost != null ? "Puzzle: a hint placed a ghost block at " + ghost.transform.position
+            : "Puzzle: no hints left: the hints store opened with " + level.Store.GetComponentsInChildren<IAPStoreButton>().Length / 2 + " offers");
+        Console.WriteLine("Puzzle: saved hints: " + GameSaveManager.Instance.GetInt("AvailableHints", 3) + "; gamepad in use: " + CursorController.UsingController
+            + " (" + cursor.name + ")");
     }
 
     private static GlobalEvent Announce(string name)

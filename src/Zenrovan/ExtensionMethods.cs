@@ -346,6 +346,32 @@ namespace Zenrovan
         }
 
         /// <summary>
+        /// If the object is a T, given out as one
+        /// </summary>
+        public static bool TryCast<T>(this object obj, out T result)
+        {
+            result = obj is T ? (T)obj : default(T);
+            return obj is T;
+        }
+
+        /// <summary>
+        /// The names from below the root down to the transform, as Transform.Find takes them
+        /// </summary>
+        public static string GetPath(this Transform transform, Transform root)
+        {
+            if (transform == root)
+            {
+                return "";
+            }
+            string path = transform.name;
+            for (Transform parent = transform.parent; parent != null && parent != root; parent = parent.parent)
+            {
+                path = parent.name + "/" + path;
+            }
+            return path;
+        }
+
+        /// <summary>
         /// The screen orientation that matches the device orientation, or the current one when the
         /// device lies flat or is unknown
         /// </summary>
