@@ -32,6 +32,7 @@ public class HubNextLevel : MonoBehaviour
         lastLevelPlayed = ButtonLoader.LastLevelPlayed - 1;
         lastLevelCompleted = !enterHubFromMenu;
         enterHubFromMenu = false;
+        StartCoroutine(HighlightNextLevel());
     }
 
     public void GoToNextLevel()

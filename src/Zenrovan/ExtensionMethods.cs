@@ -273,6 +273,14 @@ namespace Zenrovan
         }
 
         /// <summary>
+        /// If each axis of the vector lies between the same axis of min and max
+        /// </summary>
+        public static bool IsInRange(this Vector3 vector, Vector3 min, Vector3 max)
+        {
+            return vector.x >= min.x && vector.x <= max.x && vector.y >= min.y && vector.y <= max.y && vector.z >= min.z && vector.z <= max.z;
+        }
+
+        /// <summary>
         /// If the collection holds any of the items
         /// </summary>
         public static bool ContainsAny<T>(this ICollection<T> collection, IEnumerable<T> items)

@@ -186,7 +186,7 @@ namespace Game.Tests
             StandIn.Pause(true);
             Assert.Equal(3, StandIn.Log.Count);
             Assert.StartsWith("Log: ScheduleLocalNotification, id: 3, fireDate: " + DateTime.Now.AddDays(7).Date.ToString().Split(' ')[0], StandIn.Log[2]);
-            Assert.EndsWith("title: NOTIFY_TITLE, alertBody: NOTIFY_BODY3", StandIn.Log[2]);
+            Assert.EndsWith("title: Your puzzle is waiting, alertBody: A new chapter is waiting for you.", StandIn.Log[2]);
             StandIn.Log.Clear();
             StandIn.Pause(false);
             Assert.Equal(cleared, StandIn.Log);

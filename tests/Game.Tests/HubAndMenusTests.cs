@@ -6,11 +6,14 @@ using System.IO;
 using System.Linq;
 using TMPro;
 using UnityEngine;
+using UnityEngine.Audio;
+using UnityEngine.EventSystems;
 using UnityEngine.SceneManagement;
 using UnityEngine.UI;
 using UnityEngine.Video;
 using Xunit;
 using Zenrovan;
+using Zenrovan.AnalyticData;
 using Zenrovan.Audio;
 using Zenrovan.Control.Movement;
 using Zenrovan.Events;
@@ -23,6 +26,11 @@ namespace Game.Tests
     public class HubAndMenusTests : EngineTest
     {
         private readonly List<string> loaded = new List<string>();
+
+        public HubAndMenusTests()
+        {
+            typeof(ButtonLoader).GetField("lastLevelPlayed", System.Reflection.BindingFlags.Static | System.Reflection.BindingFlags.NonPublic).SetValue(null, -1);
+        }
 
         private void RecordLoads(params string[] scenes)
         {
@@ -52,6 +60,99 @@ namespace Game.Tests
             go.SetActive(true);
             return hub;
         }
+
+        private sealed class HubScene
+        {
+            public HubController hub;
+            public HubSwipeControls swipe;
+            public HubNextLevel next;
+            public ChapterWheelController[] wheels;
+            public ButtonLoader[] buttons;
+            public GameObject storeMenu;
+            public Text debugText;
+        }
+
+        /// <summary>The hub as its scene builds it: per chapter a screen and a wheel with a portal and eight level buttons; the store.</summary>
+        private HubScene LoadHub(int chapters = 3)
+        {
+            HubScene s = new HubScene();
+            StandIn.RegisterScene("Hub", () =>
+            {
+                T Add<T>(string name, Transform parent = null) where T : Component
+                {
+                    GameObject go = new GameObject(name);
+                    go.transform.SetParent(parent);
+                    return go.AddComponent<T>();
+                }
+                AudioSetting setting = Asset<AudioSetting>();
+                AudioClip clip = AudioClip.Create("Clip", 4410, 1, 44100, false);
+                CustomInput input = ScriptableObject.CreateInstance<CustomInput>();
+                GlobalEvent None() => ScriptableObject.CreateInstance<GlobalEvent>();
+                GlobalEvent block = Listen(() => blocks++), unblock = Listen(() => blocks--);
+                Add<EventSystem>("EventSystem");
+                LevelLoader loader = Asset<LevelLoader>(("sceneControls", ScriptableObject.CreateInstance<SceneControls>()), ("openLevelDelay", 0.5f),
+                    ("preEnterLevelEvent", None()), ("enterLevelEvent", None()), ("transitionEvent", None()));
+                s.hub = Add<TransformExactMovement>("Hub").gameObject.AddComponent<HubController>();
+                s.hub.inputObject = input;
+                s.hub.swipeAxis = "Swipe";
+                s.hub.screens = Enumerable.Range(0, chapters).Select(i => new GameObject("Screen") { transform = { position = new Vector3(10 * i, 0, 0) } }).ToArray();
+                s.swipe = Add<HubSwipeControls>("Swipe");
+                s.next = Add<HubNextLevel>("Next");
+                s.wheels = new ChapterWheelController[chapters];
+                List<ButtonLoader> buttons = new List<ButtonLoader>();
+                for (int c = 0; c < chapters; c++)
+                {
+                    ChapterWheelController wheel = s.wheels[c] = Add<ChapterWheelController>("Wheel" + (c + 1));
+                    wheel.chapterNumber = c + 1;
+                    wheel.chapterEffectParent = new GameObject("Effect");
+                    wheel.portal = new GameObject("Portal").transform;
+                    wheel.portalAnimator = Add<Animator>("PortalAnimator");
+                    wheel.hubPortalController = Add<HubPortalController>("Vines");
+                    wheel.hubPortalController.portalVineAnimators = new[] { Add<Animator>("Vine") };
+                    wheel.audioPlayer = wheel.gameObject.AddComponent<AudioPlayer>();
+                    Set(wheel.audioPlayer, "setting", setting);
+                    wheel.dissolveAudio = Asset<AudioCollection>(("setting", setting), ("audios", new[] { clip }));
+                    wheel.fogParticle = Add<ParticleSystem>("Fog");
+                    wheel.wheelButtons = new ButtonLoader[8];
+                    for (int n = 1; n <= 8; n++)
+                    {
+                        ButtonLoader b = wheel.wheelButtons[n - 1] = Add<ButtonLoader>("Button", Add<Transform>("Stone", wheel.transform));
+                        b.gameObject.AddComponent<Animator>();
+                        b.gameObject.AddComponent<Button>();
+                        Set(b.gameObject.AddComponent<AudioPlayer>(), "setting", setting);
+                        b.currentGlow = Add<Animator>("Glow", b.transform);
+                        b.levelLockAnimator = Add<Animator>("Lock", b.transform);
+                        b.levelLock = b.levelLockAnimator.gameObject;
+                        b.highlight = new GameObject("Highlight");
+                        b.highlight.transform.SetParent(b.transform);
+                        (b.chapterNumber, b.number, b.hubController, b.hubSwipeControls, b.levelLoader, b.chapterCompleteAudio) = (c + 1, n, s.hub, s.swipe, loader, clip);
+                        (b.fullGameUnlockFromEnd, b.fullGameUnlockFromHub) = (Asset<CustomAnalytics>(), Asset<CustomAnalytics>());
+                        (b.blockButtonEvent, b.unblockButtonEvent) = (block, unblock);
+                        buttons.Add(b);
+                    }
+                }
+                s.buttons = buttons.ToArray();
+                s.swipe.axis = "Swipe";
+                (s.swipe.input, s.swipe.hubController, s.swipe.characterCamera) = (input, s.hub, Add<Camera>("Camera"));
+                (s.swipe.leftTrigger, s.swipe.rightTrigger, s.swipe.onChangeChapter) = (new GameObject("Left"), new GameObject("Right"), Listen(() => { }));
+                Set(s.swipe, "wheelControllers", s.wheels);
+                Set(s.swipe, "chapterDebugText", s.debugText = Add<Text>("Debug"));
+                (s.next.levelButtons, s.next.hubController, s.next.hubSwipeControls) = (s.buttons, s.hub, s.swipe);
+                IAPUIController store = Add<IAPUIController>("Store");
+                Set(store, "iapButton", new GameObject("StoreButton"));
+                Set(store, "iapButtonNoEntry", new GameObject("NoEntry"));
+                Set(store, "rewardedAdsButton", Add<Button>("Ads"));
+                Set(store, "chapterUnlockMenu", s.storeMenu = new GameObject("UnlockMenu"));
+                Set(store, "chapterUnlockButtonParent", new GameObject("Cards").transform);
+                Set(store, "buttonPrefab", StandIn.Prefab("Card"));
+                s.storeMenu.SetActive(false);
+            });
+            SceneManager.LoadScene("Hub");
+            StandIn.Frame();
+            return s;
+        }
+
+        private int blocks;
 
         [Fact]
         public void F1_HubChapters()
@@ -101,6 +202,196 @@ namespace Game.Tests
                 StandIn.Frame();
                 Assert.Equal((level == 8, level == 24), (cutscenes[0].activeSelf, cutscenes[1].activeSelf));
             }
+        }
+
+        [Fact]
+        public void F1_HubSwipeFocusesTheWheelsAndTheGamepadPicksLevels()
+        {
+            StandIn.RegisterScene("C1Level2");
+            PlayerPrefs.SetInt("FirstTimeInHub", 0);
+            LevelUnlocker.SetUnlockedLevel(16);
+            HubScene s = LoadHub();
+            StandIn.Run(2f);
+            Assert.Equal(1, s.hub.CurrentChapter);
+            Assert.True(s.wheels[1].portalAnimator.GetBool("Open") && s.wheels[1].chapterEffectParent.activeSelf);
+            Assert.True(s.wheels[1].wheelButtons[7].GetComponent<Animator>().GetBool("Showing"));
+            Assert.Same(s.buttons[8].gameObject, EventSystem.current.currentSelectedGameObject);
+
+            PointerEventData drag = new PointerEventData(EventSystem.current);
+            StandIn.SetMousePosition(new Vector3(Screen.width * 0.3f, 0, 0));
+            s.swipe.OnBeginDrag(drag);
+            StandIn.SetMousePosition(new Vector3(Screen.width * 0.5f, 0, 0));
+            s.swipe.OnDrag(drag);
+            StandIn.Frame();
+            s.swipe.OnEndDrag(drag);
+            StandIn.Run(1.5f);
+            Assert.Equal((0, "C1", false), (s.hub.CurrentChapter, s.debugText.text, s.swipe.leftTrigger.activeSelf));
+            Assert.True(s.wheels[0].wheelButtons[0].GetComponent<Animator>().GetBool("Showing"));
+            Assert.False(s.wheels[1].wheelButtons[0].GetComponent<Animator>().GetBool("Showing"));
+            StandIn.Run(3f);
+            Assert.False(s.wheels[1].hubPortalController.portalVineAnimators[0].gameObject.activeSelf);
+
+            s.next.HighlightNextLevelButton();
+            Assert.Equal(new[] { false, true, false }, s.buttons.Take(3).Select(b => b.highlight.activeSelf));
+            Assert.Same(s.buttons[1].gameObject, EventSystem.current.currentSelectedGameObject);
+            Assert.True(s.buttons[1].SelectButton());
+            StandIn.Run(0.6f);
+            Assert.Equal("C1Level2", SceneManager.GetActiveScene().name);
+            Assert.Equal(10, ButtonLoader.LastLevelPlayed);
+        }
+
+        [Fact]
+        public void F2_LevelButtons()
+        {
+            RecordLoads("C1Level1", "C3Level1", "C1Level8");
+            PlayerPrefs.SetInt("FirstTimeInHub", 0);
+            LevelUnlocker.SetUnlockedLevel(10);
+            HubScene s = LoadHub();
+            StandIn.Run(1.2f);
+            Assert.Equal(new[] { true, true, false, false }, s.buttons.Take(4).Select(b => b.GetComponent<Button>().interactable));
+            Assert.Equal(new[] { false, false, true, true }, s.buttons.Take(4).Select(b => b.levelLock.activeSelf));
+            StandIn.Run(2f);
+            Assert.True(s.buttons[2].GetComponent<Button>().interactable && s.buttons[2].levelLockAnimator.GetBool("Unlock") && s.buttons[2].currentGlow.GetBool("Glow"));
+            Assert.False(s.buttons[3].GetComponent<Button>().interactable);
+
+            // Chapter 3 is not paid for: its button opens the store and loads nothing
+            s.buttons[16].Select();
+            Assert.True(s.storeMenu.activeSelf);
+            Assert.Equal(-1, ButtonLoader.LastLevelPlayed);
+            s.buttons[0].Select();
+            Assert.Equal(9, ButtonLoader.LastLevelPlayed);
+            GameSaveManager.Instance.SetInt("PurchasedLevel", 32);
+            s.buttons[16].Select();
+            StandIn.Run(0.6f);
+            Assert.Equal(new[] { "Hub", "C1Level1", "C3Level1" }, loaded);
+
+            // The chapter's last level finished: the hub moves on to the next chapter and opens its portal
+            GameSaveManager.Instance.SetInt("PurchasedLevel", 24);
+            LevelUnlocker.SetUnlockedLevel(15);
+            PlayerPrefs.SetInt(HubController.CHAPTER_PREF_KEY, 0);
+            s = LoadHub();
+            s.buttons[7].Select();
+            StandIn.Run(0.6f);
+            LevelUnlocker.SetUnlockedLevel(16);
+            s = LoadHub();
+            Assert.False(s.wheels[1].portalAnimator.GetBool("Open"));
+            StandIn.Run(4f);
+            Assert.Equal((1, 1), (s.hub.CurrentChapter, blocks));
+            StandIn.Run(3f);
+            Assert.True(s.wheels[1].portalAnimator.GetBool("Open") && !s.storeMenu.activeSelf);
+            Assert.Equal(0, blocks);
+        }
+
+        [Fact]
+        public void F3_SettingsResetCreditsAndQuit()
+        {
+            StandIn.RegisterScene("Credits");
+            AudioMixer mixer = new AudioMixer();
+            MixerControl Control(string parameter, bool inverse) => Spawn<MixerControl>(m =>
+            {
+                Set(m, "audioMixer", mixer);
+                Set(m, "parameterName", parameter);
+                Set(m, "isToggle", true);
+                Set(m, "offValue", -80f);
+                Set(m, "inverseToggle", inverse);
+            });
+            SettingsUIController settings = Spawn<SettingsUIController>(c =>
+            {
+                Set(c, "audioMixer", mixer);
+                Set(c, "musicMixerControl", Control("MusicVolume", true));
+                Set(c, "sfxMixerControl", Control("EffectsVolume", false));
+            });
+            new GameObject("Backing").transform.SetParent(settings.transform);
+            StandIn.Frame();
+            LevelUnlocker.SetUnlockedLevel(30);
+            foreach (string key in new[] { "ChapterScreen", "PrefferedOrientation", "StartSceneLoadingScene", "FirstTimeInHub" }) PlayerPrefs.SetInt(key, 1);
+            mixer.SetFloat("MusicVolume", -80f);
+            mixer.SetFloat("MasterVolume", -80f);
+            settings.ResetGame();
+            Assert.Equal(0, LevelUnlocker.GetUnlockedLevel());
+            Assert.True(FirstTimeInHubController.IsFirstTimeInHub());
+            Assert.DoesNotContain(new[] { "UnlockedLevel", "ChapterScreen", "PrefferedOrientation", "StartSceneLoadingScene" }, PlayerPrefs.HasKey);
+            float music, effects, master;
+            mixer.GetFloat("MusicVolume", out music);
+            mixer.GetFloat("EffectsVolume", out effects);
+            mixer.GetFloat("MasterVolume", out master);
+            Assert.Equal((0f, -80f, 0f), (music, effects, master));
+            Assert.Equal(0f, PlayerPrefs.GetFloat("MixerControlMusicVolume", 1f));
+
+            settings.ShowCredits();
+            StandIn.Frame();
+            Assert.Equal("Credits", SceneManager.GetActiveScene().name);
+            settings = Spawn<SettingsUIController>();
+            settings.QuitGame();
+            Assert.Equal(1, StandIn.QuitRequests);
+            StandIn.SetKey(KeyCode.Escape, true);
+            StandIn.Frame();
+            StandIn.SetKey(KeyCode.Escape, false);
+            StandIn.Frame();
+            Assert.Contains(StandIn.AndroidCalls, c => c.method == "exitGame");
+        }
+
+        [Fact]
+        public void F4_PauseAndBack()
+        {
+            AudioMixer mixer = new AudioMixer();
+            Spawn<EventSystem>().SetSelectedGameObject(new GameObject("Focused"));
+            GameObject resume = new GameObject("Resume");
+            InGameMenuUIController menu = Spawn<InGameMenuUIController>(m =>
+            {
+                Set(m, "audioMixer", mixer);
+                Set(m, "animator", m.gameObject.AddComponent<Animator>());
+                Set(m, "resumeText", resume);
+            });
+            float volume;
+            menu.ToggleMenu();
+            menu.ShowResumeText();
+            mixer.GetFloat("MasterVolume", out volume);
+            Assert.True(resume.activeSelf && volume == -80f);
+            menu.ToggleMenu();
+            menu.ShowResumeText();
+            mixer.GetFloat("MasterVolume", out volume);
+            Assert.False(resume.activeSelf || volume != 0f || EventSystem.current.currentSelectedGameObject != null);
+
+            BackButtonEventHandler back = Spawn<BackButtonEventHandler>();
+            BackButtonEventHandler store = Spawn<BackButtonEventHandler>();
+            int Escape()
+            {
+                StandIn.SetKey(KeyCode.Escape, true);
+                StandIn.Frame();
+                StandIn.SetKey(KeyCode.Escape, false);
+                StandIn.Frame();
+                return StandIn.AndroidCalls.Count(c => c.method == "exitGame");
+            }
+            back.SetFocuse(new GameObject("Dialog"));
+            Assert.Equal(0, Escape());
+            back.SetFocuse(store.gameObject);
+            Assert.Equal(1, Escape());
+            store.ClearFocus();
+            Assert.Equal(3, Escape());
+        }
+
+        [Fact]
+        public void F8_XboxStartScreenStartsOnA()
+        {
+            StandIn.ConnectGamepad(true);
+            Assert.NotNull(Singleton<CursorController>.Instance);
+            int pressed = 0, started = 0;
+            XboxStartController start = Spawn<XboxStartController>(x =>
+            {
+                x.OnButtonA.AddListener(() => pressed++);
+                x.OnButtonA.AddListener(x.TryStart);
+                x.OnStart.AddListener(() => started++);
+            });
+            StandIn.Frame();
+            StandIn.SetGamepadButton("ButtonA", true);
+            StandIn.Frame();
+            StandIn.SetGamepadButton("ButtonA", false);
+            StandIn.Run(0.1f);
+            Assert.Equal((1, 1), (pressed, started));
+            start.OnXboxLogin();
+            Assert.Equal(2, started);
+            Assert.False(XboxLiveManager.Instance.IsLoggedIn);
         }
 
         [Fact]
