@@ -23,6 +23,8 @@ public static class Program
         int runs = save.GetInt("ExampleRuns", 0);
         Console.WriteLine("Started: " + application.name + " and " + save.name + " are up; earlier runs saved: " + runs);
         save.SetInt("ExampleRuns", runs + 1);
+        LocalizationManager localization = LocalizationManager.Instance;
+        Console.WriteLine("Localization (" + localization.GetLanguage() + "): Chapter1 reads \"" + localization.GetLocalizedString("Chapter1") + "\"");
 
         application.StartCoroutine(Countdown());
         StandIn.Run(1f);

@@ -72,8 +72,8 @@ namespace Game.Tests
             public Text debugText;
         }
 
-        /// <summary>The hub as its scene builds it: per chapter a screen and a wheel with a portal and eight level buttons; the store.</summary>
-        private HubScene LoadHub(int chapters = 3)
+        /// <summary>The hub as its scene builds it: for each of three chapters a screen and a wheel with a portal and eight level buttons; the store.</summary>
+        private HubScene LoadHub()
         {
             HubScene s = new HubScene();
             StandIn.RegisterScene("Hub", () =>
@@ -95,12 +95,12 @@ namespace Game.Tests
                 s.hub = Add<TransformExactMovement>("Hub").gameObject.AddComponent<HubController>();
                 s.hub.inputObject = input;
                 s.hub.swipeAxis = "Swipe";
-                s.hub.screens = Enumerable.Range(0, chapters).Select(i => new GameObject("Screen") { transform = { position = new Vector3(10 * i, 0, 0) } }).ToArray();
+                s.hub.screens = Enumerable.Range(0, 3).Select(i => new GameObject("Screen") { transform = { position = new Vector3(10 * i, 0, 0) } }).ToArray();
                 s.swipe = Add<HubSwipeControls>("Swipe");
                 s.next = Add<HubNextLevel>("Next");
-                s.wheels = new ChapterWheelController[chapters];
+                s.wheels = new ChapterWheelController[3];
                 List<ButtonLoader> buttons = new List<ButtonLoader>();
-                for (int c = 0; c < chapters; c++)
+                for (int c = 0; c < 3; c++)
                 {
                     ChapterWheelController wheel = s.wheels[c] = Add<ChapterWheelController>("Wheel" + (c + 1));
                     wheel.chapterNumber = c + 1;
@@ -266,7 +266,6 @@ namespace Game.Tests
             Assert.Equal(new[] { "Hub", "C1Level1", "C3Level1" }, loaded);
 
             // The chapter's last level finished: the hub moves on to the next chapter and opens its portal
-            GameSaveManager.Instance.SetInt("PurchasedLevel", 24);
             LevelUnlocker.SetUnlockedLevel(15);
             PlayerPrefs.SetInt(HubController.CHAPTER_PREF_KEY, 0);
             s = LoadHub();
@@ -301,7 +300,6 @@ namespace Game.Tests
                 Set(c, "musicMixerControl", Control("MusicVolume", true));
                 Set(c, "sfxMixerControl", Control("EffectsVolume", false));
             });
-            new GameObject("Backing").transform.SetParent(settings.transform);
             StandIn.Frame();
             LevelUnlocker.SetUnlockedLevel(30);
             foreach (string key in new[] { "ChapterScreen", "PrefferedOrientation", "StartSceneLoadingScene", "FirstTimeInHub" }) PlayerPrefs.SetInt(key, 1);
@@ -329,69 +327,6 @@ namespace Game.Tests
             StandIn.SetKey(KeyCode.Escape, false);
             StandIn.Frame();
             Assert.Contains(StandIn.AndroidCalls, c => c.method == "exitGame");
-        }
-
-        [Fact]
-        public void F4_PauseAndBack()
-        {
-            AudioMixer mixer = new AudioMixer();
-            Spawn<EventSystem>().SetSelectedGameObject(new GameObject("Focused"));
-            GameObject resume = new GameObject("Resume");
-            InGameMenuUIController menu = Spawn<InGameMenuUIController>(m =>
-            {
-                Set(m, "audioMixer", mixer);
-                Set(m, "animator", m.gameObject.AddComponent<Animator>());
-                Set(m, "resumeText", resume);
-            });
-            float volume;
-            menu.ToggleMenu();
-            menu.ShowResumeText();
-            mixer.GetFloat("MasterVolume", out volume);
-            Assert.True(resume.activeSelf && volume == -80f);
-            menu.ToggleMenu();
-            menu.ShowResumeText();
-            mixer.GetFloat("MasterVolume", out volume);
-            Assert.False(resume.activeSelf || volume != 0f || EventSystem.current.currentSelectedGameObject != null);
-
-            BackButtonEventHandler back = Spawn<BackButtonEventHandler>();
-            BackButtonEventHandler store = Spawn<BackButtonEventHandler>();
-            int Escape()
-            {
-                StandIn.SetKey(KeyCode.Escape, true);
-                StandIn.Frame();
-                StandIn.SetKey(KeyCode.Escape, false);
-                StandIn.Frame();
-                return StandIn.AndroidCalls.Count(c => c.method == "exitGame");
-            }
-            back.SetFocuse(new GameObject("Dialog"));
-            Assert.Equal(0, Escape());
-            back.SetFocuse(store.gameObject);
-            Assert.Equal(1, Escape());
-            store.ClearFocus();
-            Assert.Equal(3, Escape());
-        }
-
-        [Fact]
-        public void F8_XboxStartScreenStartsOnA()
-        {
-            StandIn.ConnectGamepad(true);
-            Assert.NotNull(Singleton<CursorController>.Instance);
-            int pressed = 0, started = 0;
-            XboxStartController start = Spawn<XboxStartController>(x =>
-            {
-                x.OnButtonA.AddListener(() => pressed++);
-                x.OnButtonA.AddListener(x.TryStart);
-                x.OnStart.AddListener(() => started++);
-            });
-            StandIn.Frame();
-            StandIn.SetGamepadButton("ButtonA", true);
-            StandIn.Frame();
-            StandIn.SetGamepadButton("ButtonA", false);
-            StandIn.Run(0.1f);
-            Assert.Equal((1, 1), (pressed, started));
-            start.OnXboxLogin();
-            Assert.Equal(2, started);
-            Assert.False(XboxLiveManager.Instance.IsLoggedIn);
         }
 
         [Fact]
@@ -437,6 +372,46 @@ namespace Game.Tests
             Screen.orientation = ScreenOrientation.Portrait;
             StandIn.Start(typeof(ApplicationManager).Assembly);
             Assert.Equal(ScreenOrientation.LandscapeRight, Screen.orientation);
+        }
+
+        [Fact]
+        public void F4_PauseAndBack()
+        {
+            AudioMixer mixer = new AudioMixer();
+            Spawn<EventSystem>().SetSelectedGameObject(new GameObject("Focused"));
+            GameObject resume = new GameObject("Resume");
+            InGameMenuUIController menu = Spawn<InGameMenuUIController>(m =>
+            {
+                Set(m, "audioMixer", mixer);
+                Set(m, "animator", m.gameObject.AddComponent<Animator>());
+                Set(m, "resumeText", resume);
+            });
+            float volume;
+            menu.ToggleMenu();
+            menu.ShowResumeText();
+            mixer.GetFloat("MasterVolume", out volume);
+            Assert.True(resume.activeSelf && volume == -80f);
+            menu.ToggleMenu();
+            menu.ShowResumeText();
+            mixer.GetFloat("MasterVolume", out volume);
+            Assert.False(resume.activeSelf || volume != 0f || EventSystem.current.currentSelectedGameObject != null);
+
+            BackButtonEventHandler back = Spawn<BackButtonEventHandler>();
+            BackButtonEventHandler store = Spawn<BackButtonEventHandler>();
+            int Escape()
+            {
+                StandIn.SetKey(KeyCode.Escape, true);
+                StandIn.Frame();
+                StandIn.SetKey(KeyCode.Escape, false);
+                StandIn.Frame();
+                return StandIn.AndroidCalls.Count(c => c.method == "exitGame");
+            }
+            back.SetFocuse(new GameObject("Dialog"));
+            Assert.Equal(0, Escape());
+            back.SetFocuse(store.gameObject);
+            Assert.Equal(1, Escape());
+            store.ClearFocus();
+            Assert.Equal(3, Escape());
         }
 
         [Fact]
@@ -595,6 +570,29 @@ namespace Game.Tests
             SceneManager.LoadScene("C1Level1");
             StandIn.Frame();
             Assert.Equal("C1Level1\nv1.0 Free", identifier.levelText.text);
+        }
+
+        [Fact]
+        public void F8_XboxStartScreenStartsOnA()
+        {
+            StandIn.ConnectGamepad(true);
+            Assert.NotNull(Singleton<CursorController>.Instance);
+            int pressed = 0, started = 0;
+            XboxStartController start = Spawn<XboxStartController>(x =>
+            {
+                x.OnButtonA.AddListener(() => pressed++);
+                x.OnButtonA.AddListener(x.TryStart);
+                x.OnStart.AddListener(() => started++);
+            });
+            StandIn.Frame();
+            StandIn.SetGamepadButton("ButtonA", true);
+            StandIn.Frame();
+            StandIn.SetGamepadButton("ButtonA", false);
+            StandIn.Run(0.1f);
+            Assert.Equal((1, 1), (pressed, started));
+            start.OnXboxLogin();
+            Assert.Equal(2, started);
+            Assert.False(XboxLiveManager.Instance.IsLoggedIn);
         }
     }
 }
