@@ -1,5 +1,5 @@
-// Jobs H11, H13-H15 and H17: generation, LOD, particles and rendering, scores and displays,
-// networked input.
+// Jobs H11-H15 and H17: generation, recording and persistence, LOD, particles and rendering, scores
+// and displays, networked input.
 using System;
 using System.Collections.Generic;
 using System.Linq;
@@ -17,8 +17,11 @@ using Zenrovan.Generation.Properties;
 using Zenrovan.LOD;
 using Zenrovan.Networking;
 using Zenrovan.Particles;
+using Zenrovan.ProceduralGeneration.ObjectBuilding;
+using Zenrovan.Recording;
 using Zenrovan.Rendering;
 using Zenrovan.Scoring;
+using Zenrovan.Serialization;
 using Zenrovan.Timing;
 using Zenrovan.UI;
 using Zenrovan.UserInput;
@@ -365,6 +368,68 @@ namespace Game.Tests
             Assert.True(input.GetButton("Jump"));
             Assert.Throws<KeyNotFoundException>(() => input.GetAxis("Vertical"));
             Assert.Throws<NotSupportedException>(() => input.GetButtonDown("Jump"));
+        }
+
+        [Fact]
+        public void H12_RecordPlayBackAndRebuildParts()
+        {
+            // Recorded at its interval, paused time left out, saved; played back after a restart
+            Recorder.RecordingState state = new Recorder.RecordingState();
+            Recorder recorder = Spawn<Recorder>(r => { Set(state, "component", r.transform); Set(r, "recordingStates", new[] { state }); });
+            foreach (float x in new[] { 1f, 9f, 2f, 3f })
+            {
+                recorder.transform.position = new Vector3(x, 0, 0);
+                if (x == 9) recorder.Pause();
+                StandIn.Run(0.25f);
+                recorder.Start();
+            }
+            recorder.Save("Run");
+            StandIn.Quit();
+            StandIn.Reset(DataPath);
+            RecordingPlayback playback = Spawn<RecordingPlayback>();
+            playback.Load("Run");
+            playback.Play();
+            var seen = new List<float>();
+            for (int i = 0; i < 3; i++) { StandIn.Run(0.25f); seen.Add(playback.transform.position.x); }
+            Assert.Equal(new[] { 1f, 2f, 3f }, seen);
+
+            // Presets: settings alone, or with the motion too
+            Rigidbody body = new GameObject("Body").AddComponent<Rigidbody>();
+            body.drag = 2;
+            body.velocity = new Vector3(0, 3, 4);
+            RigidbodyData preset = Asset<RigidbodyData>(("data", new RigidbodySerializer(body)));
+            body.drag = 0;
+            body.velocity = Vector3.up;
+            preset.Apply(body);
+            Assert.True(body.drag == 2 && body.velocity == Vector3.up);
+            Set(preset, "applyDynamics", true);
+            preset.Apply(body);
+            Assert.Equal(new Vector3(0, 0, 5), body.velocity);
+            Rigidbody2D body2D = new GameObject("Body2D").AddComponent<Rigidbody2D>();
+            body2D.gravityScale = 0;
+            Rigidbody2DData preset2D = Asset<Rigidbody2DData>(("data", new Rigidbody2DSerializer(body2D)));
+            body2D.gravityScale = 3;
+            preset2D.Apply(body2D);
+            Assert.Equal(0f, body2D.gravityScale);
+
+            // A dynamic object saves its parts, clears them and builds them again from their prefabs
+            PrefabConnection brick = Asset<PrefabConnection>();
+            brick.Prefab = StandIn.Prefab("Brick");
+            Set(brick.Prefab.AddComponent<DynamicPart>(), "prefabConnection", brick);
+            PrefabConnection key = Asset<PrefabConnection>();
+            key.name = "Wall";
+            DynamicGameObject wall = Spawn<DynamicGameObject>(d => Set(d, "key", key));
+            Transform row = new GameObject("Row").transform;
+            row.SetParent(wall.transform);
+            GameObject built = (GameObject)Object.Instantiate(brick.Prefab, row);
+            built.transform.localPosition = new Vector3(1, 2, 0);
+            wall.Save();
+            wall.Clear();
+            StandIn.Frame();
+            Assert.Empty(wall.GetComponentsInChildren<DynamicPart>());
+            wall.Load();
+            DynamicPart part = Assert.Single(wall.GetComponentsInChildren<DynamicPart>());
+            Assert.True(part.transform.parent == row && part.transform.localPosition == new Vector3(1, 2, 0));
         }
     }
 }

@@ -80,7 +80,7 @@ namespace Zenrovan.Recording
 			}
 		}
 
-		// Play and remove last state if neccessary
+		// Play and remove the earliest state if neccessary
 		private void PlayNextFrame() 
 		{
 			if (recording.Count > 0) 
@@ -88,10 +88,10 @@ namespace Zenrovan.Recording
 				// Store time at the moment
 				float currentTime = Time.time - startTime;
 
-				// Get state at the end of the list
-				int id = recording.Count - 1;
+				// Get state at the start of the list
+				int id = 0;
 
-				if (recording[id].Time > currentTime) 
+				if (recording[id].Time <= currentTime) 
 				{
 					// Update state
 					LoadState(recording[id]);

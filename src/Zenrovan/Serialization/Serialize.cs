@@ -6,6 +6,7 @@
 using System;
 using System.Collections.Generic;
 using System.Reflection;
+using System.Runtime.CompilerServices;
 using Newtonsoft.Json;
 using Newtonsoft.Json.Serialization;
 using UnityEngine;
@@ -32,6 +33,17 @@ namespace Zenrovan.Serialization
                     }
                 }
                 return fields;
+            }
+
+            /// <summary> Makes objects without a parameterless constructor without calling one, as the binary formatter does </summary>
+            protected override JsonObjectContract CreateObjectContract(Type objectType)
+            {
+                JsonObjectContract contract = base.CreateObjectContract(objectType);
+                if (contract.DefaultCreator == null && !objectType.IsAbstract)
+                {
+                    contract.DefaultCreator = () => RuntimeHelpers.GetUninitializedObject(objectType);
+                }
+                return contract;
             }
 
             protected override JsonProperty CreateProperty(MemberInfo member, MemberSerialization memberSerialization)
