@@ -28,8 +28,6 @@ namespace UnityEngine
 
         public int length => Keys.Length;
 
-        public Keyframe this[int index] => Keys[index];
-
         private Keyframe[] Keys
         {
             get
@@ -126,106 +124,6 @@ namespace UnityEngine
             return h00 * k0.value + h10 * dt * m0 + h01 * k1.value + h11 * dt * m1;
         }
 
-        // Adds a key with automatically smoothed tangents; returns its index, or -1 if a key already has that time.
-        public int AddKey(float time, float value)
-        {
-            Keyframe[] k = Keys;
-            int index = InsertIndex(k, time);
-            if (index < 0)
-            {
-                return -1;
-            }
-            float tangent = 0f;
-            if (index > 0 && index < k.Length)
-            {
-                Keyframe prev = k[index - 1];
-                Keyframe next = k[index];
-                float span = next.time - prev.time;
-                if (span > 0f)
-                {
-                    tangent = (next.value - prev.value) / span;
-                }
-            }
-            return Insert(index, new Keyframe(time, value, tangent, tangent));
-        }
-
-        public int AddKey(Keyframe key)
-        {
-            int index = InsertIndex(Keys, key.time);
-            if (index < 0)
-            {
-                return -1;
-            }
-            return Insert(index, key);
-        }
-
-        private static int InsertIndex(Keyframe[] k, float time)
-        {
-            int i = 0;
-            while (i < k.Length && k[i].time < time)
-            {
-                i++;
-            }
-            if (i < k.Length && k[i].time == time)
-            {
-                return -1;
-            }
-            return i;
-        }
-
-        private int Insert(int index, Keyframe key)
-        {
-            Keyframe[] k = Keys;
-            Keyframe[] result = new Keyframe[k.Length + 1];
-            Array.Copy(k, 0, result, 0, index);
-            result[index] = key;
-            Array.Copy(k, index, result, index + 1, k.Length - index);
-            m_Keys = result;
-            return index;
-        }
-
-        public int MoveKey(int index, Keyframe key)
-        {
-            RemoveKey(index);
-            int newIndex = AddKey(key);
-            return newIndex;
-        }
-
-        public void RemoveKey(int index)
-        {
-            Keyframe[] k = Keys;
-            if (index < 0 || index >= k.Length)
-            {
-                throw new ArgumentOutOfRangeException(nameof(index));
-            }
-            Keyframe[] result = new Keyframe[k.Length - 1];
-            Array.Copy(k, 0, result, 0, index);
-            Array.Copy(k, index + 1, result, index, k.Length - index - 1);
-            m_Keys = result;
-        }
-
-        public void ClearKeys()
-        {
-            m_Keys = new Keyframe[0];
-        }
-
-        // Makes the key's in and out tangents equal (their average).
-        public void SmoothTangents(int index, float weight)
-        {
-            Keyframe[] k = Keys;
-            if (index < 0 || index >= k.Length)
-            {
-                return;
-            }
-            float t = (k[index].inTangent + k[index].outTangent) * 0.5f;
-            if (float.IsInfinity(t) || float.IsNaN(t))
-            {
-                t = 0f;
-            }
-            k[index].inTangent = t;
-            k[index].outTangent = t;
-        }
-
         public static AnimationCurve Linear(float timeStart, float valueStart, float timeEnd, float valueEnd)
         {
             if (timeStart == timeEnd)
@@ -236,17 +134,6 @@ namespace UnityEngine
             return new AnimationCurve(
                 new Keyframe(timeStart, valueStart, 0f, tangent),
                 new Keyframe(timeEnd, valueEnd, tangent, 0f));
-        }
-
-        public static AnimationCurve EaseInOut(float timeStart, float valueStart, float timeEnd, float valueEnd)
-        {
-            if (timeStart == timeEnd)
-            {
-                return new AnimationCurve(new Keyframe(timeStart, valueStart));
-            }
-            return new AnimationCurve(
-                new Keyframe(timeStart, valueStart, 0f, 0f),
-                new Keyframe(timeEnd, valueEnd, 0f, 0f));
         }
 
         public static AnimationCurve Constant(float timeStart, float timeEnd, float value)

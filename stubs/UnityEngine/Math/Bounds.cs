@@ -45,21 +45,10 @@ namespace UnityEngine
             SetMinMax(Vector3.Min(min, point), Vector3.Max(max, point));
         }
 
-        public void Encapsulate(Bounds bounds)
-        {
-            Encapsulate(bounds.center - bounds.extents);
-            Encapsulate(bounds.center + bounds.extents);
-        }
-
         public void Expand(float amount)
         {
             amount *= 0.5f;
             extents += new Vector3(amount, amount, amount);
-        }
-
-        public void Expand(Vector3 amount)
-        {
-            extents += amount * 0.5f;
         }
 
         public bool Intersects(Bounds bounds)
@@ -90,12 +79,6 @@ namespace UnityEngine
         public float SqrDistance(Vector3 point)
         {
             return (ClosestPoint(point) - point).sqrMagnitude;
-        }
-
-        public bool IntersectRay(Ray ray)
-        {
-            float distance;
-            return IntersectRay(ray, out distance);
         }
 
         // Slab test. The distance is the entry distance along the ray; it is negative when the ray starts inside.
@@ -165,8 +148,6 @@ namespace UnityEngine
         public override int GetHashCode() { return center.GetHashCode() ^ (extents.GetHashCode() << 2); }
 
         public override string ToString() { return ToString(null, null); }
-
-        public string ToString(string format) { return ToString(format, null); }
 
         public string ToString(string format, IFormatProvider formatProvider)
         {

@@ -35,16 +35,6 @@ namespace UnityEngine
             return mask;
         }
 
-        public static string LayerToName(int layer)
-        {
-            string[] names = layerNames;
-            if (names == null || layer < 0 || layer >= names.Length || layer >= 32)
-            {
-                return string.Empty;
-            }
-            return names[layer] ?? string.Empty;
-        }
-
         public static int NameToLayer(string layerName)
         {
             if (string.IsNullOrEmpty(layerName))

@@ -25,14 +25,6 @@ namespace UnityEngine
         public float m23;
         public float m33;
 
-        public Matrix4x4(Vector4 column0, Vector4 column1, Vector4 column2, Vector4 column3)
-        {
-            m00 = column0.x; m10 = column0.y; m20 = column0.z; m30 = column0.w;
-            m01 = column1.x; m11 = column1.y; m21 = column1.z; m31 = column1.w;
-            m02 = column2.x; m12 = column2.y; m22 = column2.z; m32 = column2.w;
-            m03 = column3.x; m13 = column3.y; m23 = column3.z; m33 = column3.w;
-        }
-
         public float this[int row, int column]
         {
             get { return this[row + column * 4]; }
@@ -91,21 +83,6 @@ namespace UnityEngine
 
         public static Matrix4x4 zero => new Matrix4x4();
 
-        public static Matrix4x4 identity
-        {
-            get
-            {
-                Matrix4x4 m = new Matrix4x4();
-                m.m00 = 1f;
-                m.m11 = 1f;
-                m.m22 = 1f;
-                m.m33 = 1f;
-                return m;
-            }
-        }
-
-        public bool isIdentity => this == identity;
-
         public Vector4 GetColumn(int index)
         {
             switch (index)
@@ -117,36 +94,6 @@ namespace UnityEngine
                 default: throw new IndexOutOfRangeException("Invalid column index!");
             }
         }
-
-        public Vector4 GetRow(int index)
-        {
-            switch (index)
-            {
-                case 0: return new Vector4(m00, m01, m02, m03);
-                case 1: return new Vector4(m10, m11, m12, m13);
-                case 2: return new Vector4(m20, m21, m22, m23);
-                case 3: return new Vector4(m30, m31, m32, m33);
-                default: throw new IndexOutOfRangeException("Invalid row index!");
-            }
-        }
-
-        public void SetColumn(int index, Vector4 column)
-        {
-            this[0, index] = column.x;
-            this[1, index] = column.y;
-            this[2, index] = column.z;
-            this[3, index] = column.w;
-        }
-
-        public void SetRow(int index, Vector4 row)
-        {
-            this[index, 0] = row.x;
-            this[index, 1] = row.y;
-            this[index, 2] = row.z;
-            this[index, 3] = row.w;
-        }
-
-        public Vector3 GetPosition() { return new Vector3(m03, m13, m23); }
 
         public Vector3 MultiplyPoint(Vector3 point)
         {
@@ -207,25 +154,6 @@ namespace UnityEngine
 
         // ---- Construction ----
 
-        public static Matrix4x4 Translate(Vector3 vector)
-        {
-            Matrix4x4 m = identity;
-            m.m03 = vector.x;
-            m.m13 = vector.y;
-            m.m23 = vector.z;
-            return m;
-        }
-
-        public static Matrix4x4 Scale(Vector3 vector)
-        {
-            Matrix4x4 m = new Matrix4x4();
-            m.m00 = vector.x;
-            m.m11 = vector.y;
-            m.m22 = vector.z;
-            m.m33 = 1f;
-            return m;
-        }
-
         public static Matrix4x4 Rotate(Quaternion q)
         {
             float x2 = q.x * 2f, y2 = q.y * 2f, z2 = q.z * 2f;
@@ -258,51 +186,6 @@ namespace UnityEngine
             return m;
         }
 
-        public void SetTRS(Vector3 pos, Quaternion q, Vector3 s) { this = TRS(pos, q, s); }
-
-        public static Matrix4x4 Ortho(float left, float right, float bottom, float top, float zNear, float zFar)
-        {
-            Matrix4x4 m = identity;
-            m.m00 = 2f / (right - left);
-            m.m11 = 2f / (top - bottom);
-            m.m22 = -2f / (zFar - zNear);
-            m.m03 = -(right + left) / (right - left);
-            m.m13 = -(top + bottom) / (top - bottom);
-            m.m23 = -(zFar + zNear) / (zFar - zNear);
-            return m;
-        }
-
-        public static Matrix4x4 Perspective(float fov, float aspect, float zNear, float zFar)
-        {
-            float f = 1f / MathF.Tan(fov * Mathf.Deg2Rad * 0.5f);
-            Matrix4x4 m = new Matrix4x4();
-            m.m00 = f / aspect;
-            m.m11 = f;
-            m.m22 = (zFar + zNear) / (zNear - zFar);
-            m.m23 = 2f * zFar * zNear / (zNear - zFar);
-            m.m32 = -1f;
-            return m;
-        }
-
-        public static Matrix4x4 Frustum(float left, float right, float bottom, float top, float zNear, float zFar)
-        {
-            Matrix4x4 m = new Matrix4x4();
-            m.m00 = 2f * zNear / (right - left);
-            m.m02 = (right + left) / (right - left);
-            m.m11 = 2f * zNear / (top - bottom);
-            m.m12 = (top + bottom) / (top - bottom);
-            m.m22 = -(zFar + zNear) / (zFar - zNear);
-            m.m23 = -2f * zFar * zNear / (zFar - zNear);
-            m.m32 = -1f;
-            return m;
-        }
-
-        // Object-to-world matrix placed at 'from' looking at 'to'.
-        public static Matrix4x4 LookAt(Vector3 from, Vector3 to, Vector3 up)
-        {
-            return TRS(from, Quaternion.LookRotation(to - from, up), Vector3.one);
-        }
-
         // ---- Properties ----
 
         public Matrix4x4 transpose
@@ -320,30 +203,6 @@ namespace UnityEngine
                 return r;
             }
         }
-
-        public static Matrix4x4 Transpose(Matrix4x4 m) { return m.transpose; }
-
-        public float determinant
-        {
-            get
-            {
-                double s0 = (double)m00 * m11 - (double)m10 * m01;
-                double s1 = (double)m00 * m12 - (double)m10 * m02;
-                double s2 = (double)m00 * m13 - (double)m10 * m03;
-                double s3 = (double)m01 * m12 - (double)m11 * m02;
-                double s4 = (double)m01 * m13 - (double)m11 * m03;
-                double s5 = (double)m02 * m13 - (double)m12 * m03;
-                double c5 = (double)m22 * m33 - (double)m32 * m23;
-                double c4 = (double)m21 * m33 - (double)m31 * m23;
-                double c3 = (double)m21 * m32 - (double)m31 * m22;
-                double c2 = (double)m20 * m33 - (double)m30 * m23;
-                double c1 = (double)m20 * m32 - (double)m30 * m22;
-                double c0 = (double)m20 * m31 - (double)m30 * m21;
-                return (float)(s0 * c5 - s1 * c4 + s2 * c3 + s3 * c2 - s4 * c1 + s5 * c0);
-            }
-        }
-
-        public static float Determinant(Matrix4x4 m) { return m.determinant; }
 
         // Inverse by the adjugate (2x2 sub-determinant expansion); a singular matrix gives Matrix4x4.zero.
         public Matrix4x4 inverse
@@ -393,94 +252,6 @@ namespace UnityEngine
             }
         }
 
-        public static Matrix4x4 Inverse(Matrix4x4 m) { return m.inverse; }
-
-        public static bool Inverse3DAffine(Matrix4x4 input, ref Matrix4x4 result)
-        {
-            Matrix4x4 inv = input.inverse;
-            if (inv == zero && input != zero)
-            {
-                result = zero;
-                return false;
-            }
-            result = inv;
-            return true;
-        }
-
-        private float Det3x3()
-        {
-            return m00 * (m11 * m22 - m12 * m21) - m01 * (m10 * m22 - m12 * m20) + m02 * (m10 * m21 - m11 * m20);
-        }
-
-        // Lengths of the basis columns; the x scale is negated when the 3x3 part is a reflection.
-        public Vector3 lossyScale
-        {
-            get
-            {
-                Vector3 s = new Vector3(
-                    new Vector3(m00, m10, m20).magnitude,
-                    new Vector3(m01, m11, m21).magnitude,
-                    new Vector3(m02, m12, m22).magnitude);
-                if (Det3x3() < 0f)
-                {
-                    s.x = -s.x;
-                }
-                return s;
-            }
-        }
-
-        public Quaternion rotation
-        {
-            get
-            {
-                Vector3 xAxis = new Vector3(m00, m10, m20);
-                Vector3 yAxis = new Vector3(m01, m11, m21);
-                Vector3 zAxis = new Vector3(m02, m12, m22);
-                if (Det3x3() < 0f)
-                {
-                    xAxis = -xAxis;
-                }
-                // Gram-Schmidt, keeping the z (forward) direction exact.
-                zAxis = Vector3.Normalize(zAxis);
-                if (zAxis.sqrMagnitude < 0.5f)
-                {
-                    return Quaternion.identity;
-                }
-                yAxis = Vector3.ProjectOnPlane(yAxis, zAxis);
-                if (yAxis.sqrMagnitude < 1E-12f)
-                {
-                    yAxis = Vector3.Cross(zAxis, xAxis);
-                }
-                yAxis = Vector3.Normalize(yAxis);
-                if (yAxis.sqrMagnitude < 0.5f)
-                {
-                    return Quaternion.FromToRotation(Vector3.forward, zAxis);
-                }
-                xAxis = Vector3.Cross(yAxis, zAxis);
-                return Quaternion.FromBasis(xAxis, yAxis, zAxis);
-            }
-        }
-
-        public bool ValidTRS()
-        {
-            Vector3 x = new Vector3(m00, m10, m20);
-            Vector3 y = new Vector3(m01, m11, m21);
-            Vector3 z = new Vector3(m02, m12, m22);
-            const float tol = 1E-4f;
-            float sx = x.magnitude, sy = y.magnitude, sz = z.magnitude;
-            if (m30 != 0f || m31 != 0f || m32 != 0f || m33 != 1f)
-            {
-                return false;
-            }
-            if (sx < tol || sy < tol || sz < tol)
-            {
-                return false;
-            }
-            return Math.Abs(Vector3.Dot(x, y)) / (sx * sy) < tol
-                && Math.Abs(Vector3.Dot(x, z)) / (sx * sz) < tol
-                && Math.Abs(Vector3.Dot(y, z)) / (sy * sz) < tol;
-        }
-
         public override bool Equals(object other) { return other is Matrix4x4 m && Equals(m); }
 
         public bool Equals(Matrix4x4 other)
@@ -502,8 +273,6 @@ namespace UnityEngine
         }
 
         public override string ToString() { return ToString(null, null); }
-
-        public string ToString(string format) { return ToString(format, null); }
 
         public string ToString(string format, IFormatProvider formatProvider)
         {

@@ -22,41 +22,7 @@ namespace UnityEngine
             this.w = w;
         }
 
-        public float this[int index]
-        {
-            get
-            {
-                switch (index)
-                {
-                    case 0: return x;
-                    case 1: return y;
-                    case 2: return z;
-                    case 3: return w;
-                    default: throw new IndexOutOfRangeException("Invalid Quaternion index!");
-                }
-            }
-            set
-            {
-                switch (index)
-                {
-                    case 0: x = value; break;
-                    case 1: y = value; break;
-                    case 2: z = value; break;
-                    case 3: w = value; break;
-                    default: throw new IndexOutOfRangeException("Invalid Quaternion index!");
-                }
-            }
-        }
-
         public static Quaternion identity => new Quaternion(0f, 0f, 0f, 1f);
-
-        public void Set(float newX, float newY, float newZ, float newW)
-        {
-            x = newX;
-            y = newY;
-            z = newZ;
-            w = newW;
-        }
 
         // ---- Euler angles (degrees). Unity order: rotate about Z, then X, then Y: q = qY * qX * qZ. ----
 
@@ -88,8 +54,6 @@ namespace UnityEngine
             get { return ToEuler(this); }
             set { this = Euler(value.x, value.y, value.z); }
         }
-
-        public void SetEulerAngles(float x, float y, float z) { this = Euler(x, y, z); }
 
         private static Vector3 ToEuler(Quaternion q)
         {
@@ -156,23 +120,6 @@ namespace UnityEngine
             double half = angle * (Math.PI / 360.0);
             double s = Math.Sin(half) / len;
             return new Quaternion((float)(axis.x * s), (float)(axis.y * s), (float)(axis.z * s), (float)Math.Cos(half));
-        }
-
-        public void ToAngleAxis(out float angle, out Vector3 axis)
-        {
-            Quaternion q = Normalize(this);
-            double w = Math.Clamp((double)q.w, -1.0, 1.0);
-            double halfAngle = Math.Acos(w);
-            angle = (float)(halfAngle * 2.0 * (180.0 / Math.PI));
-            double s = Math.Sin(halfAngle);
-            if (Math.Abs(s) > 1e-6)
-            {
-                axis = new Vector3((float)(q.x / s), (float)(q.y / s), (float)(q.z / s));
-            }
-            else
-            {
-                axis = new Vector3(1f, 0f, 0f);
-            }
         }
 
         public static float Angle(Quaternion a, Quaternion b)
@@ -251,10 +198,6 @@ namespace UnityEngine
             return new Quaternion((float)(qx / n), (float)(qy / n), (float)(qz / n), (float)(qw / n));
         }
 
-        public void SetLookRotation(Vector3 view) { this = LookRotation(view, Vector3.up); }
-
-        public void SetLookRotation(Vector3 view, Vector3 up) { this = LookRotation(view, up); }
-
         public static Quaternion FromToRotation(Vector3 fromDirection, Vector3 toDirection)
         {
             Vector3 from = Vector3.Normalize(fromDirection);
@@ -275,11 +218,6 @@ namespace UnityEngine
             }
             Vector3 c = Vector3.Cross(from, to);
             return Normalize(new Quaternion(c.x, c.y, c.z, 1f + d));
-        }
-
-        public void SetFromToRotation(Vector3 fromDirection, Vector3 toDirection)
-        {
-            this = FromToRotation(fromDirection, toDirection);
         }
 
         // ---- Algebra ----
@@ -304,10 +242,6 @@ namespace UnityEngine
             return new Quaternion(q.x / mag, q.y / mag, q.z / mag, q.w / mag);
         }
 
-        public void Normalize() { this = Normalize(this); }
-
-        public Quaternion normalized => Normalize(this);
-
         public static Quaternion Lerp(Quaternion a, Quaternion b, float t)
         {
             return LerpUnclamped(a, b, Mathf.Clamp01(t));
@@ -319,11 +253,6 @@ namespace UnityEngine
             float u = 1f - t;
             float v = t * sign;
             return Normalize(new Quaternion(a.x * u + b.x * v, a.y * u + b.y * v, a.z * u + b.z * v, a.w * u + b.w * v));
-        }
-
-        public static Quaternion Slerp(Quaternion a, Quaternion b, float t)
-        {
-            return SlerpUnclamped(a, b, Mathf.Clamp01(t));
         }
 
         public static Quaternion SlerpUnclamped(Quaternion a, Quaternion b, float t)
@@ -356,16 +285,6 @@ namespace UnityEngine
                 (float)(a.z * wa + b.z * wb),
                 (float)(a.w * wa + b.w * wb));
             return Normalize(r);
-        }
-
-        public static Quaternion RotateTowards(Quaternion from, Quaternion to, float maxDegreesDelta)
-        {
-            float angle = Angle(from, to);
-            if (angle == 0f)
-            {
-                return to;
-            }
-            return SlerpUnclamped(from, to, Math.Min(1f, maxDegreesDelta / angle));
         }
 
         public static Quaternion operator *(Quaternion lhs, Quaternion rhs)
@@ -409,8 +328,6 @@ namespace UnityEngine
         }
 
         public override string ToString() { return ToString(null, null); }
-
-        public string ToString(string format) { return ToString(format, null); }
 
         public string ToString(string format, IFormatProvider formatProvider)
         {

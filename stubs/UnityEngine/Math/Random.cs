@@ -3,31 +3,9 @@ using System;
 
 namespace UnityEngine
 {
-    // A xorshift128 generator; the same InitState seed always yields the same sequence.
+    // A xorshift128 generator, seeded from the clock.
     public static class Random
     {
-        [Serializable]
-        public struct State
-        {
-            private uint s0;
-            private uint s1;
-            private uint s2;
-            private uint s3;
-
-            internal State(uint a, uint b, uint c, uint d)
-            {
-                s0 = a;
-                s1 = b;
-                s2 = c;
-                s3 = d;
-            }
-
-            internal uint S0 => s0;
-            internal uint S1 => s1;
-            internal uint S2 => s2;
-            internal uint S3 => s3;
-        }
-
         private static readonly object s_Lock = new object();
         private static uint s_X;
         private static uint s_Y;
@@ -37,14 +15,6 @@ namespace UnityEngine
         static Random()
         {
             Seed(unchecked((int)(DateTime.UtcNow.Ticks ^ Environment.TickCount64 ^ Environment.ProcessId)));
-        }
-
-        public static void InitState(int seed)
-        {
-            lock (s_Lock)
-            {
-                Seed(seed);
-            }
         }
 
         private static void Seed(int seed)
@@ -70,31 +40,6 @@ namespace UnityEngine
                 z = (z ^ (z >> 30)) * 0xBF58476D1CE4E5B9UL;
                 z = (z ^ (z >> 27)) * 0x94D049BB133111EBUL;
                 return z ^ (z >> 31);
-            }
-        }
-
-        public static State state
-        {
-            get
-            {
-                lock (s_Lock)
-                {
-                    return new State(s_X, s_Y, s_Z, s_W);
-                }
-            }
-            set
-            {
-                lock (s_Lock)
-                {
-                    s_X = value.S0;
-                    s_Y = value.S1;
-                    s_Z = value.S2;
-                    s_W = value.S3;
-                    if ((s_X | s_Y | s_Z | s_W) == 0)
-                    {
-                        s_W = 1;
-                    }
-                }
             }
         }
 
@@ -135,16 +80,6 @@ namespace UnityEngine
             return (int)(minInclusive + (long)(NextUInt() % span));
         }
 
-        public static Vector2 insideUnitCircle
-        {
-            get
-            {
-                float angle = NextFloat() * 2f * Mathf.PI;
-                float radius = MathF.Sqrt(NextFloat());
-                return new Vector2(MathF.Cos(angle) * radius, MathF.Sin(angle) * radius);
-            }
-        }
-
         public static Vector3 onUnitSphere
         {
             get
@@ -180,29 +115,5 @@ namespace UnityEngine
         }
 
         public static Quaternion rotation => rotationUniform;
-
-        public static Color ColorHSV() { return ColorHSV(0f, 1f, 0f, 1f, 0f, 1f, 1f, 1f); }
-
-        public static Color ColorHSV(float hueMin, float hueMax) { return ColorHSV(hueMin, hueMax, 0f, 1f, 0f, 1f, 1f, 1f); }
-
-        public static Color ColorHSV(float hueMin, float hueMax, float saturationMin, float saturationMax)
-        {
-            return ColorHSV(hueMin, hueMax, saturationMin, saturationMax, 0f, 1f, 1f, 1f);
-        }
-
-        public static Color ColorHSV(float hueMin, float hueMax, float saturationMin, float saturationMax, float valueMin, float valueMax)
-        {
-            return ColorHSV(hueMin, hueMax, saturationMin, saturationMax, valueMin, valueMax, 1f, 1f);
-        }
-
-        public static Color ColorHSV(float hueMin, float hueMax, float saturationMin, float saturationMax, float valueMin, float valueMax, float alphaMin, float alphaMax)
-        {
-            float h = Mathf.Lerp(hueMin, hueMax, NextFloat());
-            float s = Mathf.Lerp(saturationMin, saturationMax, NextFloat());
-            float v = Mathf.Lerp(valueMin, valueMax, NextFloat());
-            Color c = Color.HSVToRGB(h, s, v, true);
-            c.a = Mathf.Lerp(alphaMin, alphaMax, NextFloat());
-            return c;
-        }
     }
 }

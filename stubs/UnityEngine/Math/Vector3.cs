@@ -60,19 +60,10 @@ namespace UnityEngine
         public static Vector3 right => new Vector3(1f, 0f, 0f);
         public static Vector3 forward => new Vector3(0f, 0f, 1f);
         public static Vector3 back => new Vector3(0f, 0f, -1f);
-        public static Vector3 positiveInfinity => new Vector3(float.PositiveInfinity, float.PositiveInfinity, float.PositiveInfinity);
-        public static Vector3 negativeInfinity => new Vector3(float.NegativeInfinity, float.NegativeInfinity, float.NegativeInfinity);
 
         public float magnitude => MathF.Sqrt(x * x + y * y + z * z);
         public float sqrMagnitude => x * x + y * y + z * z;
         public Vector3 normalized => Normalize(this);
-
-        public void Set(float newX, float newY, float newZ)
-        {
-            x = newX;
-            y = newY;
-            z = newZ;
-        }
 
         public void Normalize()
         {
@@ -95,10 +86,6 @@ namespace UnityEngine
             }
             return zero;
         }
-
-        public static float Magnitude(Vector3 vector) { return vector.magnitude; }
-
-        public static float SqrMagnitude(Vector3 vector) { return vector.sqrMagnitude; }
 
         public static float Distance(Vector3 a, Vector3 b)
         {
@@ -126,18 +113,6 @@ namespace UnityEngine
         public static Vector3 LerpUnclamped(Vector3 a, Vector3 b, float t)
         {
             return new Vector3(a.x + (b.x - a.x) * t, a.y + (b.y - a.y) * t, a.z + (b.z - a.z) * t);
-        }
-
-        public static Vector3 MoveTowards(Vector3 current, Vector3 target, float maxDistanceDelta)
-        {
-            Vector3 d = target - current;
-            float sqDist = d.sqrMagnitude;
-            if (sqDist == 0f || (maxDistanceDelta >= 0f && sqDist <= maxDistanceDelta * maxDistanceDelta))
-            {
-                return target;
-            }
-            float dist = MathF.Sqrt(sqDist);
-            return current + d / dist * maxDistanceDelta;
         }
 
         public static float Angle(Vector3 from, Vector3 to)
@@ -177,12 +152,6 @@ namespace UnityEngine
             return vector - Project(vector, planeNormal);
         }
 
-        public static Vector3 Reflect(Vector3 inDirection, Vector3 inNormal)
-        {
-            float factor = -2f * Dot(inNormal, inDirection);
-            return new Vector3(factor * inNormal.x + inDirection.x, factor * inNormal.y + inDirection.y, factor * inNormal.z + inDirection.z);
-        }
-
         public static Vector3 ClampMagnitude(Vector3 vector, float maxLength)
         {
             float sqr = vector.sqrMagnitude;
@@ -204,116 +173,10 @@ namespace UnityEngine
             return new Vector3(Math.Max(lhs.x, rhs.x), Math.Max(lhs.y, rhs.y), Math.Max(lhs.z, rhs.z));
         }
 
-        public static Vector3 Slerp(Vector3 a, Vector3 b, float t)
-        {
-            return SlerpUnclamped(a, b, Mathf.Clamp01(t));
-        }
-
-        // Spherical interpolation of direction, linear interpolation of length.
-        public static Vector3 SlerpUnclamped(Vector3 a, Vector3 b, float t)
-        {
-            float magA = a.magnitude;
-            float magB = b.magnitude;
-            if (magA < kEpsilon || magB < kEpsilon)
-            {
-                return LerpUnclamped(a, b, t);
-            }
-            Vector3 dirA = a / magA;
-            Vector3 dirB = b / magB;
-            float length = magA + (magB - magA) * t;
-            float dot = Mathf.Clamp(Dot(dirA, dirB), -1f, 1f);
-            if (dot > 0.9995f)
-            {
-                return Normalize(LerpUnclamped(dirA, dirB, t)) * length;
-            }
-            Vector3 relative = dirB - dirA * dot;
-            if (relative.sqrMagnitude < 1E-12f)
-            {
-                relative = AnyPerpendicular(dirA);
-            }
-            else
-            {
-                relative = Normalize(relative);
-            }
-            float theta = MathF.Acos(dot) * t;
-            Vector3 dir = dirA * MathF.Cos(theta) + relative * MathF.Sin(theta);
-            return dir * length;
-        }
-
-        public static Vector3 RotateTowards(Vector3 current, Vector3 target, float maxRadiansDelta, float maxMagnitudeDelta)
-        {
-            float magCur = current.magnitude;
-            float magTar = target.magnitude;
-            if (magCur < kEpsilon || magTar < kEpsilon)
-            {
-                return MoveTowards(current, target, maxMagnitudeDelta);
-            }
-            Vector3 dirCur = current / magCur;
-            Vector3 dirTar = target / magTar;
-            float newMag = Mathf.MoveTowards(magCur, magTar, maxMagnitudeDelta);
-            float dot = Mathf.Clamp(Dot(dirCur, dirTar), -1f, 1f);
-            float angle = MathF.Acos(dot);
-            if (angle <= maxRadiansDelta || angle < 1E-6f)
-            {
-                return dirTar * newMag;
-            }
-            float t = maxRadiansDelta / angle;
-            return Normalize(SlerpUnclamped(dirCur, dirTar, t)) * newMag;
-        }
-
-        public static void OrthoNormalize(ref Vector3 normal, ref Vector3 tangent)
-        {
-            normal = Normalize(normal);
-            if (normal == zero)
-            {
-                normal = right;
-            }
-            tangent = ProjectOnPlane(tangent, normal);
-            tangent = tangent.sqrMagnitude < 1E-12f ? AnyPerpendicular(normal) : Normalize(tangent);
-        }
-
-        public static void OrthoNormalize(ref Vector3 normal, ref Vector3 tangent, ref Vector3 binormal)
-        {
-            OrthoNormalize(ref normal, ref tangent);
-            binormal = binormal - Project(binormal, normal) - Project(binormal, tangent);
-            binormal = binormal.sqrMagnitude < 1E-12f ? Cross(normal, tangent) : Normalize(binormal);
-        }
-
         internal static Vector3 AnyPerpendicular(Vector3 dir)
         {
             Vector3 other = Math.Abs(dir.x) < 0.9f ? right : up;
             return Normalize(Cross(dir, other));
-        }
-
-        public static Vector3 SmoothDamp(Vector3 current, Vector3 target, ref Vector3 currentVelocity, float smoothTime)
-        {
-            return SmoothDamp(current, target, ref currentVelocity, smoothTime, Mathf.Infinity, Time.deltaTime);
-        }
-
-        public static Vector3 SmoothDamp(Vector3 current, Vector3 target, ref Vector3 currentVelocity, float smoothTime, float maxSpeed)
-        {
-            return SmoothDamp(current, target, ref currentVelocity, smoothTime, maxSpeed, Time.deltaTime);
-        }
-
-        public static Vector3 SmoothDamp(Vector3 current, Vector3 target, ref Vector3 currentVelocity, float smoothTime, float maxSpeed, float deltaTime)
-        {
-            smoothTime = Math.Max(0.0001f, smoothTime);
-            float omega = 2f / smoothTime;
-            float x = omega * deltaTime;
-            float decay = 1f / (1f + x + 0.48f * x * x + 0.235f * x * x * x);
-            Vector3 change = current - target;
-            Vector3 originalTarget = target;
-            change = ClampMagnitude(change, maxSpeed * smoothTime);
-            target = current - change;
-            Vector3 temp = (currentVelocity + omega * change) * deltaTime;
-            currentVelocity = (currentVelocity - omega * temp) * decay;
-            Vector3 output = target + (change + temp) * decay;
-            if (Dot(originalTarget - current, output - originalTarget) > 0f)
-            {
-                output = originalTarget;
-                currentVelocity = zero;
-            }
-            return output;
         }
 
         public static Vector3 operator +(Vector3 a, Vector3 b) { return new Vector3(a.x + b.x, a.y + b.y, a.z + b.z); }
@@ -340,8 +203,6 @@ namespace UnityEngine
         public override int GetHashCode() { return x.GetHashCode() ^ (y.GetHashCode() << 2) ^ (z.GetHashCode() >> 2); }
 
         public override string ToString() { return ToString(null, null); }
-
-        public string ToString(string format) { return ToString(format, null); }
 
         public string ToString(string format, IFormatProvider formatProvider)
         {
