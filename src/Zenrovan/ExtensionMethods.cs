@@ -228,6 +228,14 @@ namespace Zenrovan
         }
 
         /// <summary>
+        /// If each axis of the vector lies between min and max, both included
+        /// </summary>
+        public static bool IsInRange(this Vector3 value, Vector3 min, Vector3 max)
+        {
+            return value.x >= min.x && value.x <= max.x && value.y >= min.y && value.y <= max.y && value.z >= min.z && value.z <= max.z;
+        }
+
+        /// <summary>
         /// The T of each component's object or its parents, each found once
         /// </summary>
         public static T[] GetComponentInParents<T>(this Component[] components) where T : Component
