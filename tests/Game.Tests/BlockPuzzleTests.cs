@@ -1,4 +1,4 @@
-// Jobs D1-D6 and D9's TutorialData: spawning blocks from their buttons, dragging and snapping, the block rules,
+// Jobs D1-D9: spawning blocks from their buttons, dragging and snapping, the block rules,
 // gamepad play, match targets, rewind and the tutorial steps, on the puzzle level that the start plays.
 using System.Collections.Generic;
 using System.Linq;
@@ -9,7 +9,9 @@ using Xunit;
 using Zenrovan;
 using Zenrovan.Collections.InventorySystem;
 using Zenrovan.Events;
+using Zenrovan.Audio;
 using Zenrovan.Recording;
+using UnityStandardAssets.Cameras;
 
 namespace Game.Tests
 {
@@ -21,6 +23,7 @@ namespace Game.Tests
             BlockController.AllBlockControllers.Clear();
             BlockButtonController.AllControllers.Clear();
             CursorController.UsingController = false;
+            (BlockController.GridMinX, BlockController.GridMaxX, BlockController.GridMinY) = (-9f, 9f, -7.13f);
             NotificationManager.isPayAvail = false;
             typeof(IAPManager).GetField("instance", System.Reflection.BindingFlags.Static | System.Reflection.BindingFlags.NonPublic).SetValue(null, null);
             PuzzleLevel level = null;
@@ -364,6 +367,148 @@ namespace Game.Tests
             tutorial.ResetTutorials();
             Assert.False(tutorial.InTutorial() || tutorial.Completed(1));
             Assert.NotNull(level.PressButton());
+        }
+
+        [Fact]
+        public void D7_SectionedLevel()
+        {
+            PuzzleLevel level = Load(0);
+            Transform rig = new GameObject("Rig").AddComponent<AutoCam>().transform;
+            level.Camera.transform.SetParent(rig);
+            GlobalEvent finished = ScriptableObject.CreateInstance<GlobalEvent>();
+            BlockController prefab = level.Block.Prefab.GetComponent<BlockController>();
+            BlockInitializer.BlockPackage Section(float x, int blocks, bool last) => new BlockInitializer.BlockPackage
+            {
+                sectionTransform = new GameObject("Section").transform, trigger = new GameObject("Trigger"), isLast = last,
+                blockControllers = Enumerable.Repeat(prefab, blocks).ToArray(), worldObjects = new[] { new GameObject("Piece").AddComponent<Animator>().gameObject },
+                overrideGridMinX = x - 5, overrideGridMaxX = x + 5, overrideGridMinY = -3
+            };
+            BlockInitializer.BlockPackage[] sections = { Section(0, 1, false), Section(20, 2, true) };
+            sections[1].sectionTransform.position = new Vector3(20, 0, 0);
+            BlockInitializer initializer = Spawn<BlockInitializer>(b => (b.blockInventory, b.blockPackages, b.tutorialData, b.sectionFinishedEvent)
+                = (level.Inventory, sections, level.Tutorial, new EventHandlerBasic { globalEvent = finished }));
+            StandIn.Run(1.1f);
+            Animator Piece(int i) => sections[i].worldObjects[0].GetComponent<Animator>();
+            Assert.True(BlockInitializer.Exist && Vector3.zero == rig.position && sections[0].trigger.activeSelf && !sections[1].trigger.activeSelf);
+            Assert.True(Piece(0).GetBool("Showing") && BlockController.GridMaxX == 5 && BlockController.GridMinY == -3);
+            Assert.Equal(1, level.Inventory.GetCount(level.Block));
+            BlockController block = level.PressButton();
+            level.DragTo(PuzzleLevel.Slots[0]);
+            level.Release();
+
+            // The last section: blocks hidden, the inventory refilled from its blocks, the camera on its way, the portal shown later
+            finished.InvokeGlobal();
+            Assert.True(!block.GetComponent<Animator>().GetBool("Showing") && !sections[0].trigger.activeSelf && !Piece(0).GetBool("Showing"));
+            Assert.True(level.Inventory.GetCount(level.Block) == 0 && BlockController.GridMaxX == 25 && Piece(1).GetBool("Visible"));
+            StandIn.Run(2.5f);
+            Assert.True(level.Inventory.GetCount(level.Block) == 2 && rig.position.x > 19 && !Piece(1).GetBool("Showing"));
+            StandIn.Run(1.5f);
+            Assert.True(Piece(1).GetBool("Showing"));
+
+            level.Tutorial.CompleteTutorialUpTo(10);
+            initializer.OnRewind();
+            Assert.True(!level.Tutorial.Completed(9) && level.Tutorial.Completed(5));
+            Object.Destroy(initializer.gameObject);
+            StandIn.Frame();
+            Assert.True(!BlockInitializer.Exist && BlockController.GridMaxX == 9 && BlockController.GridMinX == -9 && BlockController.GridMinY == -7.13f);
+        }
+
+        [Fact]
+        public void D8_Ending()
+        {
+            PuzzleLevel level = Load(1);
+            BlockController block = level.PressButton();
+            level.DragTo(PuzzleLevel.Slots[0]);
+            level.Release();
+            Transform mirror = block.MirroredRenderer.transform;
+            AudioSource music = new GameObject("Music Loop").AddComponent<AudioSource>();
+            music.volume = 0.1f;
+            Transform frame = new GameObject("Frame").transform, top = new GameObject("Top").transform, bottom = new GameObject("Bottom").transform;
+            top.SetParent(frame);
+            bottom.SetParent(frame);
+            (frame.position, top.localPosition, bottom.localPosition) = (new Vector3(0, 5, 0), new Vector3(0, 3, 0), new Vector3(0, -3, 0));
+            AudioCollection impacts = Asset<AudioCollection>(("audios", new[] { AudioClip.Create("Impact", 441000, 1, 44100, false) }));
+            EndingController ending = Spawn<EndingController>(e => (e.topBlocks, e.bottomBlocks, e.particlePrefab, e.impactCollection, e.audioPlayer)
+                = (new[] { top }, new[] { bottom }, StandIn.Prefab("Dust"), impacts, e.gameObject.AddComponent<AudioPlayer>()));
+            Set(ending.audioPlayer, "setting", Asset<AudioSetting>());
+            ending.StartEnding();
+            StandIn.Run(0.7f);
+            Assert.True(mirror.parent == null && mirror.position.y > -1.13f && block.transform.position.y < 1.13f);
+            StandIn.Run(1.5f);
+            Assert.True(!block.gameObject.activeSelf && !mirror.gameObject.activeSelf && mirror.position.y == 0 && block.transform.position.y == 0);
+            Assert.True(new Vector3(0, -1.1f, 0) == top.localPosition && new Vector3(0, 1.1f, 0) == bottom.localPosition && block.GetComponent<Rigidbody2D>().isKinematic);
+            Assert.Equal(4, Object.FindObjectsOfType<Transform>().Count(t => t.name == "Dust(Clone)"));
+            Assert.True(AudioManager.Instance.IsPlaying(impacts.GetInstanceID()));
+            StandIn.Run(3f);
+            Assert.Equal(0.6f, music.volume, 3);
+            ending.FadeOutWaveVolume();
+            StandIn.Run(1f);
+            Assert.Equal(0f, music.volume, 3);
+
+            // The vines: hidden a second after the start, then each one's trigger a step after the one before
+            Animator[] vines = { new GameObject("Vine").AddComponent<Animator>(), new GameObject("Vine").AddComponent<Animator>() };
+            GameObject sparks = new GameObject("Sparks");
+            sparks.SetActive(false);
+            EndChapterVineController vine = Spawn<EndChapterVineController>(v => (v.vineAnimators, v.particles) = (vines, new[] { sparks }));
+            StandIn.Run(1.1f);
+            Assert.False(vine.gameObject.activeSelf);
+            vine.StartVineAnimations();
+            Assert.True(vine.gameObject.activeSelf && sparks.activeSelf && vines[0].GetBool("Start") && !vines[1].GetBool("Start"));
+            StandIn.Run(0.06f);
+            Assert.True(vines[1].GetBool("Start"));
+        }
+
+        [Fact]
+        public void D9_TutorialVisuals()
+        {
+            Transform start = new GameObject("Start").transform;
+            TutorialDragBlock finger = Spawn<TutorialDragBlock>(f => Set(f, "tutorialDragData", new List<TutorialDragBlock.TutorialDragData>
+                { new TutorialDragBlock.TutorialDragData { tutorialStep = 11, dragStartTransform = start, dragEndPosition = new Vector3(6, 0, 0) } }));
+            finger.OnTutorialStepChange(3);
+            Assert.False(finger.gameObject.activeSelf);
+            finger.OnTutorialStepChange(11);
+            start.position = new Vector3(0, 2, 0);
+            StandIn.Run(1.4f);
+            Assert.True(finger.gameObject.activeSelf && new Vector3(0, 2, 0) == finger.transform.position);
+            StandIn.Run(1.6f);
+            Assert.True(finger.transform.position.x > 4 && finger.transform.position.x < 5);
+            StandIn.Run(1.55f);
+            Assert.True(finger.transform.position.x < 1);
+            finger.OnTutorialStepChange(12);
+            StandIn.Run(1f);
+            Assert.True(!finger.gameObject.activeSelf && finger.transform.position.x < 3);
+
+            TutorialStepCheck check = Spawn<TutorialStepCheck>(c => Set(c, "tutorialStepIDs", new List<int> { 5, 9 }));
+            check.CurrentStep(4);
+            Assert.False(check.gameObject.activeSelf);
+            check.CurrentStep(9);
+            Assert.True(check.gameObject.activeSelf);
+
+            // The joystick hints: only with a gamepad, where the gamepad also hides the finger and the checks that say so
+            JoystickTutorialController joystick = Spawn<JoystickTutorialController>(j => (j.joystickTutorialAnimator, _) = (j.gameObject.AddComponent<Animator>(), j.gameObject.AddComponent<RectTransform>()));
+            Animator animator = joystick.joystickTutorialAnimator;
+            joystick.OnTutorialStepChange(5);
+            Assert.False(joystick.gameObject.activeSelf);
+            CursorController.UsingController = true;
+            joystick.OnTutorialStepChange(5);
+            Assert.True(joystick.gameObject.activeSelf && animator.GetInteger("id") == 2);
+            Set(Singleton<CursorController>.Instance, "alternativeControl", true);
+            joystick.OnTutorialStepChange(9);
+            Assert.Equal(5, animator.GetInteger("id"));
+            joystick.OnTutorialStepChange(22);
+            Assert.True(animator.GetInteger("id") == 1 && ((RectTransform)joystick.transform).anchorMin == new Vector2(0.25f, 0.4f));
+            joystick.OnTutorialStepChange(8);
+            Assert.Equal(4, animator.GetInteger("id"));
+            joystick.OnTutorialStepChange(2);
+            Assert.Equal(3, animator.GetInteger("id"));
+            joystick.OnTutorialStepChange(0);
+            Assert.True(!joystick.gameObject.activeSelf && animator.GetInteger("id") == 0);
+            check.CurrentStep(9);
+            Assert.True(check.gameObject.activeSelf);
+            Set(check, "disableOnXBox", true);
+            check.CurrentStep(9);
+            finger.OnTutorialStepChange(11);
+            Assert.False(check.gameObject.activeSelf || finger.gameObject.activeSelf);
         }
 
         private static object Get(object target, string field)
