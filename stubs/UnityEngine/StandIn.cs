@@ -113,6 +113,12 @@ namespace UnityEngine
             unityEvent.persistent.Add(call);
         }
 
+        /// <summary>Names a layer, as the project's layer settings do.</summary>
+        public static void SetLayerName(int layer, string name)
+        {
+            LayerMask.layerNames[layer] = name;
+        }
+
         public static void SetField(object target, string name, object value)
         {
             for (Type t = target.GetType(); t != null; t = t.BaseType)

@@ -14,6 +14,8 @@ using Zenrovan.Audio;
 using Zenrovan.Events;
 using Zenrovan.Recording;
 using Zenrovan.SceneUtility;
+using Zenrovan.Utility;
+using Spine.Unity;
 
 namespace Game.Tests
 {
@@ -235,6 +237,429 @@ namespace Game.Tests
             Assert.True(hubEvents.dustOffEffect.activeSelf && !glow.isEmitting && Playing().Contains("DustOff"));
             hubEvents.enabled = false;
             Assert.False(hubEvents.dustOffEffect.activeSelf);
+        }
+
+        [Fact]
+        public void G2_LevelPieces()
+        {
+            // The UFO: in chapter 5 (but level 48) it carries Zee off, its bird bone shrunk; an interrupt drops the bone to the beam's base
+            string scene = SceneManager.GetActiveScene().name;
+            SkeletonDataAsset data = Asset<SkeletonDataAsset>(("boneNames", new List<string> { "root", "caw" }));
+            UFOController Ufo(int level) => Spawn<UFOController>(u => (u.skeletonRenderer, u.tapTrigger, u.beamAudio, u.particle, u.sceneControls, u.goodZee)
+                = (Spawn<SkeletonRenderer>(r => r.skeletonDataAsset = data), new GameObject("Tap"), AudioClip.Create("Beam", 441000, 1, 44100, false),
+                new GameObject("Particle"), Scenes(scene, 5, level), new GameObject("GoodZee").transform));
+            UFOController ufo = Ufo(41), last = Ufo(48);
+            AudioSource beam = new GameObject("Beam").AddComponent<AudioSource>();
+            beam.transform.SetParent(ufo.transform);
+            beam.clip = ufo.beamAudio;
+            beam.Play();
+            Spine.Bone caw = ufo.skeletonRenderer.skeleton.FindBone("caw");
+            caw.Y = 3;
+            StandIn.Frame();
+            Assert.True(ufo.goodZee.gameObject.activeSelf && !last.goodZee.gameObject.activeSelf && caw.ScaleX == 0.0001f && caw.Y == 3);
+            ufo.Interrupt();
+            StandIn.Frame();
+            Assert.True(ufo.particle.activeSelf && caw.Y == 0);
+            ufo.goodZee.position = new Vector3(0, 39, 0);
+            ufo.EnableInterrupt();
+            StandIn.Frame();
+            Assert.True(!ufo.goodZee.gameObject.activeSelf && ufo.tapTrigger.activeSelf);
+            ufo.DisableInterrupt();
+            Assert.False(ufo.tapTrigger.activeSelf || beam.isPlaying);
+
+            // The portal: the mask on the side away from its target, at once or a moment later unless reset
+            PortalController portal = Spawn<PortalController>(p => (p.maskLeft, p.maskRight, p.showIfCorrect) = (new GameObject("Left"), new GameObject("Right"), true));
+            portal.transform.position = new Vector3(5, 0, 0);
+            portal.Reset();
+            portal.EnablePortalMaskBasedOnTargetPosition(new GameObject("Zee").transform);
+            Assert.True(portal.maskRight.activeSelf && !portal.maskLeft.activeSelf);
+            portal.Reset();
+            portal.EnablePortalMaskBasedOnTargetPositionDelay(portal.transform);
+            StandIn.Run(0.1f);
+            Assert.False(portal.maskLeft.activeSelf);
+            portal.Reset();
+            StandIn.Run(0.3f);
+            Assert.False(portal.maskLeft.activeSelf);
+            portal.EnablePortalMaskBasedOnTargetPositionDelay(portal.transform);
+            StandIn.Run(0.25f);
+            Assert.True(portal.maskLeft.activeSelf && !portal.maskRight.activeSelf);
+
+            // Its animation events sound the portal opening and closing
+            AudioCollection Sounds(string name) => Asset<AudioCollection>(("audios", new[] { AudioClip.Create(name, 441000, 1, 44100, false) }), ("setting", Asset<AudioSetting>()));
+            int closed = 0;
+            PortalAnimationEventHandler portalEvents = Spawn<PortalAnimationEventHandler>(h => (h.audioPlayer, h.portalOpenAudio, h.portalCloseAudio, h.onPortalClose)
+                = (Set(h.gameObject.AddComponent<AudioPlayer>(), ("setting", Asset<AudioSetting>())), Sounds("Open"), Sounds("Close"), Event(() => closed++)));
+            portalEvents.PortalOpen();
+            portalEvents.PortalClose();
+            Assert.True(Playing().SequenceEqual(new[] { "Close", "Open" }) && closed == 1);
+
+            // A spring floor throws what lands on it, once; a falling platform drops when its trigger is left
+            Rigidbody2D ball = new GameObject("Ball").AddComponent<Rigidbody2D>();
+            ball.gameObject.AddComponent<CircleCollider2D>();
+            ball.transform.position = new Vector3(20, 5, 0);
+            SpringFloorTrigger spring = Spawn<SpringFloorTrigger>(t => (t.is2D, t.gameObject.AddComponent<BoxCollider2D>().isTrigger, _) = (true, true, Set(t, ("springForce", new Vector2(0, 600)), ("triggerOnceOnly", true))));
+            GameObject platform = new GameObject("Platform") { isStatic = true };
+            FallingPlatformTrigger falling = Spawn<FallingPlatformTrigger>(t => (t.is2D, t.gameObject.AddComponent<BoxCollider2D>().isTrigger, _) = (true, true, Set(t, ("target", platform))));
+            falling.transform.position = new Vector3(10, 0, 0);
+            StandIn.Run(0.1f);
+            Assert.True(ball.velocity == Vector2.zero && spring.GetComponent<Collider2D>().enabled);
+            ball.transform.position = Vector3.zero;
+            StandIn.Run(0.1f);
+            Assert.True(ball.velocity.y == 600 * Time.fixedDeltaTime && !spring.GetComponent<Collider2D>().enabled);
+            ball.transform.position = new Vector3(10, 0, 0);
+            StandIn.Run(0.1f);
+            Assert.True(platform.isStatic && falling.gameObject.activeSelf && ball.velocity.y == 600 * Time.fixedDeltaTime);
+            ball.transform.position = new Vector3(20, 0, 0);
+            StandIn.Run(0.1f);
+            Assert.True(!platform.isStatic && platform.GetComponent<Rigidbody2D>() != null && !falling.gameObject.activeSelf);
+        }
+
+        [Fact]
+        public void G2_PortalChecksTheSolution()
+        {
+            PuzzleLevel level = Load(2);
+            PortalController portal = Spawn<PortalController>(p => p.showIfCorrect = true);
+            foreach (Vector3 slot in PuzzleLevel.Slots)
+            {
+                level.PressButton();
+                level.DragTo(slot);
+                level.Release();
+                portal.CheckSolution();
+                Assert.Equal(slot == PuzzleLevel.Slots[1], portal.gameObject.activeSelf);
+            }
+        }
+
+        [Fact]
+        public void G2_MovingAndChapterPieces()
+        {
+            // Levitating: up and down about its place, a call each cycle, held in place while a block sits below it
+            StandIn.SetLayerName(10, "Block");
+            int cycles = 0;
+            Levitate levitate = Spawn<Levitate>(l => (l.speed, l.YOffset, l.onOneCycle, l.transform.position) = (2, 1, Event(() => cycles++), new Vector3(0, 5, 0)));
+            StandIn.Run(0.8f);
+            Assert.True(levitate.transform.position.y > 5.9f && cycles == 0);
+            StandIn.Run(1.6f);
+            Assert.True(levitate.transform.position.y < 4.1f && cycles == 0);
+            StandIn.Run(1f);
+            Assert.Equal(1, cycles);
+            GameObject block = new GameObject("Block") { layer = 10 };
+            block.AddComponent<BoxCollider2D>().transform.position = new Vector3(0, 3.5f, 0);
+            Levitate held = Spawn<Levitate>(l => l.transform.position = new Vector3(0, 5, 0));
+            StandIn.Frame();
+            Assert.True(new Vector3(0, 5, 0) == levitate.transform.position && !held.enabled);
+
+            // The vine creeps to its end
+            VineAnimation vine = Spawn<VineAnimation>(v => (v.VineObject, v.EndPos, v.MoveTime) = (new GameObject("Vine").transform, new GameObject("End").transform, 1));
+            vine.EndPos.position = new Vector3(4, 2, 0);
+            StandIn.Run(3f);
+            Assert.True((vine.VineObject.position - vine.EndPos.position).magnitude < 0.05f);
+
+            // A touch emits particles where it hit, leaving the older ones in place
+            int touches = 0;
+            ParticleTouch touch = Spawn<ParticleTouch>(t => (t._particleSystem, t.emitAmount, t.onClick) = (t.gameObject.AddComponent<ParticleSystem>(), 2, Event(() => touches++)));
+            touch.transform.position = new Vector3(0, 0, 3);
+            touch._particleSystem.Stop();
+            touch._particleSystem.Emit(1);
+            StandIn.Frame();
+            touch.OnPointerClick(new PointerEventData(EventSystem.current) { pointerCurrentRaycast = new RaycastResult { worldPosition = new Vector3(2, 4, 0) } });
+            ParticleSystem.Particle[] particles = new ParticleSystem.Particle[3];
+            touch._particleSystem.GetParticles(particles);
+            Assert.Equal(new[] { Vector3.zero, new Vector3(2, 4, 3), new Vector3(2, 4, 3) }, particles.Select(p => p.position));
+            Assert.Equal(1, touches);
+
+            // A random upward kick
+            Rigidbody2DExtension kick = Spawn<Rigidbody2DExtension>(k => k.rigidbody2d = k.gameObject.AddComponent<Rigidbody2D>());
+            kick.ApplyForce();
+            Vector2 v = kick.rigidbody2d.velocity;
+            Assert.True(v.x >= -2 && v.x <= 2 && v.y >= 3 && v.y <= 10);
+
+            // A creature of the random pick's number appears at the spot, or none for 0
+            GameObject[] creatures = Enumerable.Range(1, 5).Select(i => StandIn.Prefab("Creature" + i)).ToArray();
+            HashSet<int> picks = new HashSet<int>();
+            for (int seed = 0; seed < 8; seed++)
+            {
+                Random.InitState(seed);
+                int pick = Random.Range(0, 5);
+                picks.Add(pick);
+                Random.InitState(seed);
+                CreatureManager manager = Spawn<CreatureManager>(c => (c.Prefab1, c.Prefab2, c.Prefab3, c.Prefab4, c.Prefab5, c.transform.position)
+                    = (creatures[0], creatures[1], creatures[2], creatures[3], creatures[4], new Vector3(seed, 0, 0)));
+                StandIn.Frame();
+                Assert.Equal(pick == 0 ? new string[0] : new[] { "Creature" + pick + "(Clone)" },
+                    Object.FindObjectsOfType<Transform>().Where(t => t.name.StartsWith("Creature") && t.position.x == seed).Select(t => t.name));
+            }
+            Assert.True(picks.Count > 2);
+
+            // The sign flashes A and B in turn, goes dark, blinks "on" three times, then starts again
+            FlashingSign sign = Spawn<FlashingSign>(f => (f.SignA, f.SignB, f.SignOn) = (new GameObject("A").transform, new GameObject("B").transform, new GameObject("On").transform));
+            string Lit() => string.Concat(new[] { sign.SignA, sign.SignB, sign.SignOn }.Where(t => t.gameObject.activeSelf).Select(t => t.name));
+            List<string> seen = new List<string>();
+            foreach (float wait in new[] { 0.5f, 1, 6, 1, 0.75f, 0.5f, 2.25f })
+            {
+                StandIn.Run(wait);
+                seen.Add(Lit());
+            }
+            Assert.Equal(new[] { "A", "B", "B", "", "On", "", "A" }, seen);
+        }
+
+        [Fact]
+        public void G2_ChapterDependentObjectAndDecals()
+        {
+            SceneControls chapter = Scenes(SceneManager.GetActiveScene().name, 2, 20);
+            Assert.False(Spawn<ChapterDependentObject>(c => (c.sceneControls, c.disableChapters) = (chapter, new List<int> { 1, 2 })).gameObject.activeSelf);
+            Assert.True(Spawn<ChapterDependentObject>(c => (c.sceneControls, c.disableChapters) = (chapter, new List<int> { 3 })).gameObject.activeSelf);
+
+            // Static blocks below the mirror line get the chapter's decal over their sprite
+            Texture2D[] decals = { new Texture2D(1, 1), new Texture2D(1, 1), new Texture2D(1, 1) };
+            Sprite sprite = Sprite.Create(new Texture2D(4, 4), new Rect(0, 0, 4, 4), Vector2.zero);
+            MaterialPropertyBlock Decal(float y)
+            {
+                StaticBlockLoader loader = Spawn<StaticBlockLoader>(l =>
+                {
+                    (l.transform.localPosition, l.sceneControls, l.bottomDecalTextures, l.bottomDecalTint, l.spriteRenderer)
+                        = (new Vector3(0, y, 0), chapter, decals, new[] { Color.red, Color.green, Color.blue }, l.gameObject.AddComponent<SpriteRenderer>());
+                    l.spriteRenderer.sprite = sprite;
+                });
+                MaterialPropertyBlock block = new MaterialPropertyBlock();
+                loader.spriteRenderer.GetPropertyBlock(block);
+                return block;
+            }
+            MaterialPropertyBlock below = Decal(-3);
+            Assert.True(below.GetTexture("_DecalTex") == decals[2] && below.GetTexture("_MainTex") == sprite.texture && below.GetColor("_DecalColor") == Color.blue);
+            Assert.InRange(below.GetVector("_DecalOffset").x, 0.5f, 1f);
+            Assert.Null(Decal(3).GetTexture("_DecalTex"));
+        }
+
+        [Fact]
+        public void G3_SpineAndAnimatorHelpers()
+        {
+            // A bone looks at the selected block, no further than its radius; with none selected, at the moving character on its side
+            PuzzleLevel level = Load(1);
+            level.PressButton();
+            level.DragTo(new Vector3(-4, 5, 0));
+            new GameObject("Zee") { tag = "Player Good" }.transform.position = new Vector3(0.3f, 1.4f, 0);
+            SkeletonDataAsset data = Asset<SkeletonDataAsset>(("boneNames", new List<string> { "root", "eye" }),
+                ("animations", new List<Spine.Animation> { new Spine.Animation("Idle", 1), new Spine.Animation("Jump", 0.5f) }));
+            Spine.Bone Eye(Vector3 position, bool moving)
+            {
+                SpineBoneFollowMouse follower = Spawn<SpineBoneFollowMouse>(f => (f.skeletonRenderer, f.boneName, f.transform.position)
+                    = (Spawn<SkeletonRenderer>(r => r.skeletonDataAsset = data), "eye", position));
+                follower.SetMoving(moving);
+                StandIn.Frame();
+                return follower.skeletonRenderer.skeleton.FindBone("eye");
+            }
+            Spine.Bone eye = Eye(Vector3.zero, false);
+            Assert.Equal((-5 * 0.7f / Mathf.Sqrt(41), -4 * 0.7f / Mathf.Sqrt(41)), (eye.X, eye.Y), new ApproxPair());
+            level.Release();
+            eye = Eye(new Vector3(0, 1, 0), false);
+            Assert.Equal((0f, 0f), (eye.X, eye.Y));
+            eye = Eye(new Vector3(0, 1, 0), true);
+            Assert.Equal((-0.4f, 0.3f), (eye.X, eye.Y), new ApproxPair());
+
+            // Animations on track 0, looping or once
+            SpineAnimationExtension animations = Spawn<SpineAnimationExtension>(a => a.gameObject.AddComponent<SkeletonAnimation>().skeletonDataAsset = data);
+            animations.SetAnimation("Jump");
+            StandIn.Frame();
+            Spine.AnimationState state = animations.GetComponent<SkeletonAnimation>().AnimationState;
+            Assert.Null(state.GetCurrent(0));
+            animations.SetAnimationLoop("Idle");
+            Assert.True(state.GetCurrent(0).Animation.Name == "Idle" && state.GetCurrent(0).Loop);
+            animations.SetAnimation("Jump");
+            StandIn.Run(0.2f);
+            Assert.True(state.GetCurrent(0).Animation.Name == "Jump" && !state.GetCurrent(0).Loop && state.GetCurrent(0).TrackTime > 0.15f);
+
+            // The material swap before each render
+            Material spine = new Material(Shader.Find("Spine")), glow = new Material(Shader.Find("Glow")), other = new Material(Shader.Find("Other"));
+            ChangeSpineMaterial swap = Spawn<ChangeSpineMaterial>(c => (c.materialToReplace, c.meterialIWantToUse, c.meshRenderer) = (spine, glow, c.gameObject.AddComponent<MeshRenderer>()));
+            swap.meshRenderer.sharedMaterials = new[] { spine, other, spine };
+            swap.SendMessage("OnWillRenderObject");
+            Assert.Equal(new[] { glow, other, glow }, swap.meshRenderer.sharedMaterials);
+
+            // The state machine helpers: the evil vines' level or hiding, a random pick, messages on enter and exit
+            Animator vines = new GameObject("Vines").AddComponent<Animator>();
+            SpriteRenderer leaf = new GameObject("Leaf").AddComponent<SpriteRenderer>();
+            leaf.transform.SetParent(vines.transform);
+            string scene = SceneManager.GetActiveScene().name;
+            Asset<EvilVineStateMachine>(("sceneControls", Scenes(scene, 2, 20))).OnStateMachineEnter(vines, 0);
+            Assert.True(vines.GetInteger("Level") == 5 && leaf.enabled);
+            Asset<EvilVineStateMachine>(("sceneControls", Scenes(scene, 0, 3))).OnStateMachineEnter(vines, 0);
+            Assert.False(leaf.enabled);
+            Random.InitState(7);
+            int pick = Random.Range(0, 4);
+            Random.InitState(7);
+            Asset<RandomStateMachine>(("parameterName", "Idle"), ("animationCount", 4)).OnStateMachineEnter(vines, 0);
+            Assert.Equal(pick, vines.GetInteger("Idle"));
+
+            PortalController Portal(Transform parent) => Spawn<PortalController>(p => (p.maskLeft, p.maskRight) = (new GameObject("Left"), new GameObject("Right")), "Portal", parent);
+            PortalController outer = Portal(null), inner = Portal(outer.transform);
+            Animator animator = inner.gameObject.AddComponent<Animator>();
+            StateMachineEvents events = Asset<StateMachineEvents>(("onStateEnterMethod", "Reset"), ("onStateExitMethod", "Reset"));
+            events.OnStateEnter(animator, animator.GetCurrentAnimatorStateInfo(0), 0);
+            Assert.True(!inner.maskLeft.activeSelf && outer.maskLeft.activeSelf);
+            Set(events, "sendMessageUpwards", true);
+            events.OnStateExit(animator, animator.GetCurrentAnimatorStateInfo(0), 0);
+            Assert.False(outer.maskLeft.activeSelf);
+        }
+
+        [Fact]
+        public void G4_CameraAndRenderEffects()
+        {
+            // The first level of each eight zooms in on Zee, then back out after a second
+            SceneControls first = LoadScene(2, 9);
+            Camera camera = Camera.main;
+            camera.transform.position = new Vector3(0, 0, -10);
+            new GameObject("Zee") { tag = "Player Evil" }.transform.position = new Vector3(3, 2, 0);
+            Spawn<CameraZoom>(z => (z.sceneControls, z.zoomCamera, z.duration) = (first, camera, 0.5f));
+            Spawn<CameraZoom>(z => (z.sceneControls, z.zoomCamera) = (Scenes("C2Level9", 2, 10), new GameObject("Other").AddComponent<Camera>()));
+            StandIn.Frame();
+            Assert.True(camera.fieldOfView == 5 && new Vector3(3, 2, -10) == camera.transform.position);
+            StandIn.Run(1.6f);
+            Assert.True(camera.fieldOfView == 60 && new Vector3(0, 0, -10) == camera.transform.position);
+            Assert.Equal(60, Object.FindObjectsOfType<Camera>().Single(c => c.name == "Other").fieldOfView);
+
+            // Shaking turns the camera about and settles it back, on its new half turn once turned over
+            CameraShake shake = camera.gameObject.AddComponent<CameraShake>();
+            StandIn.Frame();
+            shake.Shake(0.5f);
+            StandIn.Run(0.2f);
+            Assert.NotEqual(Vector3.zero, camera.transform.eulerAngles);
+            StandIn.Run(0.4f);
+            Assert.Equal(Vector3.zero, camera.transform.eulerAngles);
+            camera.transform.eulerAngles = new Vector3(0, 0, 180);
+            shake.Shake(0.5f);
+            StandIn.Run(0.6f);
+            Assert.Equal(new Vector3(0, 0, 180), camera.transform.eulerAngles);
+
+            // Field of view by the screen's aspect, the camera's turn copied, the hub scrolled on by progress
+            Assert.Equal(60 + 1080f / 1920 * 2, Spawn<Camera>(c => c.gameObject.AddComponent<CameraZoomWithAspect>().multiplier = 2).fieldOfView);
+            CameraOrientationCorrection correction = Spawn<CameraOrientationCorrection>();
+            StandIn.Frame();
+            Assert.Equal(180, correction.transform.localEulerAngles.z);
+            for (int i = 0; i < 20; i++) StandIn.RegisterScene("Scene" + i);
+            LevelUnlocker.SetUnlockedLevel(10);
+            Assert.Equal(15, Spawn<CameraAutoScroll>(a => (a.increment, a.transform.position) = (3, new Vector3(0, 1, 0))).transform.position.x);
+            LevelUnlocker.SetUnlockedLevel(70);
+            Assert.Equal(45, Spawn<CameraAutoScroll>(a => a.increment = 3).transform.position.x);
+            LevelUnlocker.DeleteUnlockedLevel();
+
+            // The wave grabs the screen into a global texture once per camera, and lets it go when disabled
+            CommandBufferWave wave = Spawn<CommandBufferWave>();
+            wave.OnWillRenderObject();
+            wave.OnWillRenderObject();
+            UnityEngine.Rendering.CommandBuffer grab = camera.GetCommandBuffers(UnityEngine.Rendering.CameraEvent.AfterEverything).Single();
+            Assert.True(grab.name == "Grab screen" && StandIn.Commands(grab).Length == 3 && StandIn.Commands(grab)[2].StartsWith("SetGlobalTexture(_CommandGrabTexture"));
+            wave.enabled = false;
+            Assert.Empty(camera.GetCommandBuffers(UnityEngine.Rendering.CameraEvent.AfterEverything));
+
+            // Child meshes combined into one, the children hidden
+            CombineMesh combine = Spawn<CombineMesh>(c => c.gameObject.AddComponent<MeshFilter>());
+            for (int i = 0; i < 2; i++)
+            {
+                MeshFilter part = Spawn<MeshFilter>(f => f.sharedMesh = new Mesh { vertices = new[] { Vector3.zero, Vector3.up, Vector3.right }, triangles = new[] { 0, 1, 2 } }, "Part", combine.transform);
+                part.transform.position = new Vector3(i * 5, 0, 0);
+            }
+            combine.combineNow = true;
+            combine.SendMessage("OnValidate");
+            Assert.True(!combine.combineNow && combine.gameObject.activeSelf && combine.transform.GetChild(1).gameObject.activeSelf == false);
+            Assert.Equal(new[] { 0, 1, 2, 3, 4, 5 }, combine.GetComponent<MeshFilter>().sharedMesh.triangles);
+            Assert.Equal(new Vector3(6, 0, 0), combine.GetComponent<MeshFilter>().sharedMesh.vertices[5]);
+
+            // Values written each frame: a material float, the sorting, the sprite sheet's frame; a particle color by index
+            Material material = new Material(Shader.Find("Wave"));
+            Spawn<MaterialPropertyModifier>(m => (m.material, m.propertyName, m.value) = (material, "_Amount", 0.4f));
+            MeshSortingOrder sorting = Spawn<MeshSortingOrder>(m => (m.SortingLayerName, m.SortingOrder, _) = ("Front", 7, m.gameObject.AddComponent<MeshRenderer>()));
+            MeshRenderer sheet = Spawn<MeshRenderer>(m => Set(m.gameObject.AddComponent(typeof(ApplicationManager).Assembly.GetType("SpriteSheet")), ("num_images_on_u", 4), ("num_images_on_v", 2), ("fps", 2)));
+            sheet.sharedMaterial = new Material(Shader.Find("Sheet"));
+            StandIn.Frame();
+            Assert.True(material.GetFloat("_Amount") == 0.4f && sorting.GetComponent<MeshRenderer>().sortingLayerName == "Front" && sorting.GetComponent<MeshRenderer>().sortingOrder == 7);
+            float frame = (int)(Time.time * 2) % 8;
+            Assert.Equal(new Vector2(frame % 4 / 4, 1 - (int)(frame / 4) / 2f), sheet.materials[0].GetTextureOffset("_MainTex"));
+            SleepyHollow.ParticleSystemExtension colors = Spawn<SleepyHollow.ParticleSystemExtension>(c => (c.colors, _) = (new[] { Color.red, Color.cyan }, c.gameObject.AddComponent<ParticleSystem>()));
+            colors.ChangeColor(1);
+            Assert.Equal(Color.cyan, colors.GetComponent<ParticleSystem>().main.startColor.color);
+        }
+
+        [Fact]
+        public void G5_Screenshots()
+        {
+            // The manager hides its objects for the shot, puts it on the image, saves the PNG and tells who listens
+            System.IO.Directory.CreateDirectory(DataPath);
+            ScreenShotManager manager = ScreenShotManager.Instance;
+            GameObject ui = new GameObject("UI");
+            manager.AddHiddenObject(ui);
+            Image photo = new GameObject("Photo").AddComponent<Image>();
+            List<(Texture2D shot, bool hidden)> heard = new List<(Texture2D, bool)>();
+            ScreenShotManager.NewScreenCapture listener = shot => heard.Add((shot, !ui.activeSelf));
+            ScreenShotManager.OnNewScreenCapture += listener;
+            try
+            {
+                manager.TakeScreenShot("shot", photo, new Rect(0, 0, 64, 32));
+                Assert.False(ui.activeSelf);
+                StandIn.Frame();
+                Assert.True(ui.activeSelf && heard.Single().hidden && heard[0].shot.width == 64 && photo.sprite.texture == heard[0].shot);
+                byte[] png = System.IO.File.ReadAllBytes(System.IO.Path.Combine(DataPath, "shot.png"));
+                Assert.Equal(new byte[] { 0x89, (byte)'P', (byte)'N', (byte)'G' }, png.Take(4));
+            }
+            finally
+            {
+                ScreenShotManager.OnNewScreenCapture -= listener;
+            }
+
+            // The capture helper names the picture with its time stamp and answers its own shot once
+            int taken = 0;
+            ScreenShotCapture capture = Spawn<ScreenShotCapture>(c => Set(c, ("imageToApply", photo), ("onPictureTaken", Event(() => taken++)), ("timeStampFormat", "-HHmm")));
+            capture.TakePicture("photo");
+            StandIn.Frame();
+            manager.TakeScreenShot("other", null, new Rect(0, 0, 2, 2));
+            StandIn.Frame();
+            Assert.Equal(1, taken);
+            Assert.Matches(@"photo-\d{4}\.png", string.Join(",", System.IO.Directory.GetFiles(DataPath, "photo*").Select(System.IO.Path.GetFileName)));
+
+            // Screenshot: G grabs one frame, S starts and stops a capture of every frame, X slows time down and back
+            string folder = System.IO.Directory.GetCurrentDirectory();
+            System.IO.Directory.SetCurrentDirectory(DataPath);
+            try
+            {
+                Spawn<Screenshot>();
+                void Press(KeyCode key)
+                {
+                    StandIn.SetKey(key, true);
+                    StandIn.Frame();
+                    StandIn.SetKey(key, false);
+                }
+                Press(KeyCode.G);
+                StandIn.Frame();
+                Assert.True(StandIn.Screenshots.Count == 1 && StandIn.Screenshots[0].StartsWith("Captures/ScreenshotFolder/") && Time.captureFramerate == 0);
+                Assert.True(System.IO.Directory.Exists("Captures/ScreenshotFolder"));
+                Press(KeyCode.S);
+                StandIn.Run(0.05f);
+                Assert.True(StandIn.Screenshots.Count == 5 && Time.captureFramerate == 60);
+                Press(KeyCode.S);
+                Press(KeyCode.X);
+                StandIn.Run(0.5f);
+                Assert.True(StandIn.Screenshots.Count == 5 && Time.timeScale < 0.6f);
+                Press(KeyCode.X);
+                StandIn.Run(3f);
+                Assert.True(Time.timeScale > 0.9f);
+            }
+            finally
+            {
+                System.IO.Directory.SetCurrentDirectory(folder);
+            }
+            Assert.Throws<System.Exception>(() => Spawn<ThrowException>().ManualException());
+        }
+
+        private class ApproxPair : IEqualityComparer<(float, float)>
+        {
+            public bool Equals((float, float) a, (float, float) b)
+            {
+                return Mathf.Abs(a.Item1 - b.Item1) < 1e-4f && Mathf.Abs(a.Item2 - b.Item2) < 1e-4f;
+            }
+
+            public int GetHashCode((float, float) pair)
+            {
+                return 0;
+            }
         }
 
         /// <summary>The clips that sound now, by name.</summary>
