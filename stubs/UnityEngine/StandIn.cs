@@ -1,6 +1,6 @@
 // The host's side of the Unity engine stand-in: what Unity's player and editor would do. Runs
 // frames, resets the engine between tests, starts and quits the program, registers scenes and
-// prefabs, wires inspector events, sets private serialized fields, sets input and device values,
+// prefabs, names layers, wires inspector events, sets private serialized fields, sets input and device values,
 // and keeps what the stand-in recorded (log lines, opened URLs, quit requests).
 using System;
 using System.Collections.Generic;

@@ -396,12 +396,21 @@ namespace Game.Tests
             level.DragTo(PuzzleLevel.Slots[0]);
             level.Release();
 
-            // The last section: blocks hidden, the inventory refilled from its blocks, the camera on its way, the portal shown later
+            // The squirrel leads on to the last section: blocks hidden, the inventory refilled from its blocks, the camera on its way, the portal shown later
+            BlockNavigator squirrel = Spawn<BlockNavigator>(n =>
+            {
+                (n.squirrelAnimator, n.squirrelCollider, n.audioPlayer, n.scratchAudio)
+                    = (n.gameObject.AddComponent<Animator>(), n.gameObject.AddComponent<BoxCollider2D>(), n.gameObject.AddComponent<AudioPlayer>(), AudioClip.Create("Scratch", 44100, 1, 44100, false));
+                Set(n.audioPlayer, "setting", Asset<AudioSetting>());
+            });
+            squirrel.NextSection();
+            squirrel.SFX_Scratch();
+            Assert.True(!squirrel.squirrelCollider.enabled && squirrel.squirrelAnimator.GetBool("Next") && AudioManager.Instance.IsPlaying(squirrel.scratchAudio.GetInstanceID()));
             finished.InvokeGlobal();
             Assert.True(!block.GetComponent<Animator>().GetBool("Showing") && !sections[0].trigger.activeSelf && !Piece(0).GetBool("Showing"));
             Assert.True(level.Inventory.GetCount(level.Block) == 0 && BlockController.GridMaxX == 25 && Piece(1).GetBool("Visible"));
             StandIn.Run(2.5f);
-            Assert.True(level.Inventory.GetCount(level.Block) == 2 && rig.position.x > 19 && !Piece(1).GetBool("Showing"));
+            Assert.True(level.Inventory.GetCount(level.Block) == 2 && rig.position.x > 19 && !Piece(1).GetBool("Showing") && squirrel.squirrelCollider.enabled);
             StandIn.Run(1.5f);
             Assert.True(Piece(1).GetBool("Showing"));
 
