@@ -42,6 +42,11 @@ namespace Game.Tests
             StandIn.Frame();
         }
 
+        protected static object Get(object target, string field)
+        {
+            return target.GetType().GetField(field, System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.NonPublic).GetValue(target);
+        }
+
         protected static GameObject Selected
         {
             get { return EventSystem.current.currentSelectedGameObject; }
@@ -470,6 +475,7 @@ namespace Game.Tests
         [Fact]
         public void D9_TutorialVisuals()
         {
+            CursorController.UsingController = false;
             Transform start = new GameObject("Start").transform;
             TutorialDragBlock finger = Spawn<TutorialDragBlock>(f => Set(f, "tutorialDragData", new List<TutorialDragBlock.TutorialDragData>
                 { new TutorialDragBlock.TutorialDragData { tutorialStep = 11, dragStartTransform = start, dragEndPosition = new Vector3(6, 0, 0) } }));
@@ -518,11 +524,6 @@ namespace Game.Tests
             check.CurrentStep(9);
             finger.OnTutorialStepChange(11);
             Assert.False(check.gameObject.activeSelf || finger.gameObject.activeSelf);
-        }
-
-        private static object Get(object target, string field)
-        {
-            return target.GetType().GetField(field, System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.NonPublic).GetValue(target);
         }
     }
 }

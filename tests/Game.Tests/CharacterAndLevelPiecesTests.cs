@@ -86,7 +86,7 @@ namespace Game.Tests
                 ("deathAnalytics", Asset<CustomAnalytics>(("analyticsManagers", new[] { analytics }))),
                 ("audioPlayer", Set(zee.AddComponent<AudioPlayer>(), ("setting", Asset<AudioSetting>()))));
             StandIn.AddPersistentListener(tap.AddComponent<Button>().onClick, (UnityEngine.Events.UnityAction)character.TryMove);
-            Set(zee.AddComponent<Zenrovan.Events.EventAgent>(), "responses", Entries(typeof(Zenrovan.Events.EventAgent), "Response",
+            Set(zee.AddComponent<EventAgent>(), "responses", Entries(typeof(EventAgent), "Response",
                 new object[] { "key", moveEvent, "onEvent", Event(character.OnMove) }, new object[] { "key", moveStartEvent, "onEvent", Event(character.OnMoveStart) },
                 new object[] { "key", rewindEvent, "onEvent", Event(character.OnRewind) }));
             zee.SetActive(true);
@@ -449,12 +449,14 @@ namespace Game.Tests
                 return follower.skeletonRenderer.skeleton.FindBone("eye");
             }
             Spine.Bone eye = Eye(Vector3.zero, false);
-            Assert.Equal((-5 * 0.7f / Mathf.Sqrt(41), -4 * 0.7f / Mathf.Sqrt(41)), (eye.X, eye.Y), new ApproxPair());
+            Assert.Equal(-5 * 0.7f / Mathf.Sqrt(41), eye.X, 4);
+            Assert.Equal(-4 * 0.7f / Mathf.Sqrt(41), eye.Y, 4);
             level.Release();
             eye = Eye(new Vector3(0, 1, 0), false);
             Assert.Equal((0f, 0f), (eye.X, eye.Y));
             eye = Eye(new Vector3(0, 1, 0), true);
-            Assert.Equal((-0.4f, 0.3f), (eye.X, eye.Y), new ApproxPair());
+            Assert.Equal(-0.4f, eye.X, 4);
+            Assert.Equal(0.3f, eye.Y, 4);
 
             // Animations on track 0, looping or once
             SpineAnimationExtension animations = Spawn<SpineAnimationExtension>(a => a.gameObject.AddComponent<SkeletonAnimation>().skeletonDataAsset = data);
@@ -649,28 +651,10 @@ namespace Game.Tests
             Assert.Throws<System.Exception>(() => Spawn<ThrowException>().ManualException());
         }
 
-        private class ApproxPair : IEqualityComparer<(float, float)>
-        {
-            public bool Equals((float, float) a, (float, float) b)
-            {
-                return Mathf.Abs(a.Item1 - b.Item1) < 1e-4f && Mathf.Abs(a.Item2 - b.Item2) < 1e-4f;
-            }
-
-            public int GetHashCode((float, float) pair)
-            {
-                return 0;
-            }
-        }
-
         /// <summary>The clips that sound now, by name.</summary>
         private static IEnumerable<string> Playing()
         {
             return Object.FindObjectsOfType<AudioSource>().Where(s => s.isPlaying).Select(s => s.clip.name).OrderBy(n => n);
-        }
-
-        private static object Get(object target, string field)
-        {
-            return target.GetType().GetField(field, System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.NonPublic).GetValue(target);
         }
     }
 }
