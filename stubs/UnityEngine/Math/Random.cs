@@ -3,7 +3,7 @@ using System;
 
 namespace UnityEngine
 {
-    // A xorshift128 generator, seeded from the clock.
+    // A xorshift128 generator, seeded from the clock; the same InitState seed always yields the same sequence.
     public static class Random
     {
         private static readonly object s_Lock = new object();
@@ -15,6 +15,14 @@ namespace UnityEngine
         static Random()
         {
             Seed(unchecked((int)(DateTime.UtcNow.Ticks ^ Environment.TickCount64 ^ Environment.ProcessId)));
+        }
+
+        public static void InitState(int seed)
+        {
+            lock (s_Lock)
+            {
+                Seed(seed);
+            }
         }
 
         private static void Seed(int seed)
