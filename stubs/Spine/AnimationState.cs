@@ -32,18 +32,15 @@ namespace Spine
     {
         internal bool completed;
 
-        internal TrackEntry(int trackIndex, Animation animation, bool loop)
+        internal TrackEntry(Animation animation, bool loop)
         {
-            TrackIndex = trackIndex;
             Animation = animation;
             Loop = loop;
         }
 
-        public int TrackIndex { get; }
         public Animation Animation { get; }
         public bool Loop { get; set; }
         public float TrackTime { get; set; }
-        public bool IsComplete => TrackTime >= Animation.Duration;
         public event TrackEntryDelegate Complete;
 
         internal void OnComplete()
@@ -76,7 +73,7 @@ namespace Spine
         public TrackEntry SetAnimation(int trackIndex, Animation animation, bool loop)
         {
             ClearTrack(trackIndex);
-            TrackEntry entry = new TrackEntry(trackIndex, animation, loop);
+            TrackEntry entry = new TrackEntry(animation, loop);
             tracks[trackIndex] = entry;
             Start?.Invoke(entry);
             return entry;

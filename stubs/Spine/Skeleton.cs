@@ -8,11 +8,9 @@ namespace Spine
         /// <summary>Makes a bone per name of the data; the first is the root and the others hang from it.</summary>
         public Skeleton(SkeletonData data)
         {
-            Data = data;
             foreach (string name in data.BoneNames) Bones.Add(new Bone(name, RootBone));
         }
 
-        public SkeletonData Data { get; }
         /// <summary>Parents come before their children; a host may add bones.</summary>
         public List<Bone> Bones { get; } = new List<Bone>();
         public Bone RootBone => Bones.Count > 0 ? Bones[0] : null;

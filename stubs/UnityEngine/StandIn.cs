@@ -186,11 +186,6 @@ namespace UnityEngine
             Rewired.ReInput.Gamepad(gamepad).Set(action, pressed ? 1f : 0f);
         }
 
-        public static void SetGamepadAxis(string action, float value, int gamepad = 0)
-        {
-            Rewired.ReInput.Gamepad(gamepad).Set(action, value);
-        }
-
         public static void VideoError(UnityEngine.Video.VideoPlayer player, string message)
         {
             player.RaiseError(message);

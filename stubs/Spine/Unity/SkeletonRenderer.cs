@@ -10,17 +10,6 @@ namespace Spine.Unity
         [NonSerialized] public Skeleton skeleton;
         [NonSerialized] public bool valid;
 
-        public SkeletonDataAsset SkeletonDataAsset => skeletonDataAsset;
-
-        public Skeleton Skeleton
-        {
-            get
-            {
-                Initialize(false);
-                return skeleton;
-            }
-        }
-
         public virtual void Awake()
         {
             Initialize(false);

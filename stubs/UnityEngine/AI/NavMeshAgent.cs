@@ -29,12 +29,6 @@ namespace UnityEngine.AI
         public bool hasPath { get; private set; }
         private Vector3 target;
 
-        public Vector3 destination
-        {
-            get { return hasPath ? target : transform.position; }
-            set { SetDestination(value); }
-        }
-
         public bool SetDestination(Vector3 target)
         {
             this.target = target;

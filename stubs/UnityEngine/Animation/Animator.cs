@@ -1,6 +1,7 @@
 // Stand-in for UnityEngine.Animator and AnimatorStateInfo (Unity engine): parameters (bool, int, float,
-// trigger) are stored and readable by name or hash; Play/CrossFade make the named state current on its
-// layer, timed from then on with speed; no state machine. Disabling resets it, as Unity does by default.
+// trigger) are stored and readable by name or hash; CrossFadeInFixedTime makes the named state
+// current on its layer, timed from then on with speed; no state machine. Disabling resets it, as Unity
+// does by default.
 using System.Collections.Generic;
 using System.Linq;
 using System.Text;
@@ -65,8 +66,6 @@ namespace UnityEngine
         public bool GetBool(int id) { bool v; return bools.TryGetValue(id, out v) && v; }
         public void SetTrigger(string name) { SetTrigger(StringToHash(name)); }
         public void SetTrigger(int id) { bools[id] = true; }
-        public void ResetTrigger(string name) { ResetTrigger(StringToHash(name)); }
-        public void ResetTrigger(int id) { bools[id] = false; }
         public void SetInteger(string name, int value) { SetInteger(StringToHash(name), value); }
         public void SetInteger(int id, int value) { ints[id] = value; }
         public int GetInteger(string name) { return GetInteger(StringToHash(name)); }
@@ -75,17 +74,6 @@ namespace UnityEngine
         public void SetFloat(int id, float value) { floats[id] = value; }
         public float GetFloat(string name) { return GetFloat(StringToHash(name)); }
         public float GetFloat(int id) { float v; return floats.TryGetValue(id, out v) ? v : 0f; }
-
-        public void Play(string stateName, int layer = -1, float normalizedTime = float.NegativeInfinity)
-        {
-            Enter(stateName, layer, float.IsInfinity(normalizedTime) ? 0f : normalizedTime * Length(stateName));
-        }
-
-        public void CrossFade(string stateName, float normalizedTransitionDuration, int layer = -1,
-            float normalizedTimeOffset = float.NegativeInfinity)
-        {
-            Enter(stateName, layer, float.IsInfinity(normalizedTimeOffset) ? 0f : normalizedTimeOffset * Length(stateName));
-        }
 
         public void CrossFadeInFixedTime(string stateName, float fixedTransitionDuration, int layer = -1, float fixedTimeOffset = 0f)
         {
@@ -112,9 +100,8 @@ namespace UnityEngine
         public AnimatorStateInfo GetCurrentAnimatorStateInfo(int layerIndex)
         {
             State s;
-            if (!states.TryGetValue(layerIndex, out s)) return new AnimatorStateInfo("", 1f, 0f);
-            float length = Length(s.name);
-            return new AnimatorStateInfo(s.name, length, Elapsed(s) / length);
+            if (!states.TryGetValue(layerIndex, out s)) return new AnimatorStateInfo(1f);
+            return new AnimatorStateInfo(Length(s.name));
         }
 
         /// <summary>Back to the defaults: no parameter set, no state played.</summary>
@@ -134,27 +121,11 @@ namespace UnityEngine
 
     public struct AnimatorStateInfo
     {
-        private readonly string name;
-
-        internal AnimatorStateInfo(string name, float length, float normalizedTime)
+        internal AnimatorStateInfo(float length)
         {
-            this.name = name;
             this.length = length;
-            this.normalizedTime = normalizedTime;
         }
 
         public float length { get; }
-        public float normalizedTime { get; }
-
-        public int shortNameHash
-        {
-            get { return string.IsNullOrEmpty(name) ? 0 : Animator.StringToHash(name); }
-        }
-
-        /// <summary>True for the state's name, or a path ending in it ("Base Layer.Idle").</summary>
-        public bool IsName(string name)
-        {
-            return !string.IsNullOrEmpty(this.name) && (name == this.name || name.EndsWith("." + this.name));
-        }
     }
 }

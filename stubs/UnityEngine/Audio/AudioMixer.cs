@@ -1,15 +1,12 @@
 // Stand-in for UnityEngine.Audio.AudioMixer and AudioMixerGroup (Unity engine): exposed parameters are
-// kept by name; groups belong to their mixer. The public constructors are the host's way to make them
-// (Unity builds them in the editor).
+// kept by name. The public constructor is the host's way to make a mixer (Unity builds them in the editor).
 using System.Collections.Generic;
-using System.Linq;
 
 namespace UnityEngine.Audio
 {
     public class AudioMixer : Object
     {
         private readonly Dictionary<string, float> parameters = new Dictionary<string, float>();
-        internal readonly List<AudioMixerGroup> groups = new List<AudioMixerGroup>();
 
         public AudioMixer(string name = "")
         {
@@ -27,23 +24,9 @@ namespace UnityEngine.Audio
         {
             return parameters.TryGetValue(name, out value);
         }
-
-        /// <summary>The groups whose path ("Master/SFX") contains subPath.</summary>
-        public AudioMixerGroup[] FindMatchingGroups(string subPath)
-        {
-            return groups.Where(g => g.name.Contains(subPath)).ToArray();
-        }
     }
 
     public class AudioMixerGroup : Object
     {
-        public AudioMixerGroup(AudioMixer audioMixer, string name)
-        {
-            this.audioMixer = audioMixer;
-            this.name = name;
-            audioMixer.groups.Add(this);
-        }
-
-        public AudioMixer audioMixer { get; private set; }
     }
 }

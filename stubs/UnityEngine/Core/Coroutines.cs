@@ -70,44 +70,9 @@ namespace UnityEngine
         }
     }
 
-    public sealed class WaitUntil : CustomYieldInstruction
-    {
-        private readonly Func<bool> predicate;
-
-        public WaitUntil(Func<bool> predicate)
-        {
-            this.predicate = predicate;
-        }
-
-        public override bool keepWaiting
-        {
-            get { return !predicate(); }
-        }
-    }
-
-    public sealed class WaitWhile : CustomYieldInstruction
-    {
-        private readonly Func<bool> predicate;
-
-        public WaitWhile(Func<bool> predicate)
-        {
-            this.predicate = predicate;
-        }
-
-        public override bool keepWaiting
-        {
-            get { return predicate(); }
-        }
-    }
-
     public class AsyncOperation : YieldInstruction
     {
         public bool isDone { get; internal set; }
-
-        public float progress
-        {
-            get { return isDone ? 1f : 0f; }
-        }
 
         internal System.Collections.IEnumerator Waiter()
         {
@@ -121,7 +86,6 @@ namespace UnityEngine
 
         internal MonoBehaviour owner;
         internal IEnumerator root;
-        internal string methodName;
         internal readonly Stack<IEnumerator> stack = new Stack<IEnumerator>();
         internal bool done;
         internal Wait wait;
@@ -138,7 +102,7 @@ namespace UnityEngine
     {
         internal static List<Coroutine> running = new List<Coroutine>();
 
-        internal static Coroutine Start(MonoBehaviour owner, IEnumerator routine, string methodName)
+        internal static Coroutine Start(MonoBehaviour owner, IEnumerator routine)
         {
             if (routine == null) return null;
             if (Object.IsNull(owner) || !owner.gameObject.activeInHierarchy)
@@ -146,7 +110,7 @@ namespace UnityEngine
                 Debug.LogError("Coroutine couldn't be started because the the game object '" + (Object.IsNull(owner) ? "null" : owner.name) + "' is inactive!");
                 return null;
             }
-            Coroutine co = new Coroutine { owner = owner, root = routine, methodName = methodName };
+            Coroutine co = new Coroutine { owner = owner, root = routine };
             co.stack.Push(routine);
             running.Add(co);
             Step(co);
@@ -253,11 +217,6 @@ namespace UnityEngine
             StopWhere(c => c.owner == owner && c.root == routine);
         }
 
-        internal static void Stop(MonoBehaviour owner, string methodName)
-        {
-            StopWhere(c => c.owner == owner && c.methodName == methodName);
-        }
-
         internal static void StopAll(MonoBehaviour owner)
         {
             StopWhere(c => ReferenceEquals(c.owner, owner));
@@ -276,7 +235,6 @@ namespace UnityEngine
             public MonoBehaviour owner;
             public string method;
             public float due;
-            public float rate;
         }
 
         private static readonly List<Entry> entries = new List<Entry>();
@@ -286,19 +244,19 @@ namespace UnityEngine
             entries.Clear();
         }
 
-        internal static void Add(MonoBehaviour owner, string method, float time, float rate)
+        internal static void Add(MonoBehaviour owner, string method, float time)
         {
-            entries.Add(new Entry { owner = owner, method = method, due = Time.time + time, rate = rate });
+            entries.Add(new Entry { owner = owner, method = method, due = Time.time + time });
         }
 
-        internal static void Cancel(MonoBehaviour owner, string method)
+        internal static void Cancel(MonoBehaviour owner)
         {
-            entries.RemoveAll(e => ReferenceEquals(e.owner, owner) && (method == null || e.method == method));
+            entries.RemoveAll(e => ReferenceEquals(e.owner, owner));
         }
 
-        internal static bool IsInvoking(MonoBehaviour owner, string method)
+        internal static bool IsInvoking(MonoBehaviour owner)
         {
-            return entries.Any(e => ReferenceEquals(e.owner, owner) && (method == null || e.method == method));
+            return entries.Any(e => ReferenceEquals(e.owner, owner));
         }
 
         internal static void Process()
@@ -307,8 +265,7 @@ namespace UnityEngine
             foreach (Entry e in entries.Where(e => Time.time >= e.due - 1e-5f).OrderBy(e => e.due).ToList())
             {
                 if (!entries.Contains(e)) continue;
-                if (e.rate > 0f) e.due += e.rate;
-                else entries.Remove(e);
+                entries.Remove(e);
                 if (!Object.IsNull(e.owner)) Messages.Send(e.owner, e.method);
             }
         }

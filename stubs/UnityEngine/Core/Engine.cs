@@ -189,7 +189,7 @@ namespace UnityEngine
             if (mb != null)
             {
                 Coroutines.StopAll(mb);
-                Invokes.Cancel(mb, null);
+                Invokes.Cancel(mb);
             }
         }
 

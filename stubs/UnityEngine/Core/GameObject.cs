@@ -46,11 +46,6 @@ namespace UnityEngine
             get { return transformComponent; }
         }
 
-        public GameObject gameObject
-        {
-            get { return this; }
-        }
-
         public bool activeSelf
         {
             get { return active; }
@@ -184,12 +179,6 @@ namespace UnityEngine
             return GetComponents(typeof(T)).Cast<T>().ToArray();
         }
 
-        public void GetComponents<T>(List<T> results)
-        {
-            results.Clear();
-            results.AddRange(GetComponents<T>());
-        }
-
         public Component[] GetComponents(Type type)
         {
             return components.Where(c => !c.destroyed && type.IsInstanceOfType(c)).ToArray();
@@ -203,11 +192,6 @@ namespace UnityEngine
         public T GetComponentInChildren<T>(bool includeInactive)
         {
             return (T)(object)GetComponentInChildren(typeof(T), includeInactive);
-        }
-
-        public Component GetComponentInChildren(Type type)
-        {
-            return GetComponentInChildren(type, false);
         }
 
         public Component GetComponentInChildren(Type type, bool includeInactive)
@@ -225,17 +209,6 @@ namespace UnityEngine
             return GetComponentsInChildren(typeof(T), includeInactive).Cast<T>().ToArray();
         }
 
-        public void GetComponentsInChildren<T>(bool includeInactive, List<T> results)
-        {
-            results.Clear();
-            results.AddRange(GetComponentsInChildren<T>(includeInactive));
-        }
-
-        public void GetComponentsInChildren<T>(List<T> results)
-        {
-            GetComponentsInChildren(false, results);
-        }
-
         public Component[] GetComponentsInChildren(Type type, bool includeInactive = false)
         {
             return transformComponent.SelfAndDescendants()
@@ -251,16 +224,6 @@ namespace UnityEngine
         public T GetComponentInParent<T>(bool includeInactive)
         {
             return GetComponentsInParent<T>(includeInactive).FirstOrDefault();
-        }
-
-        public Component GetComponentInParent(Type type)
-        {
-            return GetComponentsInParent(type, false).FirstOrDefault();
-        }
-
-        public T[] GetComponentsInParent<T>()
-        {
-            return GetComponentsInParent<T>(false);
         }
 
         public T[] GetComponentsInParent<T>(bool includeInactive)

@@ -35,11 +35,6 @@ namespace UnityEngine
             return argType != null && ps.Length == 1 && (ps[0].ParameterType.IsAssignableFrom(argType) || argType == typeof(void) && !ps[0].ParameterType.IsValueType);
         }
 
-        internal static bool Has(object target, string name)
-        {
-            return Find(target.GetType(), name, null) != null;
-        }
-
         /// <summary>Sends a message with no argument; true when the target has it.</summary>
         internal static bool Send(object target, string name)
         {
@@ -47,7 +42,7 @@ namespace UnityEngine
             if (m == null) return false;
             object result = Call(target, m, m.GetParameters().Length == 0 ? null : new object[] { DefaultOf(m.GetParameters()[0].ParameterType) });
             IEnumerator routine = result as IEnumerator;
-            if (routine != null && target is MonoBehaviour) Coroutines.Start((MonoBehaviour)target, routine, null);
+            if (routine != null && target is MonoBehaviour) Coroutines.Start((MonoBehaviour)target, routine);
             return true;
         }
 
@@ -64,17 +59,6 @@ namespace UnityEngine
         internal static bool SendWithValue(object target, string name, object value)
         {
             return Send(target, name, value, value == null ? typeof(void) : value.GetType());
-        }
-
-        internal static IEnumerator CallForRoutine(MonoBehaviour target, string name, object value)
-        {
-            MethodInfo m = Find(target.GetType(), name, value == null ? typeof(void) : value.GetType());
-            if (m == null)
-            {
-                Debug.LogError("Coroutine '" + name + "' couldn't be started!");
-                return null;
-            }
-            return Call(target, m, m.GetParameters().Length == 0 ? null : new[] { value }) as IEnumerator;
         }
 
         internal static object Call(object target, MethodInfo m, object[] args)

@@ -6,17 +6,12 @@ using System.Linq;
 
 namespace UnityEngine
 {
-    public enum HideFlags { None = 0, HideInHierarchy = 1, HideInInspector = 2, DontSaveInEditor = 4, NotEditable = 8, DontSaveInBuild = 16, DontUnloadUnusedAsset = 32, DontSave = 52, HideAndDontSave = 61 }
-
     public class Object
     {
         private static int nextId;
         private readonly int instanceId = ++nextId;
         private string objectName = "";
         internal bool destroyed;
-        internal bool destroyQueued;
-
-        public HideFlags hideFlags { get; set; }
 
         public virtual string name
         {
@@ -66,33 +61,6 @@ namespace UnityEngine
         public static implicit operator bool(Object o)
         {
             return !IsNull(o);
-        }
-
-        // ---- Instantiate ----
-
-        public static Object Instantiate(Object original)
-        {
-            return Cloner.Clone(original, null, null, null, false);
-        }
-
-        public static Object Instantiate(Object original, Transform parent)
-        {
-            return Cloner.Clone(original, parent, null, null, false);
-        }
-
-        public static Object Instantiate(Object original, Transform parent, bool instantiateInWorldSpace)
-        {
-            return Cloner.Clone(original, parent, null, null, instantiateInWorldSpace);
-        }
-
-        public static Object Instantiate(Object original, Vector3 position, Quaternion rotation)
-        {
-            return Cloner.Clone(original, null, position, rotation, false);
-        }
-
-        public static Object Instantiate(Object original, Vector3 position, Quaternion rotation, Transform parent)
-        {
-            return Cloner.Clone(original, parent, position, rotation, false);
         }
 
         public static T Instantiate<T>(T original) where T : Object

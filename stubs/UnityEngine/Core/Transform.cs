@@ -16,24 +16,23 @@ namespace UnityEngine
         private Quaternion localRot = Quaternion.identity;
         private Vector3 localScl = Vector3.one;
 
-        public bool hasChanged { get; set; }
 
         public Vector3 localPosition
         {
             get { return localPos; }
-            set { localPos = value; hasChanged = true; }
+            set { localPos = value; }
         }
 
         public Quaternion localRotation
         {
             get { return localRot; }
-            set { localRot = value; hasChanged = true; }
+            set { localRot = value; }
         }
 
         public Vector3 localScale
         {
             get { return localScl; }
-            set { localScl = value; hasChanged = true; }
+            set { localScl = value; }
         }
 
         public Vector3 position
@@ -92,11 +91,6 @@ namespace UnityEngine
             }
         }
 
-        public Matrix4x4 worldToLocalMatrix
-        {
-            get { return localToWorldMatrix.inverse; }
-        }
-
         // ---- Hierarchy ----
 
         public Transform parent
@@ -142,7 +136,6 @@ namespace UnityEngine
                 Vector3 parentScale = newParent == null ? Vector3.one : newParent.lossyScale;
                 localScale = new Vector3(Divide(worldScale.x, parentScale.x), Divide(worldScale.y, parentScale.y), Divide(worldScale.z, parentScale.z));
             }
-            hasChanged = true;
             Engine.ParentChanged(gameObject, wasActive);
         }
 
@@ -168,40 +161,9 @@ namespace UnityEngine
             return current;
         }
 
-        public void DetachChildren()
-        {
-            foreach (Transform c in children.ToList()) c.SetParent(null);
-        }
-
-        public bool IsChildOf(Transform other)
-        {
-            for (Transform t = this; t != null; t = t.parentTransform)
-            {
-                if (t == other) return true;
-            }
-            return false;
-        }
-
         public int GetSiblingIndex()
         {
             return parentTransform == null ? 0 : parentTransform.children.IndexOf(this);
-        }
-
-        public void SetSiblingIndex(int index)
-        {
-            if (parentTransform == null) return;
-            parentTransform.children.Remove(this);
-            parentTransform.children.Insert(Mathf.Clamp(index, 0, parentTransform.children.Count), this);
-        }
-
-        public void SetAsFirstSibling()
-        {
-            SetSiblingIndex(0);
-        }
-
-        public void SetAsLastSibling()
-        {
-            SetSiblingIndex(int.MaxValue);
         }
 
         public IEnumerator GetEnumerator()
@@ -240,11 +202,6 @@ namespace UnityEngine
             return parentTransform == null ? v : parentTransform.TransformPoint(v);
         }
 
-        public Vector3 TransformPoint(float x, float y, float z)
-        {
-            return TransformPoint(new Vector3(x, y, z));
-        }
-
         public Vector3 InverseTransformPoint(Vector3 p)
         {
             Vector3 v = parentTransform == null ? p : parentTransform.InverseTransformPoint(p);
@@ -257,11 +214,6 @@ namespace UnityEngine
             return rotation * d;
         }
 
-        public Vector3 InverseTransformDirection(Vector3 d)
-        {
-            return Quaternion.Inverse(rotation) * d;
-        }
-
         public Vector3 TransformVector(Vector3 v)
         {
             return TransformPoint(v) - TransformPoint(Vector3.zero);
@@ -270,13 +222,6 @@ namespace UnityEngine
         public Vector3 InverseTransformVector(Vector3 v)
         {
             return InverseTransformPoint(v) - InverseTransformPoint(Vector3.zero);
-        }
-
-        // ---- Movement ----
-
-        public void Translate(Vector3 translation)
-        {
-            Translate(translation, Space.Self);
         }
 
         public void Translate(Vector3 translation, Space relativeTo)
@@ -306,11 +251,6 @@ namespace UnityEngine
             else rotation = q * rotation;
         }
 
-        public void Rotate(float x, float y, float z, Space relativeTo = Space.Self)
-        {
-            Rotate(new Vector3(x, y, z), relativeTo);
-        }
-
         public void Rotate(Vector3 axis, float angle)
         {
             Rotate(axis, angle, Space.Self);
@@ -323,23 +263,6 @@ namespace UnityEngine
             else rotation = q * rotation;
         }
 
-        public void RotateAround(Vector3 point, Vector3 axis, float angle)
-        {
-            Quaternion q = Quaternion.AngleAxis(angle, axis);
-            position = point + q * (position - point);
-            rotation = q * rotation;
-        }
-
-        public void LookAt(Transform target)
-        {
-            LookAt(target.position, Vector3.up);
-        }
-
-        public void LookAt(Transform target, Vector3 worldUp)
-        {
-            LookAt(target.position, worldUp);
-        }
-
         public void LookAt(Vector3 worldPosition)
         {
             LookAt(worldPosition, Vector3.up);
@@ -349,12 +272,6 @@ namespace UnityEngine
         {
             Vector3 dir = worldPosition - position;
             if (dir.sqrMagnitude > 0f) rotation = Quaternion.LookRotation(dir, worldUp);
-        }
-
-        public void SetPositionAndRotation(Vector3 newPosition, Quaternion newRotation)
-        {
-            position = newPosition;
-            rotation = newRotation;
         }
     }
 }

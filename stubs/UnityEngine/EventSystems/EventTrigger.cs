@@ -15,7 +15,7 @@ namespace UnityEngine.EventSystems
 
     public class EventTrigger : MonoBehaviour, IPointerEnterHandler, IPointerExitHandler, IPointerDownHandler, IPointerUpHandler,
         IPointerClickHandler, IBeginDragHandler, IDragHandler, IEndDragHandler, ISelectHandler, IDeselectHandler, IMoveHandler,
-        ISubmitHandler, ICancelHandler
+        ICancelHandler
     {
         [Serializable]
         public class TriggerEvent : UnityEvent<BaseEventData>
@@ -30,12 +30,6 @@ namespace UnityEngine.EventSystems
         }
 
         [SerializeField] private List<Entry> m_Delegates = new List<Entry>();
-
-        public List<Entry> triggers
-        {
-            get { return m_Delegates; }
-            set { m_Delegates = value; }
-        }
 
         private void Run(EventTriggerType id, BaseEventData eventData)
         {
@@ -56,7 +50,6 @@ namespace UnityEngine.EventSystems
         public virtual void OnSelect(BaseEventData eventData) { Run(EventTriggerType.Select, eventData); }
         public virtual void OnDeselect(BaseEventData eventData) { Run(EventTriggerType.Deselect, eventData); }
         public virtual void OnMove(AxisEventData eventData) { Run(EventTriggerType.Move, eventData); }
-        public virtual void OnSubmit(BaseEventData eventData) { Run(EventTriggerType.Submit, eventData); }
         public virtual void OnCancel(BaseEventData eventData) { Run(EventTriggerType.Cancel, eventData); }
     }
 }

@@ -1,6 +1,6 @@
 // Stand-in for UnityEngine.EventSystems.ExecuteEvents (Unity UI): calls a handler interface on every
-// active and enabled component of an object that implements it (or on the first such object up the
-// hierarchy); a handler's exception is logged, as Unity does.
+// active and enabled component of an object that implements it; a handler's exception is logged, as
+// Unity does.
 using System;
 using System.Collections.Generic;
 using System.Linq;
@@ -11,19 +11,13 @@ namespace UnityEngine.EventSystems
     {
         public delegate void EventFunction<T1>(T1 handler, BaseEventData eventData);
 
-        public static EventFunction<IPointerEnterHandler> pointerEnterHandler { get; } = (h, e) => h.OnPointerEnter(Validate<PointerEventData>(e));
-        public static EventFunction<IPointerExitHandler> pointerExitHandler { get; } = (h, e) => h.OnPointerExit(Validate<PointerEventData>(e));
         public static EventFunction<IPointerDownHandler> pointerDownHandler { get; } = (h, e) => h.OnPointerDown(Validate<PointerEventData>(e));
         public static EventFunction<IPointerUpHandler> pointerUpHandler { get; } = (h, e) => h.OnPointerUp(Validate<PointerEventData>(e));
         public static EventFunction<IPointerClickHandler> pointerClickHandler { get; } = (h, e) => h.OnPointerClick(Validate<PointerEventData>(e));
-        public static EventFunction<IBeginDragHandler> beginDragHandler { get; } = (h, e) => h.OnBeginDrag(Validate<PointerEventData>(e));
         public static EventFunction<IDragHandler> dragHandler { get; } = (h, e) => h.OnDrag(Validate<PointerEventData>(e));
-        public static EventFunction<IEndDragHandler> endDragHandler { get; } = (h, e) => h.OnEndDrag(Validate<PointerEventData>(e));
         public static EventFunction<ISelectHandler> selectHandler { get; } = (h, e) => h.OnSelect(e);
         public static EventFunction<IDeselectHandler> deselectHandler { get; } = (h, e) => h.OnDeselect(e);
         public static EventFunction<IMoveHandler> moveHandler { get; } = (h, e) => h.OnMove(Validate<AxisEventData>(e));
-        public static EventFunction<ISubmitHandler> submitHandler { get; } = (h, e) => h.OnSubmit(e);
-        public static EventFunction<ICancelHandler> cancelHandler { get; } = (h, e) => h.OnCancel(e);
 
         private static T Validate<T>(BaseEventData data) where T : BaseEventData
         {
@@ -53,22 +47,6 @@ namespace UnityEngine.EventSystems
                 }
             }
             return handlers.Count > 0;
-        }
-
-        public static GameObject GetEventHandler<T>(GameObject root) where T : IEventSystemHandler
-        {
-            for (Transform t = root == null ? null : root.transform; t != null; t = t.parent)
-            {
-                if (Handlers<T>(t.gameObject).Count > 0) return t.gameObject;
-            }
-            return null;
-        }
-
-        public static GameObject ExecuteHierarchy<T>(GameObject root, BaseEventData eventData, EventFunction<T> callbackFunction) where T : IEventSystemHandler
-        {
-            GameObject handler = GetEventHandler<T>(root);
-            if (handler != null) Execute(handler, eventData, callbackFunction);
-            return handler;
         }
     }
 }

@@ -61,11 +61,6 @@ namespace UnityEngine.EventSystems
         void OnMove(AxisEventData eventData);
     }
 
-    public interface ISubmitHandler : IEventSystemHandler
-    {
-        void OnSubmit(BaseEventData eventData);
-    }
-
     public interface ICancelHandler : IEventSystemHandler
     {
         void OnCancel(BaseEventData eventData);

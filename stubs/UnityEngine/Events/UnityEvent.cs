@@ -1,4 +1,4 @@
-// Stand-in for UnityEngine.Events (Unity engine): UnityEvent with 0 to 3 arguments and the
+// Stand-in for UnityEngine.Events (Unity engine): UnityEvent with 0 to 2 arguments and the
 // UnityAction delegates. Persistent calls are the inspector's wiring (StandIn.AddPersistentListener)
 // and are copied by Instantiate; runtime listeners (AddListener) are not.
 using System;
@@ -10,7 +10,6 @@ namespace UnityEngine.Events
     public delegate void UnityAction();
     public delegate void UnityAction<T0>(T0 arg0);
     public delegate void UnityAction<T0, T1>(T0 arg0, T1 arg1);
-    public delegate void UnityAction<T0, T1, T2>(T0 arg0, T1 arg1, T2 arg2);
 
     [Serializable]
     public abstract class UnityEventBase
@@ -27,11 +26,6 @@ namespace UnityEngine.Events
         {
             int i = runtime.LastIndexOf(call);
             if (i >= 0) runtime.RemoveAt(i);
-        }
-
-        public void RemoveAllListeners()
-        {
-            runtime.Clear();
         }
 
         protected void Call(params object[] args)
@@ -62,7 +56,6 @@ namespace UnityEngine.Events
     public abstract class UnityEvent<T0> : UnityEventBase
     {
         public void AddListener(UnityAction<T0> call) { Add(call); }
-        public void RemoveListener(UnityAction<T0> call) { Remove(call); }
         public void Invoke(T0 arg0) { Call(arg0); }
     }
 
@@ -70,15 +63,6 @@ namespace UnityEngine.Events
     public abstract class UnityEvent<T0, T1> : UnityEventBase
     {
         public void AddListener(UnityAction<T0, T1> call) { Add(call); }
-        public void RemoveListener(UnityAction<T0, T1> call) { Remove(call); }
         public void Invoke(T0 arg0, T1 arg1) { Call(arg0, arg1); }
-    }
-
-    [Serializable]
-    public abstract class UnityEvent<T0, T1, T2> : UnityEventBase
-    {
-        public void AddListener(UnityAction<T0, T1, T2> call) { Add(call); }
-        public void RemoveListener(UnityAction<T0, T1, T2> call) { Remove(call); }
-        public void Invoke(T0 arg0, T1 arg1, T2 arg2) { Call(arg0, arg1, arg2); }
     }
 }

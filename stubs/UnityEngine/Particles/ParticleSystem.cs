@@ -2,7 +2,7 @@
 // write through to the system), play state, and a kept list of particles. Each frame a playing system
 // emits its rate over time, counts its duration (looping or not) and ages its particles, which die at
 // the end of their lifetime; particles do not move. playOnAwake plays on activation; deactivation
-// stops and clears. Play/Stop/Pause/Clear/Simulate act on child systems too by default.
+// stops and clears. Play/Stop/Clear act on child systems too by default.
 using System;
 using System.Collections.Generic;
 using System.Linq;
@@ -19,7 +19,6 @@ namespace UnityEngine
     public enum ParticleSystemStopBehavior { StopEmittingAndClear = 0, StopEmitting = 1 }
     public enum ParticleSystemSimulationSpace { Local = 0, World = 1, Custom = 2 }
     public enum ParticleSystemCurveMode { Constant = 0, Curve = 1, TwoCurves = 2, TwoConstants = 3 }
-    public enum ParticleSystemGradientMode { Color = 0, Gradient = 1, TwoColors = 2, TwoGradients = 3, RandomColor = 4 }
 
     public sealed class ParticleSystem : Component
     {
@@ -40,7 +39,6 @@ namespace UnityEngine
         [SerializeField] internal ParticleSystemShapeType shapeType = ParticleSystemShapeType.Cone;
         [SerializeField] internal float shapeRadius = 1f;
         [SerializeField] internal Vector3 shapeBox = Vector3.one;
-        [SerializeField] internal bool colorOverLifetimeEnabled;
         [SerializeField] internal MinMaxGradient colorOverLifetimeColor = Color.white;
 
         private readonly List<Particle> particles = new List<Particle>();
@@ -85,33 +83,9 @@ namespace UnityEngine
             }
         }
 
-        public void Pause(bool withChildren = true)
-        {
-            foreach (ParticleSystem ps in Tree(withChildren))
-            {
-                if (ps.state == PlayState.Playing) ps.state = PlayState.Paused;
-            }
-        }
-
         public void Clear(bool withChildren = true)
         {
             foreach (ParticleSystem ps in Tree(withChildren)) ps.particles.Clear();
-        }
-
-        /// <summary>Fast-forwards by t seconds (from the start when restart), then leaves the system paused.</summary>
-        public void Simulate(float t, bool withChildren = true, bool restart = true, bool fixedTimeStep = true)
-        {
-            foreach (ParticleSystem ps in Tree(withChildren))
-            {
-                if (restart)
-                {
-                    ps.particles.Clear();
-                    ps.state = PlayState.Stopped;
-                }
-                if (ps.state != PlayState.Playing) ps.Play(false);
-                ps.Advance(t);
-                ps.state = PlayState.Paused;
-            }
         }
 
         public void Emit(int count)
@@ -131,11 +105,9 @@ namespace UnityEngine
             {
                 float lifetime = startLifetime.Sample(random);
                 float size = startSize.Sample(random);
-                Vector3 forward = simulationSpace == ParticleSystemSimulationSpace.World ? transform.forward : Vector3.forward;
                 particles.Add(new Particle
                 {
                     position = emitParams.pos ?? (simulationSpace == ParticleSystemSimulationSpace.World ? transform.position : Vector3.zero),
-                    velocity = emitParams.vel ?? forward * startSpeed.Sample(random),
                     rotation3D = emitParams.rot ?? Vector3.zero,
                     startSize3D = new Vector3(size, size, size),
                     startLifetime = lifetime,
@@ -220,15 +192,11 @@ namespace UnityEngine
                 this.ps = ps;
             }
 
-            public float duration { get { return ps.duration; } set { ps.duration = value; } }
-            public bool loop { get { return ps.looping; } set { ps.looping = value; } }
             public bool playOnAwake { get { return ps.playOnAwake; } set { ps.playOnAwake = value; } }
             public MinMaxCurve startLifetime { get { return ps.startLifetime; } set { ps.startLifetime = value; } }
             public MinMaxCurve startSpeed { get { return ps.startSpeed; } set { ps.startSpeed = value; } }
-            public MinMaxCurve startSize { get { return ps.startSize; } set { ps.startSize = value; } }
             public MinMaxCurve gravityModifier { get { return ps.gravityModifier; } set { ps.gravityModifier = value; } }
             public MinMaxGradient startColor { get { return ps.startColor; } set { ps.startColor = value; } }
-            public ParticleSystemSimulationSpace simulationSpace { get { return ps.simulationSpace; } set { ps.simulationSpace = value; } }
             public int maxParticles { get { return ps.maxParticles; } set { ps.maxParticles = value; } }
         }
 
@@ -241,7 +209,6 @@ namespace UnityEngine
                 this.ps = ps;
             }
 
-            public bool enabled { get { return ps.emissionEnabled; } set { ps.emissionEnabled = value; } }
             public MinMaxCurve rateOverTime { get { return ps.rateOverTime; } set { ps.rateOverTime = value; } }
         }
 
@@ -268,14 +235,12 @@ namespace UnityEngine
                 this.ps = ps;
             }
 
-            public bool enabled { get { return ps.colorOverLifetimeEnabled; } set { ps.colorOverLifetimeEnabled = value; } }
             public MinMaxGradient color { get { return ps.colorOverLifetimeColor; } set { ps.colorOverLifetimeColor = value; } }
         }
 
         public struct Particle
         {
             public Vector3 position { get; set; }
-            public Vector3 velocity { get; set; }
             public Vector3 rotation3D { get; set; }
             public Vector3 startSize3D { get; set; }
             public float startLifetime { get; set; }
@@ -307,16 +272,7 @@ namespace UnityEngine
                 m_ConstantMax = constant;
             }
 
-            public MinMaxCurve(float min, float max)
-            {
-                m_Mode = ParticleSystemCurveMode.TwoConstants;
-                m_ConstantMin = min;
-                m_ConstantMax = max;
-            }
-
-            public ParticleSystemCurveMode mode { get { return m_Mode; } set { m_Mode = value; } }
             public float constant { get { return m_ConstantMax; } set { m_ConstantMax = value; } }
-            public float constantMin { get { return m_ConstantMin; } set { m_ConstantMin = value; } }
             public float constantMax { get { return m_ConstantMax; } set { m_ConstantMax = value; } }
 
             internal float Sample(System.Random random)
@@ -334,28 +290,14 @@ namespace UnityEngine
         [Serializable]
         public struct MinMaxGradient
         {
-            [SerializeField] private ParticleSystemGradientMode m_Mode;
-            [SerializeField] private Color m_ColorMin;
             [SerializeField] private Color m_ColorMax;
 
             public MinMaxGradient(Color color)
             {
-                m_Mode = ParticleSystemGradientMode.Color;
-                m_ColorMin = Color.black;
                 m_ColorMax = color;
             }
 
-            public MinMaxGradient(Color min, Color max)
-            {
-                m_Mode = ParticleSystemGradientMode.TwoColors;
-                m_ColorMin = min;
-                m_ColorMax = max;
-            }
-
-            public ParticleSystemGradientMode mode { get { return m_Mode; } set { m_Mode = value; } }
             public Color color { get { return m_ColorMax; } set { m_ColorMax = value; } }
-            public Color colorMin { get { return m_ColorMin; } set { m_ColorMin = value; } }
-            public Color colorMax { get { return m_ColorMax; } set { m_ColorMax = value; } }
 
             public static implicit operator MinMaxGradient(Color color)
             {

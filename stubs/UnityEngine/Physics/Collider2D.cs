@@ -45,19 +45,12 @@ namespace UnityEngine
         }
 
         /// <summary>Where a ray from origin along the unit direction dir meets the shape; false when it misses.</summary>
-        internal virtual bool Cast(Vector2 origin, Vector2 dir, out float distance, out Vector2 normal)
+        internal virtual bool Cast(Vector2 origin, Vector2 dir, out float distance)
         {
             Rect r = Area();
             Bounds b = new Bounds(r.center, new Vector3(r.width, r.height, 1f));
-            normal = -dir;
             if (!b.IntersectRay(new Ray(origin, dir), out distance)) return false;
-            if (distance <= 0f)
-            {
-                distance = 0f;
-                return true;
-            }
-            Vector2 d = origin + dir * distance - r.center;
-            normal = Mathf.Abs(d.x) * r.height >= Mathf.Abs(d.y) * r.width ? new Vector2(Mathf.Sign(d.x), 0f) : new Vector2(0f, Mathf.Sign(d.y));
+            if (distance <= 0f) distance = 0f;
             return true;
         }
 
@@ -113,17 +106,15 @@ namespace UnityEngine
             return Mathf.Max(0f, Vector2.Distance(point, transform.TransformPoint(offset)) - WorldRadius);
         }
 
-        internal override bool Cast(Vector2 origin, Vector2 dir, out float distance, out Vector2 normal)
+        internal override bool Cast(Vector2 origin, Vector2 dir, out float distance)
         {
             Vector2 c = transform.TransformPoint(offset);
             Vector2 m = origin - c;
             float r = WorldRadius, b = Vector2.Dot(m, dir), k = m.sqrMagnitude - r * r, disc = b * b - k;
             distance = 0f;
-            normal = -dir;
             if (k <= 0f) return true;
             if (b > 0f || disc < 0f) return false;
             distance = -b - Mathf.Sqrt(disc);
-            normal = (origin + dir * distance - c).normalized;
             return true;
         }
     }

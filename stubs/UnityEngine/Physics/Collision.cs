@@ -38,25 +38,10 @@ namespace UnityEngine
         {
             get { return collider.gameObject; }
         }
-
-        public Rigidbody rigidbody
-        {
-            get { return collider.attachedBody; }
-        }
     }
 
     public struct ContactPoint2D
     {
-        public ContactPoint2D(Vector2 point, Vector2 normal, float normalImpulse)
-        {
-            this.point = point;
-            this.normal = normal;
-            this.normalImpulse = normalImpulse;
-        }
-
-        public Vector2 point { get; }
-        public Vector2 normal { get; }
-        public float normalImpulse { get; }
     }
 
     public class Collision2D
@@ -78,16 +63,6 @@ namespace UnityEngine
         public GameObject gameObject
         {
             get { return collider.gameObject; }
-        }
-
-        public Rigidbody2D rigidbody
-        {
-            get { return collider.attachedBody; }
-        }
-
-        public Rigidbody2D otherRigidbody
-        {
-            get { return otherCollider != null ? otherCollider.attachedBody : null; }
         }
     }
 }

@@ -38,10 +38,9 @@ namespace UnityEngine
             foreach (Collider2D c in Colliders(layerMask))
             {
                 float d;
-                Vector2 normal;
-                if (!c.Cast(origin, dir, out d, out normal) || d > best || hit && d == best) continue;
+                if (!c.Cast(origin, dir, out d) || d > best || hit && d == best) continue;
                 best = d;
-                hit = new RaycastHit2D { collider = c, point = origin + dir * d, normal = normal, distance = d };
+                hit = new RaycastHit2D { collider = c };
             }
             return hit;
         }

@@ -12,29 +12,11 @@ namespace UnityEngine
         {
             get { return collider != null ? collider.transform : null; }
         }
-
-        public Rigidbody rigidbody
-        {
-            get { return collider != null ? collider.attachedBody : null; }
-        }
     }
 
     public struct RaycastHit2D
     {
-        public Vector2 point { get; set; }
-        public Vector2 normal { get; set; }
-        public float distance { get; set; }
         public Collider2D collider { get; internal set; }
-
-        public Transform transform
-        {
-            get { return collider != null ? collider.transform : null; }
-        }
-
-        public Rigidbody2D rigidbody
-        {
-            get { return collider != null ? collider.attachedBody : null; }
-        }
 
         public static implicit operator bool(RaycastHit2D hit)
         {

@@ -23,7 +23,6 @@ namespace UnityEngine
         public Vector3 velocity { get; set; }
         public Vector3 angularVelocity { get; set; }
         public Vector3 centerOfMass { get; set; }
-        private bool sleeping;
 
         public bool freezeRotation
         {
@@ -37,36 +36,18 @@ namespace UnityEngine
             set { transform.position = value; }
         }
 
-        public void MovePosition(Vector3 position)
-        {
-            transform.position = position;
-        }
-
-        public void MoveRotation(Quaternion rot)
-        {
-            transform.rotation = rot;
-        }
-
         public void Sleep()
         {
-            sleeping = true;
         }
 
         public void WakeUp()
         {
-            sleeping = false;
-        }
-
-        public bool IsSleeping()
-        {
-            return sleeping;
         }
 
         private Vector3 Change(Vector3 amount, ForceMode mode, int frozenBits)
         {
             int c = (int)constraints >> frozenBits;
             Vector3 free = new Vector3((c & 2) != 0 ? 0f : 1f, (c & 4) != 0 ? 0f : 1f, (c & 8) != 0 ? 0f : 1f);
-            sleeping = false;
             switch (mode)
             {
                 case ForceMode.Impulse: amount /= mass; break;

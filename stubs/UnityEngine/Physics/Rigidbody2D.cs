@@ -1,6 +1,6 @@
 // Stand-in for UnityEngine.Rigidbody2D (Unity's 2D physics body): it keeps the values set on it and
-// records forces on dynamic bodies as changes of velocity and angular velocity (inertia taken as the
-// mass); there is no gravity, no integration and no collision response.
+// records forces on dynamic bodies as changes of velocity (inertia taken as the mass); there is no
+// gravity, no integration and no collision response.
 namespace UnityEngine
 {
     public enum ForceMode2D { Force = 0, Impulse = 1 }
@@ -22,18 +22,11 @@ namespace UnityEngine
         public Vector2 velocity { get; set; }
         /// <summary>Degrees per second.</summary>
         public float angularVelocity { get; set; }
-        private bool sleeping;
 
         public bool isKinematic
         {
             get { return bodyType == RigidbodyType2D.Kinematic; }
             set { bodyType = value ? RigidbodyType2D.Kinematic : RigidbodyType2D.Dynamic; }
-        }
-
-        public bool freezeRotation
-        {
-            get { return (constraints & RigidbodyConstraints2D.FreezeRotation) != 0; }
-            set { constraints = value ? constraints | RigidbodyConstraints2D.FreezeRotation : constraints & ~RigidbodyConstraints2D.FreezeRotation; }
         }
 
         public Vector2 position
@@ -42,46 +35,12 @@ namespace UnityEngine
             set { transform.position = new Vector3(value.x, value.y, transform.position.z); }
         }
 
-        /// <summary>The angle about z in degrees.</summary>
-        public float rotation
-        {
-            get { return transform.eulerAngles.z; }
-            set { transform.eulerAngles = new Vector3(transform.eulerAngles.x, transform.eulerAngles.y, value); }
-        }
-
-        public void MovePosition(Vector2 position)
-        {
-            this.position = position;
-        }
-
-        public void MoveRotation(float angle)
-        {
-            rotation = angle;
-        }
-
         public void Sleep()
         {
-            sleeping = true;
-        }
-
-        public void WakeUp()
-        {
-            sleeping = false;
-        }
-
-        public bool IsSleeping()
-        {
-            return sleeping;
-        }
-
-        public bool IsAwake()
-        {
-            return !sleeping;
         }
 
         private float Change(float amount, ForceMode2D mode)
         {
-            sleeping = false;
             if (bodyType != RigidbodyType2D.Dynamic) return 0f;
             return mode == ForceMode2D.Impulse ? amount / mass : amount / mass * Time.fixedDeltaTime;
         }
@@ -92,11 +51,6 @@ namespace UnityEngine
             if ((constraints & RigidbodyConstraints2D.FreezePositionX) != 0) change.x = 0f;
             if ((constraints & RigidbodyConstraints2D.FreezePositionY) != 0) change.y = 0f;
             velocity += change;
-        }
-
-        public void AddTorque(float torque, ForceMode2D mode = ForceMode2D.Force)
-        {
-            if (!freezeRotation) angularVelocity += Change(torque, mode) * Mathf.Rad2Deg;
         }
     }
 }

@@ -5,9 +5,7 @@ namespace UnityEngine
 {
     public struct WheelHit
     {
-        public Collider collider { get; set; }
         public Vector3 point { get; set; }
-        public Vector3 normal { get; set; }
         /// <summary>What the wheel's forwardSlip is set to: there is no tyre simulation.</summary>
         public float forwardSlip { get; set; }
     }
@@ -58,7 +56,7 @@ namespace UnityEngine
             RaycastHit ground;
             hit = new WheelHit();
             if (!Physics.Cast(new Ray(transform.TransformPoint(center), -transform.up), 0f, out ground, suspensionDistance + radius, Physics.DefaultRaycastLayers, QueryTriggerInteraction.Ignore, attachedBody)) return false;
-            hit = new WheelHit { collider = ground.collider, point = ground.point, normal = ground.normal, forwardSlip = forwardSlip };
+            hit = new WheelHit { point = ground.point, forwardSlip = forwardSlip };
             return true;
         }
 

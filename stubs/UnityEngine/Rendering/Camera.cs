@@ -16,27 +16,12 @@ namespace UnityEngine
         [field: SerializeField] public float orthographicSize { get; set; } = 5f;
         [field: SerializeField] public float fieldOfView { get; set; } = 60f;
         [field: SerializeField] public float nearClipPlane { get; set; } = 0.3f;
-        [field: SerializeField] public float farClipPlane { get; set; } = 1000f;
-        [field: SerializeField] public Color backgroundColor { get; set; } = new Color(0.19215687f, 0.3019608f, 0.4745098f, 0f);
-        [field: SerializeField] public int cullingMask { get; set; } = -1;
-        [field: SerializeField] public float depth { get; set; }
         [field: SerializeField] public Rect rect { get; set; } = new Rect(0f, 0f, 1f, 1f);
 
         /// <summary>The first enabled camera whose object is tagged MainCamera.</summary>
         public static Camera main
         {
             get { return Enabled().FirstOrDefault(c => c.CompareTag("MainCamera")); }
-        }
-
-        /// <summary>The camera rendering right now: none, as nothing is rendered.</summary>
-        public static Camera current
-        {
-            get { return null; }
-        }
-
-        public static Camera[] allCameras
-        {
-            get { return Enabled().ToArray(); }
         }
 
         private static IEnumerable<Camera> Enabled()
@@ -104,33 +89,6 @@ namespace UnityEngine
         {
             Vector3 origin = ScreenToWorldPoint(new Vector3(position.x, position.y, nearClipPlane));
             return new Ray(origin, orthographic ? transform.forward : (origin - transform.position).normalized);
-        }
-
-        /// <summary>Whether a world box falls inside the view (its corners' viewport extent against the view).</summary>
-        internal bool Sees(Bounds b)
-        {
-            float minX = float.MaxValue, minY = float.MaxValue, minZ = float.MaxValue;
-            float maxX = float.MinValue, maxY = float.MinValue, maxZ = float.MinValue;
-            bool behind = false;
-            for (int i = 0; i < 8; i++)
-            {
-                Vector3 sign = new Vector3((i & 1) == 0 ? -1f : 1f, (i & 2) == 0 ? -1f : 1f, (i & 4) == 0 ? -1f : 1f);
-                Vector3 corner = b.center + Vector3.Scale(b.extents, sign);
-                Vector3 v = WorldToViewportPoint(corner);
-                minZ = Mathf.Min(minZ, v.z);
-                maxZ = Mathf.Max(maxZ, v.z);
-                if (!orthographic && v.z <= 0f)
-                {
-                    behind = true;
-                    continue;
-                }
-                minX = Mathf.Min(minX, v.x);
-                maxX = Mathf.Max(maxX, v.x);
-                minY = Mathf.Min(minY, v.y);
-                maxY = Mathf.Max(maxY, v.y);
-            }
-            if (maxZ < nearClipPlane || minZ > farClipPlane) return false;
-            return behind || (maxX >= 0f && minX <= 1f && maxY >= 0f && minY <= 1f);
         }
 
         public void AddCommandBuffer(CameraEvent evt, CommandBuffer buffer)

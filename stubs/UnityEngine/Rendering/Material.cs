@@ -1,5 +1,5 @@
 // Stand-in for UnityEngine.Material and MaterialPropertyBlock (Unity engine): shader properties kept by
-// name (colors and vectors as Vector4, texture offset/scale as NAME_ST like Unity's shaders read them).
+// name (colors as Vector4, texture offset/scale as NAME_ST like Unity's shaders read them).
 using System.Collections.Generic;
 
 namespace UnityEngine
@@ -24,22 +24,10 @@ namespace UnityEngine
 
         public Shader shader { get; set; }
 
-        public int renderQueue
-        {
-            get { return queue >= 0 || shader == null ? queue : shader.renderQueue; }
-            set { queue = value; }
-        }
-
         public Color color
         {
             get { return GetColor("_Color"); }
             set { SetColor("_Color", value); }
-        }
-
-        public Texture mainTexture
-        {
-            get { return GetTexture("_MainTex"); }
-            set { SetTexture("_MainTex", value); }
         }
 
         public Vector2 mainTextureOffset
@@ -48,15 +36,10 @@ namespace UnityEngine
             set { SetTextureOffset("_MainTex", value); }
         }
 
-        public bool HasProperty(string name) { return values.ContainsKey(name); }
         public void SetFloat(string name, float value) { values[name] = value; }
         public float GetFloat(string name) { return Props.Get(values, name, 0f); }
         public void SetColor(string name, Color value) { values[name] = (Vector4)value; }
         public Color GetColor(string name) { return Props.Get(values, name, Vector4.zero); }
-        public void SetVector(string name, Vector4 value) { values[name] = value; }
-        public Vector4 GetVector(string name) { return Props.Get(values, name, Vector4.zero); }
-        public void SetTexture(string name, Texture value) { values[name] = value; }
-        public Texture GetTexture(string name) { return Props.Get<Texture>(values, name, null); }
 
         public void SetTextureOffset(string name, Vector2 value)
         {
@@ -77,7 +60,6 @@ namespace UnityEngine
 
         public void Clear() { values.Clear(); }
         public void SetFloat(string name, float value) { values[name] = value; }
-        public float GetFloat(string name) { return Props.Get(values, name, 0f); }
         public void SetColor(string name, Color value) { values[name] = (Vector4)value; }
         public Color GetColor(string name) { return Props.Get(values, name, Vector4.zero); }
         public void SetVector(string name, Vector4 value) { values[name] = value; }

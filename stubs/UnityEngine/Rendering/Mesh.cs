@@ -28,18 +28,6 @@ namespace UnityEngine
             set { norms = (Vector3[])value.Clone(); }
         }
 
-        public Vector2[] uv
-        {
-            get { return (Vector2[])uvs.Clone(); }
-            set { uvs = (Vector2[])value.Clone(); }
-        }
-
-        public Color[] colors
-        {
-            get { return (Color[])cols.Clone(); }
-            set { cols = (Color[])value.Clone(); }
-        }
-
         /// <summary>Setting the triangles recalculates the bounds, as in Unity.</summary>
         public int[] triangles
         {
@@ -132,7 +120,6 @@ namespace UnityEngine
     public struct CombineInstance
     {
         public Mesh mesh { get; set; }
-        public int subMeshIndex { get; set; }
         public Matrix4x4 transform { get; set; }
     }
 

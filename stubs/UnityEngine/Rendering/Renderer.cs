@@ -1,7 +1,6 @@
 // Stand-in for UnityEngine.Renderer and MeshRenderer (Unity engine): plain holders of their values with
 // Unity's material instancing rule (reading material gives the renderer its own copy); nothing is drawn.
 using System.Collections.Generic;
-using System.Linq;
 
 namespace UnityEngine
 {
@@ -82,45 +81,9 @@ namespace UnityEngine
             dest.Clear();
             if (block != null) dest.CopyFrom(block);
         }
-
-        internal virtual Bounds LocalBounds()
-        {
-            return new Bounds();
-        }
-
-        /// <summary>The world axis-aligned box around the local bounds.</summary>
-        public Bounds bounds
-        {
-            get
-            {
-                Bounds b = LocalBounds();
-                Matrix4x4 m = transform.localToWorldMatrix;
-                Vector3 e = b.extents;
-                Vector3 extents = new Vector3(
-                    Mathf.Abs(m.m00) * e.x + Mathf.Abs(m.m01) * e.y + Mathf.Abs(m.m02) * e.z,
-                    Mathf.Abs(m.m10) * e.x + Mathf.Abs(m.m11) * e.y + Mathf.Abs(m.m12) * e.z,
-                    Mathf.Abs(m.m20) * e.x + Mathf.Abs(m.m21) * e.y + Mathf.Abs(m.m22) * e.z);
-                return new Bounds(m.MultiplyPoint3x4(b.center), extents * 2f);
-            }
-        }
-
-        /// <summary>True when enabled, active and inside the view of an enabled camera that renders its layer.</summary>
-        public bool isVisible
-        {
-            get
-            {
-                int layerBit = 1 << gameObject.layer;
-                return enabled && gameObject.activeInHierarchy && Camera.allCameras.Any(c => (c.cullingMask & layerBit) != 0 && c.Sees(bounds));
-            }
-        }
     }
 
     public class MeshRenderer : Renderer
     {
-        internal override Bounds LocalBounds()
-        {
-            MeshFilter filter = GetComponent<MeshFilter>();
-            return filter != null && filter.sharedMesh != null ? filter.sharedMesh.bounds : new Bounds();
-        }
     }
 }

@@ -13,8 +13,6 @@ namespace UnityEngine
         {
         }
 
-        public int renderQueue { get { return 2000; } }
-
         /// <summary>The shader of that name: one holder per name.</summary>
         public static Shader Find(string name)
         {

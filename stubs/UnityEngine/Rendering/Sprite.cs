@@ -1,5 +1,5 @@
 // Stand-in for UnityEngine.Sprite (Unity engine): a rectangle of a texture with its pivot (in pixels,
-// as Unity reports it) and pixels per unit; bounds in world units around the pivot.
+// as Unity reports it) and pixels per unit.
 namespace UnityEngine
 {
     public sealed class Sprite : Object
@@ -12,16 +12,6 @@ namespace UnityEngine
         public Rect rect { get; private set; }
         public Vector2 pivot { get; private set; }
         public float pixelsPerUnit { get; private set; }
-
-        public Bounds bounds
-        {
-            get
-            {
-                Vector2 size = rect.size / pixelsPerUnit;
-                Vector2 center = (rect.size * 0.5f - pivot) / pixelsPerUnit;
-                return new Bounds(new Vector3(center.x, center.y, 0f), new Vector3(size.x, size.y, 0.2f));
-            }
-        }
 
         /// <summary>pivot is given relative to the rectangle (0.5, 0.5 = centre).</summary>
         public static Sprite Create(Texture2D texture, Rect rect, Vector2 pivot, float pixelsPerUnit = 100f)

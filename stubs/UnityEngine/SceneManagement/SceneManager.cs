@@ -35,16 +35,6 @@ namespace UnityEngine.SceneManagement
             get { return Info != null ? SceneManager.buildList.IndexOf(Info.name) : -1; }
         }
 
-        public bool isLoaded
-        {
-            get { return Info != null; }
-        }
-
-        public bool IsValid()
-        {
-            return Info != null || handle == SceneManager.DontDestroyScene;
-        }
-
         public GameObject[] GetRootGameObjects()
         {
             int h = handle;

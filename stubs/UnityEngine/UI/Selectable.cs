@@ -1,6 +1,6 @@
 // Stand-in for UnityEngine.UI.Selectable (Unity UI): interactable (with parent CanvasGroups), navigation
 // (explicit neighbours, or the nearest Selectable in the direction for Automatic/Horizontal/Vertical),
-// selection through the EventSystem on Select() and on a left pointer press. Colors are kept, not shown.
+// selection through the EventSystem on a left pointer press. Colors are kept, not shown.
 using System.Collections.Generic;
 using UnityEngine.EventSystems;
 
@@ -61,13 +61,6 @@ namespace UnityEngine.UI
                 }
             }
             return true;
-        }
-
-        public virtual void Select()
-        {
-            EventSystem system = EventSystem.current;
-            if (system == null || system.alreadySelecting) return;
-            system.SetSelectedGameObject(gameObject);
         }
 
         public virtual void OnPointerDown(PointerEventData eventData)

@@ -24,12 +24,6 @@ namespace UnityEngine.UI
             set { Set(value); }
         }
 
-        public SliderEvent onValueChanged
-        {
-            get { return m_OnValueChanged; }
-            set { m_OnValueChanged = value; }
-        }
-
         private void Set(float input)
         {
             float clamped = Mathf.Clamp(input, m_MinValue, m_MaxValue);

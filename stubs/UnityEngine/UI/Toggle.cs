@@ -1,12 +1,12 @@
 // Stand-in for UnityEngine.UI.Toggle (Unity UI): isOn raises onValueChanged only when it changes; a left
-// click or a submit on an active, interactable toggle flips it.
+// click on an active, interactable toggle flips it.
 using System;
 using UnityEngine.Events;
 using UnityEngine.EventSystems;
 
 namespace UnityEngine.UI
 {
-    public class Toggle : Selectable, IPointerClickHandler, ISubmitHandler
+    public class Toggle : Selectable, IPointerClickHandler
     {
         [Serializable]
         public class ToggleEvent : UnityEvent<bool>
@@ -35,11 +35,6 @@ namespace UnityEngine.UI
         public virtual void OnPointerClick(PointerEventData eventData)
         {
             if (eventData.button == PointerEventData.InputButton.Left) InternalToggle();
-        }
-
-        public virtual void OnSubmit(BaseEventData eventData)
-        {
-            InternalToggle();
         }
     }
 }

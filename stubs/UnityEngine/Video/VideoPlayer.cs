@@ -61,11 +61,6 @@ namespace UnityEngine.Video
             get { return clip != null ? clip.length : 0.0; }
         }
 
-        public long frame
-        {
-            get { return (long)(time * (clip != null ? clip.frameRate : 30.0)); }
-        }
-
         private bool HasSource
         {
             get { return clip != null || !string.IsNullOrEmpty(url); }
@@ -88,11 +83,6 @@ namespace UnityEngine.Video
             }
             isPlaying = true;
             if (started != null) started(this);
-        }
-
-        public void Pause()
-        {
-            isPlaying = playRequested = false;
         }
 
         public void Stop()
