@@ -187,7 +187,7 @@ namespace Game.Tests
                 }
                 throw new TimeoutException();
             }
-            Mesh shown = Built(m => m.vertexCount > 0);
+            Mesh shown = Built(m => m.vertexCount > 0 && generator.GetComponent<MeshCollider>().sharedMesh != null);
             Assert.Equal((36, 54), (shown.vertexCount, shown.triangles.Length));
             Assert.Equal(16, generator.GetComponent<MeshCollider>().sharedMesh.vertexCount);
             Assert.Equal((1f, 0f, 4f, 3f), (shown.bounds.min.x, shown.bounds.min.z, shown.bounds.max.x, shown.bounds.max.z));

@@ -61,7 +61,7 @@ namespace Zenrovan.Events
             Timer timer = null;
             timer = new Timer((obj) =>
             {
-                timer.Dispose();
+                timer?.Dispose();
                 if (invokes.Contains(routine))
                 {
                     invokes.Remove(routine);

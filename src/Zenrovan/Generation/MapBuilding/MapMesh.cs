@@ -39,6 +39,7 @@ namespace Zenrovan.Generation.MapBuilding
                 var dynamicVertices = vertices.Select((item) => new DynamicVertex(item.index, item.position, item.uv))
                     .ToArray();
                 this.tiles = tiles.Select((item) => new DynamicTile(this, item, dynamicVertices)).ToArray();
+                Monitor.PulseAll(threadLock);
             }
         }
 
@@ -52,6 +53,7 @@ namespace Zenrovan.Generation.MapBuilding
             Thread.CurrentThread.IsBackground = false;
             lock (threadLock)
             {
+                while (tiles == null) Monitor.Wait(threadLock);
                 vertices.Clear();
                 triangles.Clear();
                 uvs.Clear();
