@@ -45,25 +45,6 @@ namespace Game.Tests
             });
         }
 
-        private static UnityEvent Listen(UnityAction call)
-        {
-            UnityEvent e = new UnityEvent();
-            e.AddListener(call);
-            return e;
-        }
-
-        /// <summary>An inspector array of one private [Serializable] entry whose fields take the values in order.</summary>
-        private static System.Array Entries(System.Type owner, string entryType, params object[] values)
-        {
-            System.Type type = owner.GetNestedType(entryType, System.Reflection.BindingFlags.NonPublic);
-            object entry = System.Activator.CreateInstance(type, true);
-            System.Reflection.FieldInfo[] fields = type.GetFields(System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.Public | System.Reflection.BindingFlags.NonPublic);
-            for (int i = 0; i < values.Length; i++) fields[i].SetValue(entry, values[i]);
-            System.Array array = System.Array.CreateInstance(type, 1);
-            array.SetValue(entry, 0);
-            return array;
-        }
-
         [Fact]
         public void H8_TriggerZones()
         {
@@ -125,8 +106,8 @@ namespace Game.Tests
             string side = "";
             Zone<PositionTrigger>(new Vector3(0, 0, 50), p =>
             {
-                Set(p, "onEnterDirectionCorrect", Listen(() => side += "correct "));
-                Set(p, "onEnterDirectionIncorrect", Listen(() => side += "incorrect "));
+                Set(p, "onEnterDirectionCorrect", Event(() => side += "correct "));
+                Set(p, "onEnterDirectionIncorrect", Event(() => side += "incorrect "));
             });
             Box(new Vector3(0.4f, 0, 50), body: true);
             Step();
@@ -189,7 +170,7 @@ namespace Game.Tests
 
             PhysicMaterial ice = new PhysicMaterial();
             int onIce = 0;
-            MaterialTrigger material = Zone<MaterialTrigger>(new Vector3(0, 0, 200), m => Set(m, "materialTriggers", Entries(typeof(MaterialTrigger), "MaterialEvent", ice, Listen(() => onIce++))));
+            MaterialTrigger material = Zone<MaterialTrigger>(new Vector3(0, 0, 200), m => Set(m, "materialTriggers", Entries(typeof(MaterialTrigger), "MaterialEvent", new object[] { "material", ice, "onMaterialEntered", Event(() => onIce++) })));
             Box(new Vector3(0, 0, 200), body: true).sharedMaterial = ice;
             Box(new Vector3(0, 0, 200), body: true).sharedMaterial = new PhysicMaterial();
             Step();
@@ -200,7 +181,7 @@ namespace Game.Tests
             {
                 m.is2D = true;
                 m.gameObject.AddComponent<BoxCollider2D>().isTrigger = true;
-                Set(m, "materialTriggers", Entries(typeof(MaterialTrigger), "MaterialEvent", ice, Listen(() => onIce++)));
+                Set(m, "materialTriggers", Entries(typeof(MaterialTrigger), "MaterialEvent", new object[] { "material", ice, "onMaterialEntered", Event(() => onIce++) }));
             });
             GameObject body2D = new GameObject("Body2D");
             body2D.AddComponent<Rigidbody2D>();
@@ -277,7 +258,7 @@ namespace Game.Tests
             {
                 Set(g, "checkPoint", g.transform);
                 Set(g, "layerMask", (LayerMask)1);
-                Set(g, "substanceReactions", Entries(typeof(GroundSubstanceReactions), "SubstanceReaction", mud, Listen(() => entered++)));
+                Set(g, "substanceReactions", Entries(typeof(GroundSubstanceReactions), "SubstanceReaction", new object[] { "substance", mud, "onEnterSubstance", Event(() => entered++) }));
                 g.gameObject.AddComponent<Thruster>();
                 Set(g.GetComponent<Thruster>(), "mustBeGrounded", true);
                 Set(g.GetComponent<Thruster>(), "force", Vector3.up);
@@ -354,8 +335,8 @@ namespace Game.Tests
                     made[i].transform.SetParent(c.transform);
                 }
                 Set(c, "driveWheels", made);
-                Set(c, "brakingWheels", Entries(typeof(VehicleController), "BrakeWheel", made[0], 1000f));
-                Set(c, "handbrakeWheels", Entries(typeof(VehicleController), "BrakeWheel", made[1], 500f));
+                Set(c, "brakingWheels", Entries(typeof(VehicleController), "BrakeWheel", new object[] { "wheelCollider", made[0], "power", 1000f }));
+                Set(c, "handbrakeWheels", Entries(typeof(VehicleController), "BrakeWheel", new object[] { "wheelCollider", made[1], "power", 500f }));
                 Set(c.GetComponent<Gearbox>(), "automatic", automatic);
                 Set(c.GetComponent<Gearbox>(), "forwardGears", new[] { new Gearbox.Gear { maxSpeed = 20 }, new Gearbox.Gear { maxSpeed = 40 } });
                 Set(c.GetComponent<Motor>(), "torqueCurve", AnimationCurve.Constant(0, 1, 0.5f));
