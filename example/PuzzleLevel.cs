@@ -272,7 +272,7 @@ public class PuzzleLevel
 
     private static T Asset<T>(params (string field, object value)[] fields) where T : ScriptableObject
     {
-        return Set(ScriptableObject.CreateInstance<T>(), fields);
+        return StandIn.Asset<T>(asset => Set(asset, fields));
     }
 
     private static T Set<T>(T target, params (string field, object value)[] fields)

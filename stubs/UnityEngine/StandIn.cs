@@ -1,6 +1,6 @@
 // The host's side of the Unity engine stand-in: what Unity's player and editor would do. Runs
 // frames, resets the engine between tests, starts and quits the program, registers scenes and
-// prefabs, names layers, wires inspector events, sets private serialized fields, sets input and device values,
+// prefabs, makes assets, names layers, wires inspector events, sets private serialized fields, sets input and device values,
 // and keeps what the stand-in recorded (log lines, opened URLs, quit requests).
 using System;
 using System.Collections.Generic;
@@ -74,15 +74,18 @@ namespace UnityEngine
             Screenshots.Clear();
             QuitRequests = 0;
             Application.systemLanguage = SystemLanguage.English;
+            SetScreenSize(1920, 1080);
+            SetDevice(false, 4096);
             Application.persistentDataPath = persistentDataPath ?? Application.defaultDataPath;
             PlayerPrefs.Load();
         }
 
-        /// <summary>The program ends: OnApplicationQuit, every object destroyed, PlayerPrefs saved.</summary>
+        /// <summary>The program ends: OnApplicationQuit, every object destroyed, every asset disabled, PlayerPrefs saved.</summary>
         public static void Quit()
         {
             Engine.SendToAll("OnApplicationQuit", null);
             foreach (GameObject root in Engine.SceneObjects().Where(g => g.transform.parent == null)) Engine.DestroyNow(root);
+            foreach (ScriptableObject asset in Engine.Assets.ToList()) Messages.Send(asset, "OnDisable");
             PlayerPrefs.Save();
         }
 
@@ -106,6 +109,12 @@ namespace UnityEngine
         public static GameObject Prefab(string name)
         {
             return new GameObject(name, true);
+        }
+
+        /// <summary>An asset as the editor keeps it: its fields are set before it gets Awake and OnEnable.</summary>
+        public static T Asset<T>(Action<T> fields) where T : ScriptableObject
+        {
+            return (T)ScriptableObject.CreateInstance(typeof(T), so => fields((T)so));
         }
 
         /// <summary>An event call wired in the inspector: it is copied with the object.</summary>
@@ -169,6 +178,18 @@ namespace UnityEngine
         public static void SetDeviceOrientation(DeviceOrientation orientation)
         {
             Input.deviceOrientation = orientation;
+        }
+
+        public static void SetScreenSize(int width, int height)
+        {
+            Screen.width = width;
+            Screen.height = height;
+        }
+
+        public static void SetDevice(bool supportsAccelerometer, int systemMemorySize)
+        {
+            SystemInfo.supportsAccelerometer = supportsAccelerometer;
+            SystemInfo.systemMemorySize = systemMemorySize;
         }
 
         public static void SetSystemLanguage(SystemLanguage language)

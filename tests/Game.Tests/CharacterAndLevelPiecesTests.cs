@@ -533,7 +533,8 @@ namespace Game.Tests
             Assert.Equal(new Vector3(0, 0, 180), camera.transform.eulerAngles);
 
             // Field of view by the screen's aspect, the camera's turn copied, the hub scrolled on by progress
-            Assert.Equal(60 + 1080f / 1920 * 2, Spawn<Camera>(c => c.gameObject.AddComponent<CameraZoomWithAspect>().multiplier = 2).fieldOfView);
+            StandIn.SetScreenSize(1080, 1920);
+            Assert.Equal(60 + 1920f / 1080 * 2, Spawn<Camera>(c => c.gameObject.AddComponent<CameraZoomWithAspect>().multiplier = 2).fieldOfView);
             CameraOrientationCorrection correction = Spawn<CameraOrientationCorrection>();
             StandIn.Frame();
             Assert.Equal(180, correction.transform.localEulerAngles.z);
@@ -584,18 +585,20 @@ namespace Game.Tests
         [Fact]
         public void G5_Screenshots()
         {
-            // The manager hides its objects for the shot, puts it on the image, saves the PNG and tells who listens
+            // The manager hides its objects for the shot, drops those destroyed, puts it on the image, saves the PNG and tells who listens
             System.IO.Directory.CreateDirectory(DataPath);
             ScreenShotManager manager = ScreenShotManager.Instance;
-            GameObject ui = new GameObject("UI");
+            GameObject ui = new GameObject("UI"), gone = new GameObject("Gone");
+            manager.AddHiddenObject(gone);
             manager.AddHiddenObject(ui);
+            Object.DestroyImmediate(gone);
             Image photo = new GameObject("Photo").AddComponent<Image>();
             List<(Texture2D shot, bool hidden)> heard = new List<(Texture2D, bool)>();
             ScreenShotManager.NewScreenCapture listener = shot => heard.Add((shot, !ui.activeSelf));
             ScreenShotManager.OnNewScreenCapture += listener;
             try
             {
-                manager.TakeScreenShot("shot", photo, new Rect(0, 0, 64, 32));
+                Assert.True(System.Threading.Tasks.Task.Run(() => manager.TakeScreenShot("shot", photo, new Rect(0, 0, 64, 32))).Wait(5000));
                 Assert.False(ui.activeSelf);
                 StandIn.Frame();
                 Assert.True(ui.activeSelf && heard.Single().hidden && heard[0].shot.width == 64 && photo.sprite.texture == heard[0].shot);

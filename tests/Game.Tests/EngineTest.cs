@@ -38,12 +38,13 @@ namespace Game.Tests
             return component;
         }
 
-        /// <summary>A new asset of T with the given fields set.</summary>
+        /// <summary>A new asset of T with the given fields set before it wakes.</summary>
         protected static T Asset<T>(params (string field, object value)[] fields) where T : ScriptableObject
         {
-            T asset = ScriptableObject.CreateInstance<T>();
-            foreach (var f in fields) Set(asset, f.field, f.value);
-            return asset;
+            return StandIn.Asset<T>(asset =>
+            {
+                foreach (var f in fields) Set(asset, f.field, f.value);
+            });
         }
 
         protected static void Set(object target, string field, object value)

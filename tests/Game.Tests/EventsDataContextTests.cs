@@ -83,6 +83,15 @@ namespace Game.Tests
             Assert.Equal((1, 0), (firsts, laters));
             StandIn.Run(0.2f);
             Assert.Equal((1, 1), (firsts, laters));
+
+            // Entries under a millisecond: their timers fire on other threads at once, without harm; all are waited for
+            Set(timeline, "lockWhenCalled", false);
+            Set(timeline, "events", Entries(typeof(EventTimeline), "EventPlayer", new object[] { "globalEvent", later, "time", 0.0004f }));
+            for (int i = 0; i < 20000; i++) timeline.InvokeOn(agent);
+            var running = (System.Collections.ICollection)typeof(EventTimeline).GetField("routines", System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.NonPublic).GetValue(timeline);
+            for (int wait = 0; running.Count > 0 && wait < 1000; wait++) System.Threading.Thread.Sleep(10);
+            StandIn.Frame();
+            Assert.Equal((20001, 0), (laters, running.Count));
         }
 
         [Fact]
@@ -190,15 +199,14 @@ namespace Game.Tests
         [Fact]
         public void B4_ContextIsSavedAndLoadedWithItsTypes()
         {
-            ContextManager asset = ScriptableObject.CreateInstance<ContextManager>();
-            asset.name = "Chosen";
-            Set(asset, "save", true);
-            ContextManager saving = Object.Instantiate(asset);
+            ContextManager Chosen() => StandIn.Asset<ContextManager>(c => { c.name = "Chosen"; Set(c, "save", true); });
+            ContextManager saving = Chosen();
             saving.Add(9);
             saving.Add((object)"C1Level1");
-            Object.DestroyImmediate(saving);
+            StandIn.Quit();
+            StandIn.Reset(DataPath);
 
-            ContextManager loaded = Object.Instantiate(asset);
+            ContextManager loaded = Chosen();
             Assert.True(loaded.IsInContext(9) && loaded.IsInContext("C1Level1"));
             loaded.Set(new GameObject());
             Object.DestroyImmediate(loaded);

@@ -197,10 +197,11 @@ namespace Game.Tests
             Assert.Equal((0.5f, -1f, true), (cross.GetAxis("Horizontal"), cross.GetAxisRaw("Vertical"), cross.GetButton("Fire1")));
             Assert.Equal(new Vector3(10, 20, 0), cross.mousePosition);
 
-            IInput tilt = Asset<AccelerometerInput>(("accelerometerOverride", true), ("readRawValues", true));
+            Assert.Equal(-1f, Asset<AccelerometerInput>().GetAxis("YAxis"));
+            StandIn.SetDevice(true, 4096);
+            IInput tilt = Asset<AccelerometerInput>(("readRawValues", true));
             Assert.Equal(0.3f, tilt.GetAxis("ZAxis"));
             Assert.Throws<System.Exception>(() => tilt.GetAxis("Horizontal"));
-            Assert.Equal(-1f, Asset<AccelerometerInput>().GetAxis("YAxis"));
 
             CustomInput custom = ScriptableObject.CreateInstance<CustomInput>();
             custom.SetAxis("Jump", 1f);

@@ -169,8 +169,9 @@ namespace Game.Tests
                 map.Build();
                 return map;
             }
-            TileMap tiles = Map("7"), same = Map("7"), other = Map("8");
-            Assert.Equal(tiles.Map, same.Map);
+            // A seed draws the same map in every run
+            TileMap tiles = Map("7"), other = Map("8");
+            Assert.Equal("0000000000011110000001111100000100010000011101000001100011100001100000010000010000101010000000000000", string.Concat(tiles.Map.Select(m => m.id)));
             Assert.NotEqual(tiles.Map.Select(m => m.id), other.Map.Select(m => m.id));
             Assert.True(tiles.Map.All(m => m.notEmpty && m.id < 2) && tiles.Map[0].id == 0);
 
@@ -276,8 +277,14 @@ namespace Game.Tests
             Assert.True(effect.transform.forward == Vector3.right);
             Assert.Equal(new Vector2(-5, 0), road.GetComponent<Renderer>().material.mainTextureOffset);
 
-            Material high = new Material(glass);
-            Assert.Same(high, Spawn<DeviceDependantMaterials>(d => Set(d, "highQualityMaterial", high)).GetComponent<Renderer>().sharedMaterial);
+            Material high = new Material(glass), medium = new Material(glass), low = new Material(glass);
+            Material Chosen(int memory)
+            {
+                StandIn.SetDevice(false, memory);
+                return Spawn<DeviceDependantMaterials>(d => { Set(d, "highQualityMaterial", high); Set(d, "mediumQualityMaterial", medium); Set(d, "lowQualityMaterial", low); })
+                    .GetComponent<Renderer>().sharedMaterial;
+            }
+            Assert.Equal(new[] { high, medium, low }, new[] { Chosen(4096), Chosen(1000), Chosen(500) });
 
             Transform pivot = new GameObject("Pivot").transform, turned = new GameObject("Turned").transform, far = new GameObject("Far").transform;
             turned.rotation = Quaternion.Euler(0, 90, 0);
@@ -412,24 +419,30 @@ namespace Game.Tests
             preset2D.Apply(body2D);
             Assert.Equal(0f, body2D.gravityScale);
 
-            // A dynamic object saves its parts, clears them and builds them again from their prefabs
-            PrefabConnection brick = Asset<PrefabConnection>();
-            brick.Prefab = StandIn.Prefab("Brick");
-            Set(brick.Prefab.AddComponent<DynamicPart>(), "prefabConnection", brick);
-            PrefabConnection key = Asset<PrefabConnection>();
-            key.name = "Wall";
-            DynamicGameObject wall = Spawn<DynamicGameObject>(d => Set(d, "key", key));
-            Transform row = new GameObject("Row").transform;
-            row.SetParent(wall.transform);
-            GameObject built = (GameObject)Object.Instantiate(brick.Prefab, row);
-            built.transform.localPosition = new Vector3(1, 2, 0);
+            // A dynamic object saves its parts and clears them; the next run builds them again from their prefabs
+            DynamicGameObject Wall(bool loadOnStart)
+            {
+                PrefabConnection brick = Asset<PrefabConnection>(("id", 7));
+                brick.Prefab = StandIn.Prefab("Brick");
+                Set(brick.Prefab.AddComponent<DynamicPart>(), "prefabConnection", brick);
+                PrefabConnection key = Asset<PrefabConnection>(("id", 8));
+                key.name = "Wall";
+                DynamicGameObject built = Spawn<DynamicGameObject>(d => { Set(d, "key", key); Set(d, "loadOnStart", loadOnStart); });
+                new GameObject("Row").transform.SetParent(built.transform);
+                if (!loadOnStart) Object.Instantiate(brick.Prefab, built.transform.Find("Row")).transform.localPosition = new Vector3(1, 2, 0);
+                return built;
+            }
+            DynamicGameObject wall = Wall(false);
             wall.Save();
             wall.Clear();
             StandIn.Frame();
             Assert.Empty(wall.GetComponentsInChildren<DynamicPart>());
-            wall.Load();
+            StandIn.Quit();
+            StandIn.Reset(DataPath);
+            wall = Wall(true);
+            StandIn.Frame();
             DynamicPart part = Assert.Single(wall.GetComponentsInChildren<DynamicPart>());
-            Assert.True(part.transform.parent == row && part.transform.localPosition == new Vector3(1, 2, 0));
+            Assert.True(part.transform.parent.name == "Row" && part.transform.localPosition == new Vector3(1, 2, 0));
         }
     }
 }

@@ -469,23 +469,29 @@ namespace Game.Tests
             Vector3[] path = map.FindPath(new Vector3(-3.5f, 0, 0.5f), new Vector3(3.5f, 0, 0.5f));
             Assert.Equal(new[] { new Vector3(0.5f, 0, 3.5f), new Vector3(3.5f, 0, 0.5f) }, path);
 
-            int reached = 0;
-            MapAgent agent = null;
-            TransformMovement mover = Spawn<TransformMovement>(m =>
+            // Agents walk around the wall, to the next cell, and stay in their own cell
+            void Walk(Vector3 from, Vector3 to)
             {
-                m.transform.position = new Vector3(-3.5f, 0, 0.5f);
-                Set(m, "stoppingDistance", 0.3f);
-                Set(m, "maxSpeed", 5f);
-                agent = m.gameObject.AddComponent<MapAgent>();
-                Set(agent, "map", map);
-                Set(agent, "turnDistance", 0.5f);
-            });
-            agent.onTargetReached += () => reached++;
-            agent.OurTarget = new Target(new Vector3(3.5f, 0, 0.5f));
-            StandIn.Run(10);
-            Assert.True(reached > 0);
-            Assert.False(mover.CanMove);
-            Assert.True(Vector3.Distance(mover.transform.position, new Vector3(3.5f, 0, 0.5f)) < 0.5f);
+                MapAgent agent = null;
+                TransformMovement walker = Spawn<TransformMovement>(m =>
+                {
+                    m.transform.position = from;
+                    Set(m, "stoppingDistance", 0.3f);
+                    Set(m, "maxSpeed", 5f);
+                    agent = m.gameObject.AddComponent<MapAgent>();
+                    Set(agent, "map", map);
+                    Set(agent, "turnDistance", 0.5f);
+                });
+                int reached = 0;
+                agent.onTargetReached += () => reached++;
+                agent.OurTarget = new Target(to);
+                StandIn.Run(10);
+                Assert.True(reached > 0 && !walker.CanMove && Vector3.Distance(walker.transform.position, to) < 0.5f);
+            }
+            Walk(new Vector3(-3.5f, 0, 0.5f), new Vector3(3.5f, 0, 0.5f));
+            Walk(new Vector3(2.5f, 0, 4.5f), new Vector3(3.5f, 0, 4.5f));
+            Walk(new Vector3(2.5f, 0, 4.5f), new Vector3(2.4f, 0, 4.6f));
+            Assert.DoesNotContain(StandIn.Log, l => l.Contains("Exception"));
         }
 
         /// <summary>A driver moving forward at 5 with speed checks on, and optionally a forward ray probe.</summary>

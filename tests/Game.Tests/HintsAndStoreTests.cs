@@ -130,11 +130,8 @@ namespace Game.Tests
             StandIn.RegisterScene("Level");
             SceneManager.LoadScene("Level");
             StandIn.Frame();
-            AnalyticsManager manager = ScriptableObject.CreateInstance<AnalyticsManager>();
+            AnalyticsManager manager = Asset<AnalyticsManager>(("sceneControls", scenes), ("addSceneName", true), ("sendAnalytic", "Done"), ("sendOnFocusLost", true));
             manager.name = "Session";
-            Set(manager, "sceneControls", scenes);
-            Set(manager, "addSceneName", true);
-            Set(manager, "sendAnalytic", "Done");
             CustomAnalytics Counter(string name)
             {
                 CustomAnalytics counter = ScriptableObject.CreateInstance<CustomAnalytics>();
@@ -158,6 +155,10 @@ namespace Game.Tests
             Assert.Equal("Session", sent.name);
             Assert.Equal((6, "ab", true, "Level"), ((int)sent.data["Count"], (string)sent.data["Text"], (bool)sent.data["Done"], (string)sent.data["Scene Name"]));
             Assert.Equal(0.5f, (float)sent.data["Timer"], 1);
+            ApplicationManager application = ApplicationManager.Instance;
+            StandIn.Focus(false);
+            UnityEngine.Object.DestroyImmediate(manager);
+            Assert.Equal(2, StandIn.AnalyticsEvents.Count);
         }
 
         [Fact]

@@ -73,26 +73,30 @@ namespace Zenrovan.Events
                     if (events[i].time != 0)
                     {
                         lockCount++;
-                        routines.Add(routine);
+                        lock (timers) routines.Add(routine);
                 
-                        // Add the unlock time
+                        // Add the unlock time. The timer fires on a pool thread, maybe before it is
+                        // assigned and beside other timers, so the lists change under a lock.
                         Timer timer = null;
                         timer = new Timer((obj) =>
                         {
-                            Unlock();
-                            timer.Dispose();
-                            if (timers.Contains(timer))
+                            lock (timers)
                             {
-                                timers.Remove(timer);
-                            }
-                            
-                            if (routines.Contains(routine))
-                            {
-                                routines.Remove(routine);
+                                Unlock();
+                                timer?.Dispose();
+                                if (timers.Contains(timer))
+                                {
+                                    timers.Remove(timer);
+                                }
+
+                                if (routines.Contains(routine))
+                                {
+                                    routines.Remove(routine);
+                                }
                             }
                         }, null, (int)(events[i].time * 1000), Timeout.Infinite);
 
-                        timers.Add(timer);
+                        lock (timers) timers.Add(timer);
                     }
 
                 }

@@ -1,6 +1,6 @@
 /*
- * Base for seeded generator assets. It holds a string seed and a System.Random built from the
- * seed's hash code, so subclasses draw a repeatable sequence for a given seed.
+ * Base for seeded generator assets. It holds a string seed and a System.Random built from a hash of
+ * the seed's characters, so subclasses draw a repeatable sequence for a given seed in every run.
  */
 namespace Zenrovan.Generation
 {
@@ -27,7 +27,7 @@ namespace Zenrovan.Generation
             // every time the asset is enabled, which restarts its sequence.
             if (seed == null)
                 GenerateRandomSeed();
-            psuedoRandom = new System.Random(seed.GetHashCode());
+            psuedoRandom = new System.Random(SeedHash(seed));
         }
 
         #endregion
@@ -40,7 +40,19 @@ namespace Zenrovan.Generation
             // The new seed is the decimal text of a number from 0 up to, but not including,
             // int.MaxValue. The generator is rebuilt immediately so it matches the new seed.
             seed = UnityEngine.Random.Range(0, int.MaxValue).ToString();
-            psuedoRandom = new System.Random(seed.GetHashCode());
+            psuedoRandom = new System.Random(SeedHash(seed));
+        }
+
+        /// <summary>
+        /// A hash of the seed's characters that is the same in every run, as string hash codes
+        /// are not
+        /// </summary>
+        private static int SeedHash(string seed)
+        {
+            int hash = 17;
+            foreach (char c in seed)
+                hash = unchecked(hash * 31 + c);
+            return hash;
         }
     }
 }

@@ -1,3 +1,5 @@
+// Stand-in for UnityEngine.AudioSource (Unity engine): plays a clip by keeping its playback position
+// over the frames (pitch, loop, play on awake); nothing is heard.
 using System.Linq;
 using UnityEngine.Audio;
 

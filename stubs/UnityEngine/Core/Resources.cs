@@ -1,6 +1,6 @@
 // Stand-in for UnityEngine.Resources and TextAsset (Unity engine): assets are files under a
 // Resources folder beside the program. A TextAsset is the file's text; a ScriptableObject is a new
-// instance with the file's JSON laid over it. Each asset is loaded once and then shared.
+// instance with the file's JSON laid over it before it wakes. Each asset is loaded once and then shared.
 using System;
 using System.Collections.Generic;
 using System.IO;
@@ -45,9 +45,7 @@ namespace UnityEngine
             if (systemTypeInstance.IsAssignableFrom(typeof(TextAsset))) asset = new TextAsset(text);
             else if (typeof(ScriptableObject).IsAssignableFrom(systemTypeInstance))
             {
-                ScriptableObject so = ScriptableObject.CreateInstance(systemTypeInstance);
-                JsonUtility.FromJsonOverwrite(text, so);
-                asset = so;
+                asset = ScriptableObject.CreateInstance(systemTypeInstance, so => JsonUtility.FromJsonOverwrite(text, so));
             }
             else return null;
             asset.name = Path.GetFileName(path);

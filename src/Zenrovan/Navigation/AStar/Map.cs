@@ -227,14 +227,15 @@ namespace Zenrovan.Navigation.AStar
             Node currentNode = endNode;
 
             // Follows parent links from the end back to the start; the start node itself is not
-            // added, and when start and end are the same node the result is empty.
+            // added. A path of one node or none, a target in the next cell or in the start's own,
+            // has no step to simplify, so its end node alone is the waypoint.
             while (currentNode != startNode)
             {
                 path.Add(currentNode);
                 currentNode = currentNode.parent;
             }
 
-            Vector3[] waypoints = SimplifyPath(path);
+            Vector3[] waypoints = path.Count <= 1 ? new[] { endNode.position } : SimplifyPath(path);
 
             // The list runs from end to start, so reversing gives waypoints in travel order.
             System.Array.Reverse(waypoints);
