@@ -84,14 +84,19 @@ namespace Game.Tests
             StandIn.Run(0.2f);
             Assert.Equal((1, 1), (firsts, laters));
 
-            // Entries under a millisecond: their timers fire on other threads at once, without harm; all are waited for
+            // Entries and delays under a millisecond: their timers fire on other threads at once, without harm; all are waited for
             Set(timeline, "lockWhenCalled", false);
             Set(timeline, "events", Entries(typeof(EventTimeline), "EventPlayer", new object[] { "globalEvent", later, "time", 0.0004f }));
-            for (int i = 0; i < 20000; i++) timeline.InvokeOn(agent);
+            for (int i = 0; i < 20000; i++)
+            {
+                timeline.InvokeOn(agent);
+                first.InvokeGlobalAfter(0.0004f);
+            }
             var running = (System.Collections.ICollection)typeof(EventTimeline).GetField("routines", System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.NonPublic).GetValue(timeline);
-            for (int wait = 0; running.Count > 0 && wait < 1000; wait++) System.Threading.Thread.Sleep(10);
+            var delayed = (System.Collections.ICollection)typeof(GlobalEvent).GetField("invokes", System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.NonPublic).GetValue(first);
+            for (int wait = 0; running.Count + delayed.Count > 0 && wait < 1000; wait++) System.Threading.Thread.Sleep(10);
             StandIn.Frame();
-            Assert.Equal((20001, 0), (laters, running.Count));
+            Assert.Equal((20001, 20001, 0, 0), (firsts, laters, running.Count, delayed.Count));
         }
 
         [Fact]

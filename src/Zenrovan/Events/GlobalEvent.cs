@@ -55,16 +55,20 @@ namespace Zenrovan.Events
             Coroutine routine = Singleton<ApplicationManager>.Instance.StartCoroutine(DelayedInvoke(seconds));
 
             // Store this routine in a list
-            invokes.Add(routine);
+            lock (invokes) invokes.Add(routine);
 
-            // Remove the routine
+            // Remove the routine. The timer fires on a pool thread, maybe before it is assigned and
+            // beside other timers, so the list changes under a lock.
             Timer timer = null;
             timer = new Timer((obj) =>
             {
-                timer?.Dispose();
-                if (invokes.Contains(routine))
+                lock (invokes)
                 {
-                    invokes.Remove(routine);
+                    timer?.Dispose();
+                    if (invokes.Contains(routine))
+                    {
+                        invokes.Remove(routine);
+                    }
                 }
             }, null, (int)(seconds * 1000), Timeout.Infinite);
         }
