@@ -170,15 +170,17 @@ namespace Zenrovan
         /// <param name="velocity">The velocity to set</param>
         public void SetLocalZVelocity(float velocity)
         {
-            // Builds a vector from the body's current x and y velocity and the given z, then
+            // Builds a vector from the body's current local x and y velocity and the given z, then
             // converts it from local to world space with TransformVector, which also applies the
             // object's scale.
-            RigidBody.velocity = transform.TransformVector(new Vector3(RigidBody.velocity.x, RigidBody.velocity.y, velocity));
+            Vector3 local = transform.InverseTransformVector(RigidBody.velocity);
+            RigidBody.velocity = transform.TransformVector(new Vector3(local.x, local.y, velocity));
         }
 
         public void SetLocalYVelocity(float velocity)
         {
-            RigidBody.velocity = transform.TransformVector(new Vector3(RigidBody.velocity.x, velocity, RigidBody.velocity.z));
+            Vector3 local = transform.InverseTransformVector(RigidBody.velocity);
+            RigidBody.velocity = transform.TransformVector(new Vector3(local.x, velocity, local.z));
         }
 
         /// <summary>
@@ -187,7 +189,8 @@ namespace Zenrovan
         /// <param name="velocity">The velocity to set</param>
         public void SetLocalYAngularVelocity(float velocity)
         {
-            RigidBody.angularVelocity = transform.TransformVector(new Vector3(RigidBody.angularVelocity.x, velocity, RigidBody.angularVelocity.z));
+            Vector3 local = transform.InverseTransformVector(RigidBody.angularVelocity);
+            RigidBody.angularVelocity = transform.TransformVector(new Vector3(local.x, velocity, local.z));
         }
 
         /// <summary>
@@ -196,7 +199,8 @@ namespace Zenrovan
         /// <param name="velocity">The velocity to set</param>
         public void SetLocalXAngularVelocity(float velocity)
         {
-            RigidBody.angularVelocity = transform.TransformVector(new Vector3(velocity, RigidBody.angularVelocity.y, RigidBody.angularVelocity.z));
+            Vector3 local = transform.InverseTransformVector(RigidBody.angularVelocity);
+            RigidBody.angularVelocity = transform.TransformVector(new Vector3(velocity, local.y, local.z));
         }
 
         /// <summary>

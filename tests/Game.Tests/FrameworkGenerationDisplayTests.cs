@@ -418,6 +418,9 @@ namespace Game.Tests
             body2D.gravityScale = 3;
             preset2D.Apply(body2D);
             Assert.Equal(0f, body2D.gravityScale);
+            Recorder.RecordingState state2D = new Recorder.RecordingState();
+            Set(state2D, "component", body2D);
+            Assert.IsType<Rigidbody2DRecord>(state2D.CreateState(0));
 
             // A dynamic object saves its parts and clears them; the next run builds them again from their prefabs
             DynamicGameObject Wall(bool loadOnStart)

@@ -152,6 +152,9 @@ namespace Game.Tests
             Box(new Vector3(0, 0, 100.8f), body: true);
             Step(2);
             Assert.Equal(0.75f, sensor.Value, 3);
+            sensor.transform.position = new Vector3(0, 0, 120);
+            Step();
+            Assert.Equal(0f, sensor.Value);
 
             var hits = new List<Component>();
             Transform eye = new GameObject("Eye").transform;
@@ -167,6 +170,18 @@ namespace Game.Tests
             wall.transform.position = new Vector3(0, 0, 154);
             Step();
             Assert.Equal(new Component[] { wall, wall }, hits);
+            // In 2D the ray runs along the cast point's right axis
+            Spawn<RaycastTrigger>(r =>
+            {
+                r.is2D = true;
+                Set(r, "raycastPoint", eye);
+                Set(r, "raycastLength", 3f);
+                r.OnRaycastHit.AddListener(hits.Add);
+            });
+            BoxCollider2D wall2D = new GameObject("Wall2D").AddComponent<BoxCollider2D>();
+            wall2D.transform.position = new Vector3(2, 0, 0);
+            Step();
+            Assert.Equal(wall2D, hits[hits.Count - 1]);
 
             PhysicMaterial ice = new PhysicMaterial();
             int onIce = 0;
@@ -195,7 +210,7 @@ namespace Game.Tests
         public void H7_SpringAndThruster()
         {
             Rigidbody car = new GameObject("Car").AddComponent<Rigidbody>();
-            Box(new Vector3(0, -0.5f, 0));
+            Transform ground = Box(new Vector3(0, -0.5f, 0)).transform;
             RaycastSpring spring = Spawn<RaycastSpring>(r =>
             {
                 Set(r, "rBody", car);
@@ -223,6 +238,13 @@ namespace Game.Tests
             Assert.False(flying.Grounded);
             Assert.False(control.ControlGrounded);
             Assert.True(control.DriveGrounded);
+            // The ray is cast again on each physics step
+            ground.position = new Vector3(0, -50, 0);
+            Step();
+            Assert.False(spring.Grounded);
+            ground.position = car.transform.position - new Vector3(0, 0.7f, 0);
+            Step();
+            Assert.True(spring.Grounded);
 
             Rigidbody rocket = new GameObject("Rocket").AddComponent<Rigidbody>();
             Spawn<Thruster>(t =>
@@ -244,6 +266,12 @@ namespace Game.Tests
             Step();
             Assert.True(rail.RigidBody.angularVelocity.y > 0);
             Assert.Equal(0, rail.RigidBody.velocity.x, 3);
+            // Reversing with directional targeting steers by the target's opposite direction
+            RailMovement reverse = Spawn<RailMovement>(r => { Set(r, "autoSteer", true); Set(r, "autoDirectionalTargeting", true); });
+            reverse.SetTarget(Box(new Vector3(1, 0, -10)).transform);
+            reverse.RigidBody.velocity = new Vector3(0, 0, -5);
+            Step();
+            Assert.True(reverse.RigidBody.angularVelocity.y < 0);
 
             Rigidbody tilted = new GameObject("Tilted").AddComponent<Rigidbody>();
             tilted.transform.rotation = Quaternion.Euler(0, 0, 30);
@@ -620,6 +648,16 @@ namespace Game.Tests
             StandIn.Run(1);
             Assert.Equal(1, sensor.DetectionCount);
             Assert.Same(near.transform, agent.OurTarget.Transform);
+            Assert.False(sensor.IsMonitoringIdentity(far));
+
+            // The tag mask leaves out the colliders with that tag; with nothing detected nothing is reported
+            int found = 0;
+            sensor.OnInterestFound += () => found++;
+            Set(sensor, "tagMask", "Finish");
+            near.tag = "Finish";
+            StandIn.Run(1);
+            Assert.Equal((0, 0), (sensor.DetectionCount, found));
+            Assert.Null(sensor.GetClosestInterest());
         }
 
         [Fact]
@@ -627,18 +665,27 @@ namespace Game.Tests
         {
             Entity boss = ScriptableObject.CreateInstance<Entity>(), grunt = ScriptableObject.CreateInstance<Entity>();
             Key key = ScriptableObject.CreateInstance<Key>();
-            Spawn<GlobalSensor>(g =>
+            GlobalSensor first = Spawn<GlobalSensor>(g =>
             {
                 Set(g, "key", key);
                 Set(g, "interestMask", (LayerMask)~0);
             });
             Identification bossCreature = Creature(boss, new Vector3(0, 0, 8)), gruntCreature = Creature(grunt, new Vector3(0, 0, 3));
+            Box(new Vector3(0, 0, 1));
             MapAgent agent = Hunter(key, (ScriptableObject.CreateInstance<Targeter>(), 1, new[] { boss }), (ScriptableObject.CreateInstance<RivalTargeter>(), 2, new[] { grunt }));
             StandIn.Run(1.1f);
             Assert.Same(gruntCreature.transform, agent.OurTarget.Transform);
             MapAgent loyal = Hunter(key, (ScriptableObject.CreateInstance<Targeter>(), 2, new[] { boss }), (ScriptableObject.CreateInstance<RivalTargeter>(), 1, new[] { grunt }));
             StandIn.Run(1.1f);
             Assert.Same(bossCreature.transform, loyal.OurTarget.Transform);
+            Assert.Same(gruntCreature, GlobalSensor.GetClosestInterest(key, Vector3.zero));
+            Assert.Same(gruntCreature, GlobalSensor.GetPriorityInterest(key));
+
+            // A reloaded scene's sensor takes the key over
+            Object.Destroy(first.gameObject);
+            StandIn.Frame();
+            GlobalSensor reloaded = Spawn<GlobalSensor>(g => Set(g, "key", key));
+            Assert.Same(reloaded, GlobalSensor.GetSensor(key));
 
             AIMachine memory = agent.GetComponent<UtilityMachine>();
             int sets = 0;
@@ -707,6 +754,40 @@ namespace Game.Tests
             StandIn.Run(0.3f);
             Assert.Equal((10, 100), (near.HealthAmount, far.HealthAmount));
             Assert.True(blast.GetComponent<ParticleSystem>().isPlaying);
+
+            // A second blast hurts only what it finds now, not what the first one found
+            Health[] row = new Health[3];
+            for (int i = 0; i < 3; i++)
+            {
+                float z = 20 + 3 * i;
+                row[i] = Spawn<Health>(h => { h.transform.position = new Vector3(0, 0, z); h.gameObject.AddComponent<BoxCollider>(); });
+            }
+            blast.transform.position = new Vector3(0, 0, 22);
+            Set(blast, "damageRadius", 5f);
+            blast.Attack();
+            StandIn.Run(0.3f);
+            row[0].GetComponent<Collider>().enabled = row[1].GetComponent<Collider>().enabled = false;
+            blast.Attack();
+            StandIn.Run(0.3f);
+            Assert.Equal((70, 70, 40), (row[0].HealthAmount, row[1].HealthAmount, row[2].HealthAmount));
+
+            // Synced attacks report their damage too
+            int synced = 0;
+            Spawn<Damager>(d =>
+            {
+                d.transform.position = row[2].transform.position;
+                Set(d, "attackData", attack);
+                Set(d, "syncAttacks", true);
+                Set(d, "timeKeeperObject", d.gameObject.AddComponent<Clock>());
+                d.onDamage += () => synced++;
+            }).OurTarget = new Target(row[2].transform);
+            StandIn.Run(0.5f);
+            Assert.Equal((10, 1), (row[2].HealthAmount, synced));
+        }
+
+        private class Clock : MonoBehaviour, Zenrovan.Timing.ITimeKeeper
+        {
+            public float Time => UnityEngine.Time.time;
         }
     }
 }

@@ -39,7 +39,7 @@ namespace Zenrovan.Behavioural
             yield return Yielder.Get(delay);
 
             int amount = Physics.OverlapSphereNonAlloc(transform.position, damageRadius, colliders, this.damageMask);
-            System.Array.Sort(colliders, CompareColliderDistances);
+            System.Array.Sort(colliders, 0, amount, System.Collections.Generic.Comparer<Collider>.Create(CompareColliderDistances));
 
             if(amount > colliders.Length)
             {

@@ -110,6 +110,7 @@ namespace Zenrovan.Behavioural
                     {
                         this.damageSchedule[i].Execute();
                         this.damageSchedule.RemoveAt(i);
+                        this.onDamage?.Invoke();
                         i--;
                     }
                 }

@@ -15,7 +15,7 @@ namespace Zenrovan.Behavioural
         protected override void Awake()
         {
             base.Awake();
-            sensors.Add(key, this);
+            sensors[key] = this;
         }
 
         public static IIdentity GetClosestInterest(Object key, Vector3 position)

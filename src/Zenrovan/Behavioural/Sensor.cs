@@ -102,7 +102,7 @@ namespace Zenrovan.Behavioural
 
         public bool IsMonitoringIdentity(IIdentity identity)
         {
-            return Detections.Length > 0 && this.Detections.Any(item => item.identity.RepresentedObject == identity.RepresentedObject);
+            return this.Detections.Take(DetectionCount).Any(item => item.identity.RepresentedObject == identity.RepresentedObject);
         }
 
         public IIdentity GetPriorityInterest(bool incrementPriorityWithDistance = true)
@@ -155,7 +155,7 @@ namespace Zenrovan.Behavioural
         {
             if (this.interests != null && Detections != null)
             {
-                if (Detections.Length > 0)
+                if (DetectionCount > 0)
                 {
                     if (OnInterestFound != null)
                     {
@@ -210,7 +210,7 @@ namespace Zenrovan.Behavioural
                     return;
                 }
 
-                if (!string.IsNullOrEmpty(tagMask) && gameObject.CompareTag(tagMask))
+                if (!string.IsNullOrEmpty(tagMask) && sensorResults[i].CompareTag(tagMask))
                 {
                     continue;
                 }
@@ -224,13 +224,14 @@ namespace Zenrovan.Behavioural
                         interestNum++;
                     }
                 }
-                else 
+                else if (identity != null)
                 {
                     AddInterest(identity, interestNum);
                     interestNum++;
                 }
             }
 
+            System.Array.Clear(this.Detections, interestNum, this.Detections.Length - interestNum);
             DetectionCount = interestNum;
         }
 

@@ -73,7 +73,7 @@ namespace Zenrovan.FauxPhysics{
 					Vector3 dampening = LocalAngularVelocity.y * steerStiffness * Vector3.up;
 					if(!matchTargetDirection){
 						Vector3 targetPosition = transform.InverseTransformPoint(TargetObject.Position);
-						targetAngle = Mathf.Atan2(targetPosition.x, targetPosition.z);
+						targetAngle = Mathf.Atan2(targetPosition.x, targetPosition.z) * Mathf.Rad2Deg;
 					}else{
 						targetAngle = transform.forward.SignedAngle(Vector3.ProjectOnPlane(TargetObject.Forward, transform.up));
 					}

@@ -181,12 +181,12 @@ namespace Zenrovan.FauxPhysics{
 		}
 
 		private void SpringRayCheck(){
-			if(Time.time - lastRaycastTime > Time.fixedDeltaTime){
+			if(Time.fixedTime != lastRaycastTime){
 				worldDirection = transform.TransformDirection(direction);
 				springRay.origin = transform.position;
 				springRay.direction = worldDirection;
 				Grounded = Physics.Raycast(springRay, out springHit, length, (int)layerMask);
-				lastRaycastTime = Time.time;
+				lastRaycastTime = Time.fixedTime;
 			}
 		}
 

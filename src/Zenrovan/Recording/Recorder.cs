@@ -115,6 +115,11 @@ namespace Zenrovan.Recording
 					return new RigidbodyRecord((Rigidbody)component, Time.time - startTime);
 				}
 
+				if (component is Rigidbody2D)
+				{
+					return new Rigidbody2DRecord((Rigidbody2D)component, Time.time - startTime);
+				}
+
 				throw new Exception("Component " + component.GetType() + " is not supported for recording");
 			}
 		}

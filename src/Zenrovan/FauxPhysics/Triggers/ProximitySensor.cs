@@ -58,6 +58,7 @@ namespace Zenrovan.FauxPhysics.Triggers
 
             // Reset to the largest float so that the next stay callback always replaces it.
             closestDistance = float.MaxValue;
+            closest = null;
         }
     }
 }

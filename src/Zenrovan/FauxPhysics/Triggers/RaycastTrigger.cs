@@ -1,5 +1,6 @@
 /*
- * Casts a ray every physics step from raycastPoint along its forward axis, up to raycastLength.
+ * Casts a ray every physics step from raycastPoint along its forward axis (its right axis in 2D,
+ * where forward points out of the plane), up to raycastLength.
  * The cast is 2D or 3D depending on is2D and is limited by layerFilter. If the first collider hit
  * also passes the base filters, OnRaycastHit fires with it. It fires on every step that the ray
  * keeps hitting, not just the first.
@@ -26,9 +27,8 @@ namespace Zenrovan.FauxPhysics.Triggers
         {
             if (is2D)
             {
-                // The forward vector is converted to a Vector2 here, so its z component is
-                // dropped.
-                RaycastHit2D rh2D = Physics2D.Raycast(raycastPoint.position, raycastPoint.forward, raycastLength, (int)layerFilter);
+                // In 2D the forward axis points out of the plane, so the ray goes along the right axis.
+                RaycastHit2D rh2D = Physics2D.Raycast(raycastPoint.position, raycastPoint.right, raycastLength, (int)layerFilter);
                 if (rh2D)
                 {
                     if (CheckFilters(rh2D.collider.gameObject))
