@@ -60,6 +60,12 @@ namespace UnityStandardAssets.CrossPlatformInput
             return axes.ContainsKey(name);
         }
 
+        public static VirtualAxis VirtualAxisReference(string name)
+        {
+            VirtualAxis axis;
+            return axes.TryGetValue(name, out axis) ? axis : null;
+        }
+
         public static void RegisterVirtualAxis(VirtualAxis axis)
         {
             if (axes.ContainsKey(axis.name)) Debug.LogError("There is already a virtual axis named " + axis.name + " registered.");

@@ -206,19 +206,73 @@ namespace Game.Tests
             CustomInput custom = ScriptableObject.CreateInstance<CustomInput>();
             custom.SetAxis("Jump", 1f);
             Assert.True(custom.GetButton("Jump") && !custom.GetButtonUp("Jump"));
+            Assert.Equal(0f, custom.GetAxis("Unset"));
+            StandIn.Frame();
+            Assert.True(custom.GetButtonDown("Jump"));
+            StandIn.Frame();
+            Assert.False(custom.GetButtonDown("Jump") || custom.GetButtonUp("Jump"));
+            custom.SetAxis("Jump", 0f);
+            StandIn.Frame();
+            Assert.True(custom.GetButtonUp("Jump"));
+            StandIn.Frame();
+            Assert.False(custom.GetButtonUp("Jump"));
 
             UnitTestingInput fixedInput = Spawn<UnitTestingInput>(u => JsonUtility.FromJsonOverwrite(
                 "{\"axisInputs\":[{\"key\":\"Horizontal\",\"value\":0.25}],\"buttonInputs\":[{\"key\":\"Jump\",\"value\":true}]}", u));
             Assert.Equal((0.25f, true, false), (fixedInput.GetAxis("Horizontal"), fixedInput.GetButtonDown("Jump"), fixedInput.GetButtonUp("Jump")));
 
-            Spawn<TouchInput>(t => Set(t, "checkPinchGesture", true));
-            Touch Finger(int id, float x, TouchPhase phase) => new Touch { fingerId = id, position = new Vector2(x, 500), phase = phase };
+            TouchInput touch = Spawn<TouchInput>(t => Set(t, "checkPinchGesture", true));
+            Touch Finger(int id, float x, TouchPhase phase, float y = 500, float dy = 0) => new Touch { fingerId = id, position = new Vector2(x, y), deltaPosition = new Vector2(0, dy), phase = phase };
             StandIn.SetTouches(Finger(0, 800, TouchPhase.Began), Finger(1, 1100, TouchPhase.Began));
             StandIn.Frame();
             StandIn.SetTouches(Finger(0, 850, TouchPhase.Moved), Finger(1, 1050, TouchPhase.Moved));
             StandIn.Frame();
             Assert.Equal(-100f / Screen.width, cross.GetAxis("Mouse ScrollWheel"), 4);
             Assert.Equal(new Vector3(800, 500, 0), cross.mousePosition);
+            StandIn.SetTouches();
+            StandIn.Frame();
+            Assert.Equal(0f, cross.GetAxis("Mouse ScrollWheel"));
+
+            // Pan: the first finger's vertical delta, zero once the fingers lift
+            Set(touch, "checkPanGesture", true);
+            StandIn.SetTouches(Finger(0, 800, TouchPhase.Began), Finger(1, 1100, TouchPhase.Began));
+            StandIn.Frame();
+            StandIn.SetTouches(Finger(0, 800, TouchPhase.Moved, 470, -30), Finger(1, 1100, TouchPhase.Moved, 470, -30));
+            StandIn.Frame();
+            Assert.Equal(-30f, cross.GetAxis("Vertical"));
+            StandIn.SetTouches();
+            StandIn.Frame();
+            Assert.Equal(0f, cross.GetAxis("Vertical"));
+
+            // Rotation: the first of three fingers lifts and the other two hold still
+            Set(touch, "checkRotationGesture", true);
+            StandIn.SetTouches(Finger(0, 800, TouchPhase.Began, 1000), Finger(1, 800, TouchPhase.Began), Finger(2, 1400, TouchPhase.Began));
+            StandIn.Frame();
+            StandIn.SetTouches(Finger(0, 800, TouchPhase.Ended, 1000), Finger(1, 800, TouchPhase.Stationary), Finger(2, 1400, TouchPhase.Stationary));
+            StandIn.Frame();
+            StandIn.SetTouches(Finger(1, 800, TouchPhase.Stationary), Finger(2, 1400, TouchPhase.Stationary));
+            StandIn.Frame();
+            Assert.Equal(0f, cross.GetAxis("Horizontal"));
+            StandIn.SetTouches();
+            StandIn.Frame();
+            // Fingers with new higher ids turn a little past the start angle, then lift
+            StandIn.SetTouches(Finger(8, 800, TouchPhase.Began), Finger(9, 1400, TouchPhase.Began));
+            StandIn.Frame();
+            StandIn.SetTouches(Finger(8, 800, TouchPhase.Moved), Finger(9, 1400, TouchPhase.Moved, 560));
+            StandIn.Frame();
+            Assert.Equal(5.71f, cross.GetAxis("Horizontal"), 2);
+            StandIn.SetTouches();
+            StandIn.Frame();
+            Assert.Equal(0f, cross.GetAxis("Horizontal"));
+
+            // A touch area set at runtime outlasts an orientation change
+            touch.SetTouchArea(new Rect(0, 0, 0.5f, 1));
+            Screen.orientation = ScreenOrientation.LandscapeRight;
+            StandIn.Frame();
+            Screen.orientation = ScreenOrientation.LandscapeLeft;
+            StandIn.SetTouches(Finger(0, 1400, TouchPhase.Began));
+            StandIn.Frame();
+            Assert.Equal(800f, cross.mousePosition.x);
 
             GameObject button = Spawn<DoubleTapButton>(b => { Set(b, "inputName", "Dash"); Set(b, "doubleTapTime", 0.3f); }).gameObject;
             StandIn.Run(0.5f);
@@ -268,6 +322,7 @@ namespace Game.Tests
             Pointer(panel, ExecuteEvents.pointerDownHandler);
             Assert.Equal(1, events);
 
+            CrossPlatformInputManager.SetAxis("Horizontal", 0f);
             GameObject stick = Spawn<RelativeJoystick>(j => Set(j, "sensitivity", 2f)).gameObject;
             Pointer(stick, ExecuteEvents.pointerDownHandler, new Vector2(100, 100));
             Pointer(stick, ExecuteEvents.dragHandler, new Vector2(100 + Screen.width * 0.1f, 100 - Screen.height));
@@ -275,6 +330,8 @@ namespace Game.Tests
             Assert.Equal(-1f, CrossPlatformInputManager.GetAxis("Vertical"));
             Pointer(stick, ExecuteEvents.pointerUpHandler);
             Assert.Equal(0f, CrossPlatformInputManager.GetAxis("Horizontal"));
+            stick.SetActive(false);
+            Assert.True(CrossPlatformInputManager.AxisExists("Horizontal") && !CrossPlatformInputManager.AxisExists("Vertical"));
         }
 
         private static Camera MainCamera()
@@ -347,6 +404,25 @@ namespace Game.Tests
             StandIn.Frame();
             Assert.True(new Vector3(2, 2, 0) == grid.transform.position);
             Assert.True(grid.IsSnapped);
+            DragableGridSnapping loose = Dragged<DragableGridSnapping>(("snappingLayermask", (LayerMask)(1 << 8)), ("onlySnapWhenReleased", true));
+            Mouse(0, 0);
+            loose.ForceSelect();
+            Mouse(2.3f, 1.6f);
+            StandIn.Frame();
+            StandIn.SetButton("Fire1", false);
+            StandIn.Frame();
+            Assert.True(new Vector3(2, 2, 0) == loose.transform.position);
+
+            // A separate dragging transform keeps its place when picked up and leaves its parent
+            Transform holder = new GameObject("Holder").transform;
+            holder.SetParent(new GameObject("Shelf").transform);
+            Dragable part = Dragged<Dragable>(("draggingTransform", holder), ("clearParentWhenDrag", true));
+            part.transform.SetParent(holder);
+            part.transform.position = new Vector3(1, 0, 0);
+            StandIn.SetButton("Fire1", true);
+            part.ForceSelect();
+            StandIn.Frame();
+            Assert.True(Vector3.zero == holder.position && holder.parent == null && part.transform.parent == holder);
         }
 
         [Fact]
@@ -365,19 +441,48 @@ namespace Game.Tests
                 Set(r, "inputObject", input);
                 Set(r, "buttonControls", new[] { new InputAxisRotationControl { multiplier = 10f } });
             });
-            TransformExactMovement exact = Spawn<TransformExactMovement>(m =>
+            System.Action<TransformExactMovement> exactSetup = m =>
             {
                 Set(m, "inputObject", input);
                 Set(m, "movementControls", new[] { new ControlInput() });
                 Set(m, "lerpMultiplier", 50f);
+            };
+            TransformExactMovement exact = Spawn(exactSetup);
+            Transform offset = new GameObject("Offset") { transform = { position = new Vector3(5, 0, 0) } }.transform;
+            TransformExactMovement inner = Spawn(exactSetup, "Inner", offset);
+            inner.transform.localPosition = Vector3.zero;
+            ControlInput pitch = new ControlInput();
+            Set(pitch, "power", 20f);
+            TransformExactRotation spun = Spawn<TransformExactRotation>(r =>
+            {
+                Set(r, "inputObject", input);
+                Set(r, "rotationControls", new[] { pitch });
+                Set(r, "lerpMultiplier", 25f);
+            });
+            CustomInput coast = ScriptableObject.CreateInstance<CustomInput>();
+            coast.SetAxis("Horizontal", 1f);
+            TransformMovement glide = Spawn<TransformMovement>(m =>
+            {
+                Set(m, "inputObject", coast);
+                Set(m, "movementControls", new[] { new ControlInput() });
+                Set(m, "carryMomentum", true);
             });
             Camera camera = MainCamera();
             StandIn.SetMousePosition(camera.WorldToScreenPoint(Vector3.up));
             StandIn.SetButton("Fire1", true);
             TransformMouseRotation dial = Spawn<TransformMouseRotation>(m => Set(m, "inputObject", ScriptableObject.CreateInstance<CrossPlatformUserInput>()));
+            TransformMouseRotation tilted = Spawn<TransformMouseRotation>(m =>
+            {
+                Set(m, "inputObject", ScriptableObject.CreateInstance<CrossPlatformUserInput>());
+                m.transform.eulerAngles = new Vector3(0, 30, 0);
+            });
+            Vector3 facing = tilted.transform.forward;
             StandIn.SetMousePosition(camera.WorldToScreenPoint(Vector3.left));
             StandIn.Frame(0.02f);
             Assert.True(new Vector3(-0.5f, 0, 0) == move.transform.position && move.transform.position == exact.transform.position);
+            Assert.True(new Vector3(4.5f, 0, 0) == inner.transform.position);
+            Assert.True(Vector3.Angle(facing, tilted.transform.forward) < 0.1f);
+            coast.SetAxis("Horizontal", 0f);
             Assert.Equal(5f, turn.transform.eulerAngles.z, 3);
             Assert.Equal(90f, dial.transform.eulerAngles.z, 3);
 
@@ -390,19 +495,40 @@ namespace Game.Tests
             Set(push, "controlInput", new[] { new ControlInput() });
             pushed.gameObject.SetActive(true);
 
-            Rigidbody turned = Body("Turned");
-            turned.gameObject.SetActive(false);
-            RigidbodyRotation rotation = turned.gameObject.AddComponent<RigidbodyRotation>();
-            Set(rotation, "inputObject", input);
-            Set(rotation, "axis", Axis3.Z);
-            Set(rotation, "rotateWhenGrounded", GroundedMode.ANY);
-            Set(rotation, "autoRotation", true);
-            turned.gameObject.SetActive(true);
+            RigidbodyRotation Turner(string name)
+            {
+                Rigidbody body = Body(name);
+                body.gameObject.SetActive(false);
+                RigidbodyRotation turner = body.gameObject.AddComponent<RigidbodyRotation>();
+                Set(turner, "inputObject", input);
+                Set(turner, "axis", Axis3.Z);
+                Set(turner, "rotateWhenGrounded", GroundedMode.ANY);
+                Set(turner, "autoRotation", true);
+                body.gameObject.SetActive(true);
+                return turner;
+            }
+            RigidbodyRotation rotation = Turner("Turned");
+            Rigidbody turned = rotation.GetComponent<Rigidbody>();
             rotation.Target = new GameObject("Target").transform;
             rotation.Target.rotation = Quaternion.Euler(0, 0, 30);
+            // One degree short of the target and spinning away from it
+            RigidbodyRotation settle = Turner("Settling");
+            settle.Target = rotation.Target;
+            settle.transform.rotation = Quaternion.Euler(0, 0, 29);
+            Rigidbody settling = settle.GetComponent<Rigidbody>();
+            settling.angularVelocity = new Vector3(0, 0, -1);
+            Rigidbody rolled = Body("Rolled");
+            rolled.gameObject.SetActive(false);
+            Set(rolled.gameObject.AddComponent<RigidbodyMouseRotation>(), "inputObject", input);
+            rolled.gameObject.SetActive(true);
+            input.SetAxis("Roll", 1f);
             StandIn.Frame(0.02f);
             Assert.True(pushed.velocity.x < 0 && pushed.velocity.y == 0);
             Assert.True(turned.angularVelocity.z > 0);
+            Assert.True(settling.angularVelocity.z > -1);
+            Assert.True(rolled.angularVelocity.z < 0);
+            Assert.True(Quaternion.Angle(Quaternion.Euler(-7.5f, 0, 0), spun.transform.localRotation) < 0.1f);
+            Assert.True(glide.transform.position.x < -1.5f);
 
             Transform ground = Box("Ground", new Vector3(0, -0.5f, 0), 8).transform;
             RaycastGroundedControl Foot(float height)

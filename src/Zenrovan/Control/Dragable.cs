@@ -144,7 +144,7 @@ namespace Zenrovan.Control
 
             if (maintainPointerOffset)
             {
-                dragOffset = transform.position - GetDragPosition();
+                dragOffset = draggingTransform.position - (draggingTransform is RectTransform ? GetUIDragPosition() : GetDragPosition());
             }
 
             if (clearParentWhenDrag)
@@ -155,7 +155,7 @@ namespace Zenrovan.Control
                 }
                 else
                 {
-                    transform.SetParent(null);
+                    draggingTransform.SetParent(null);
                 }
                 
             }

@@ -24,6 +24,7 @@ namespace Zenrovan.Control
         [SerializeField]
         private bool onlySnapWhenReleased;
         protected Collider snappedObject;
+        private Vector3 snappedPoint;
         public bool IsSnapped
         {
             get { return snappedObject; }
@@ -45,6 +46,7 @@ namespace Zenrovan.Control
                 if (Physics.Raycast(ray, out hit, Mathf.Infinity, snappingLayermask, QueryTriggerInteraction.Collide))
                 {
                     snappedObject = hit.collider;
+                    snappedPoint = SnapPosition(hit.point);
 
                     if (!onlySnapWhenReleased)
                     {
@@ -79,7 +81,7 @@ namespace Zenrovan.Control
 
                     if (onlySnapWhenReleased)
                     {
-                        draggingTransform.position = snappedObject.transform.position;
+                        draggingTransform.position = snappedPoint;
                     }
 
                     onSnap.Invoke();

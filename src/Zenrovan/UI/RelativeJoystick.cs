@@ -21,31 +21,48 @@ namespace Zenrovan.UI
 		private Vector2 measurePosition;
 		private CrossPlatformInputManager.VirtualAxis horizontalInput;
 		private CrossPlatformInputManager.VirtualAxis verticalInput;
+		private bool sharedHorizontal, sharedVertical;
 
 		private void OnEnable()
 		{
 			horizontalInput = new CrossPlatformInputManager.VirtualAxis(horizontalAxis);
+			sharedHorizontal = CrossPlatformInputManager.AxisExists(horizontalAxis);
 
-			// Only register it if an axis of the same name doesn't already exist.
-			if (!CrossPlatformInputManager.AxisExists(horizontalAxis))
+			// Only register it if an axis of the same name doesn't already exist; else drive that one.
+			if (!sharedHorizontal)
 			{
 				CrossPlatformInputManager.RegisterVirtualAxis(horizontalInput);
 			}
+			else
+			{
+				horizontalInput = CrossPlatformInputManager.VirtualAxisReference(horizontalAxis);
+			}
 
 			verticalInput = new CrossPlatformInputManager.VirtualAxis(verticalAxis);
+			sharedVertical = CrossPlatformInputManager.AxisExists(verticalAxis);
 
-			// Only register it if an axis of the same name doesn't already exist.
-			if (!CrossPlatformInputManager.AxisExists(verticalAxis))
+			// Only register it if an axis of the same name doesn't already exist; else drive that one.
+			if (!sharedVertical)
 			{
 				CrossPlatformInputManager.RegisterVirtualAxis(verticalInput);
+			}
+			else
+			{
+				verticalInput = CrossPlatformInputManager.VirtualAxisReference(verticalAxis);
 			}
 		}
 
 		private void OnDisable()
 		{
-			// Unregister the axes.
-			verticalInput.Remove();
-			horizontalInput.Remove();
+			// Unregister the axes that this joystick registered.
+			if (!sharedVertical)
+			{
+				verticalInput.Remove();
+			}
+			if (!sharedHorizontal)
+			{
+				horizontalInput.Remove();
+			}
 		}
 
 		public void OnPointerDown(PointerEventData eventData)

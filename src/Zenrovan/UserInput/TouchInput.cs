@@ -2,11 +2,11 @@
  * Each frame, touches inside a screen rectangle are recorded into a static list indexed by
  * fingerId, and the first finger drives the virtual mouse position. The first two touches are then
  * tested for rotate, pan and pinch gestures, and each result is written onto a named
- * CrossPlatformInputManager axis. Once a gesture is being monitored, touch recording is skipped,
- * so the stored start positions stay fixed while that gesture lasts. The gesture checks read
- * touches[0] and touches[1] from that list, so it must already hold entries for the first two
- * fingers. The touch area and thresholds are set in the inspector as screen fractions and
- * converted to pixels from saved copies when the orientation changes.
+ * CrossPlatformInputManager axis, which is set back to zero when the gesture ends. Once a gesture
+ * is being monitored, touch recording is skipped, so the stored start positions stay fixed while
+ * that gesture lasts. The rotation check reads the entries of the two fingers it measures from
+ * that list, so it must already hold them. The touch area and thresholds are set in the inspector
+ * as screen fractions and converted to pixels from saved copies when the orientation changes.
  */
 using UnityEngine;
 using System.Collections.Generic;
@@ -161,8 +161,9 @@ namespace Zenrovan.UserInput
 
 		public void SetTouchArea (Rect touchArea)
 		{
-			// Takes screen fractions and converts them to pixels at once. defaultTouchArea is left
-			// as it was, so the next orientation change restores the inspector area.
+			// Takes screen fractions and converts them to pixels at once. They are kept as the
+			// default too, so the next orientation change rebuilds this area.
+			defaultTouchArea = touchArea;
 			this.touchArea = touchArea.PixelValues();
 		}
 
@@ -269,13 +270,14 @@ namespace Zenrovan.UserInput
 				// minRotationGestureWidth pixels apart.
 				float distance = Vector2.Distance(Input.GetTouch(0).position, fingerTwo.position);
 
-				// If our touches are far enough apart
-				if (distance > minRotationGestureWidth)
+				// If our touches are far enough apart, and both fingers are recorded (a finger that
+				// came down while a gesture was monitored is recorded once none is)
+				if (distance > minRotationGestureWidth && Mathf.Max(Input.GetTouch(0).fingerId, fingerTwo.fingerId) < touches.Count)
 				{
 					Vector3 currentVector = Input.GetTouch(1).position - Input.GetTouch(0).position;
-					// The start vector comes from the stored start positions of the entries at
-					// index 0 and 1, while the current vector uses the live Input.touches order.
-					rotationGesture.information[START_VECTOR] = touches[1].startPosition - touches[0].startPosition;
+					// The start vector comes from the stored start positions of the same two
+					// fingers, found by fingerId.
+					rotationGesture.information[START_VECTOR] = touches[fingerTwo.fingerId].startPosition - touches[Input.GetTouch(0).fingerId].startPosition;
 
 					// Get the angle between the two vectors
 					float rotation = Vector2.Angle((Vector2)rotationGesture.information[START_VECTOR], currentVector);
@@ -293,8 +295,9 @@ namespace Zenrovan.UserInput
 					}
 
 					// The delta is only taken when monitoring was already on from an earlier
-					// frame; on the first frame it is 0.
-					float deltaRotation = rotationGesture.monitoring ? rotation - (float)rotationGesture.information[ROTATION] : 0;
+					// frame; on the first frame it is 0. It is the shortest turn, so passing
+					// 0/360 gives a small delta.
+					float deltaRotation = rotationGesture.monitoring ? Mathf.DeltaAngle((float)rotationGesture.information[ROTATION], rotation) : 0;
 
 					// Enable gesture monitoring
 					rotationGesture.Set(new TouchInfo[]{touches[0], touches[1]});
@@ -321,8 +324,8 @@ namespace Zenrovan.UserInput
 			// If we are monitoring and the conditions are no longer met
 			if (rotationGesture.monitoring)
 			{
-				// Only the flag is cleared; the rotation axis keeps the last value it was given.
 				rotationGesture.monitoring = false;
+				CrossPlatformInputManager.SetAxis(rotationInputKey, 0f);
 			}
 		}
 
@@ -350,14 +353,15 @@ namespace Zenrovan.UserInput
 					{
 						// Set our gesture info
 						panGesture.Set(new TouchInfo[]{touches[0], touches[1]});
-						// The axis written next gets the squared length of the first finger's
-						// delta, so it is never negative and loses direction; a delta of (3, 4)
-						// gives 25.
+						// The axis written next gets the first finger's vertical delta in pixels;
+						// a delta of (3, -4) gives -4.
 						panGesture.information[POSITION] = Input.touches[0].position;
 						panGesture.information[DELTA_POSITION] = Input.touches[0].deltaPosition;
 
 						// Set our input
-						CrossPlatformInputManager.SetAxis(panInputKey, Input.touches[0].deltaPosition.sqrMagnitude);
+						CrossPlatformInputManager.SetAxis(panInputKey, Input.touches[0].deltaPosition.y);
+
+						panGesture.monitoring = true;
 
 						return;
 					}
@@ -367,8 +371,8 @@ namespace Zenrovan.UserInput
 			// If we are monitoring and the conditions are no longer met
 			if (panGesture.monitoring)
 			{
-				// Only the flag is cleared here; the pan axis keeps its last value.
 				panGesture.monitoring = false;
+				CrossPlatformInputManager.SetAxis(panInputKey, 0f);
 			}
 		}
 
@@ -414,6 +418,7 @@ namespace Zenrovan.UserInput
 			else if (pinchGesture.monitoring)
 			{
 				pinchGesture.monitoring = false;
+				CrossPlatformInputManager.SetAxis(pinchInputKey, 0f);
 			}
 		}
 
@@ -444,9 +449,8 @@ namespace Zenrovan.UserInput
 			// If the touch doesnt exist yet
 			if (touches.Count <= touch.fingerId)
 			{
-				// The new entry is appended, so it lands at index fingerId only when finger ids
-				// first appear in order starting at zero.
-				touches.Add (new TouchInfo(touch));
+				// Lower ids not recorded yet get an entry too, so this one lands at index fingerId.
+				while (touches.Count <= touch.fingerId) touches.Add (new TouchInfo(touch));
 			}
 			// Touch exists already update it
 			else
@@ -464,7 +468,7 @@ namespace Zenrovan.UserInput
 			// If the touch doesnt exist yet
 			if (touches.Count <= touch.fingerId)
 			{
-				touches.Add (new TouchInfo(touch));
+				while (touches.Count <= touch.fingerId) touches.Add (new TouchInfo(touch));
 			}
 			// Touch exists already update it
 			else

@@ -79,6 +79,12 @@ namespace UnityEngine
 
         public static float LerpUnclamped(float a, float b, float t) { return a + (b - a) * t; }
 
+        public static float DeltaAngle(float current, float target)
+        {
+            float delta = (target - current) - MathF.Floor((target - current) / 360f) * 360f;
+            return delta > 180f ? delta - 360f : delta;
+        }
+
         public static float InverseLerp(float a, float b, float value)
         {
             if (a != b)

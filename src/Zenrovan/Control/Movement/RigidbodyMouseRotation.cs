@@ -131,11 +131,11 @@ namespace Zenrovan.Control.Movement
         private void Rotate(Vector3 rotation)
         {
             // Example with all three flags on: (2, 3, z) becomes x = -2 and y = -3, and after the
-            // swap the torque is (-3, -2, 0).
+            // swap the torque is (-3, -2, z).
             float x = !invertX ? rotation.x : -rotation.x;
             float y = !invertY ? rotation.y : -rotation.y;
 
-            rotation = !swapXY ? new Vector3(x, y) : new Vector3(y, x);
+            rotation = !swapXY ? new Vector3(x, y, rotation.z) : new Vector3(y, x, rotation.z);
             // AddRelativeTorque applies the torque in the body's own local axes.
             rBody.AddRelativeTorque(rotation);
         }

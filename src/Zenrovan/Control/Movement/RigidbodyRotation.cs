@@ -125,11 +125,10 @@ namespace Zenrovan.Control.Movement
             float torque = Mathf.Clamp(angle / rotationDamping, -1, 1); // get the amount of torque needed
             if (angle != 0) // if we are away from the target
             {
-                // Dividing by the signed angle makes the damper push against the direction toward
-                // the target. An offset of 30 with angular speed 0.5 gives 1 - 15*0.5/30 = 0.75,
-                // and an offset of -30 gives -0.75. The zero check avoids dividing by zero once
-                // the body is aligned.
-                torque -= this.rotationDamping * this.rbody.angularVelocity.magnitude / angle; // apply a damper
+                // The damper works against the spin about the axis, in degrees per second over the
+                // damping: an offset of 30 while turning toward the target at 0.5 radians per
+                // second gives 1 - 28.6/15 = -0.91, turning away gives 1 + 1.91 = 2.91.
+                torque -= Vector3.Dot(this.rbody.angularVelocity, transform.TransformDirection(this.rotationAxis)) * Mathf.Rad2Deg / this.rotationDamping; // apply a damper
             }
             return torque; // return the result
         }

@@ -35,7 +35,7 @@ namespace Zenrovan.Control.Movement
                 }
             }
 
-            transform.localPosition = Vector3.Lerp(transform.localPosition, translation, lerpMultiplier * Time.deltaTime);
+            transform.position = Vector3.Lerp(transform.position, translation, lerpMultiplier * Time.deltaTime);
         }
     }
 }

@@ -52,8 +52,8 @@ namespace Zenrovan.Control.Movement
             // base rather than spinning.
             rotation = defaultRotation + rotation; 
             // Lerp clamps its fraction at 1. With lerpMultiplier 1 and a 0.02 second frame, each
-            // update covers 2% of the remaining gap, component by component.
-            transform.localEulerAngles = Vector3.Lerp(transform.localEulerAngles, rotation, lerpMultiplier * Time.deltaTime);
+            // update covers about 2% of the remaining turn, the short way round.
+            transform.localRotation = Quaternion.Lerp(transform.localRotation, Quaternion.Euler(rotation), lerpMultiplier * Time.deltaTime);
         }
     }
 }

@@ -54,7 +54,7 @@ namespace Zenrovan.Control.Movement
             {
                 // Measured against the baseline taken on enable, not against the previous update.
                 float change = GetAngle() - mouseOffset;
-                transform.Rotate(transform.TransformDirection(rotationAxis), change);
+                transform.Rotate(rotationAxis, change);
                 // A degreeStep of 0 turns snapping off and avoids dividing by zero. With a step of
                 // 15, a z angle of 37 rounds to 30.
                 float z = degreeStep == 0 ? transform.eulerAngles.z : Mathf.Round(transform.eulerAngles.z / degreeStep) * degreeStep;

@@ -1,9 +1,9 @@
 /*
  * Moves this object each update by the summed output of its ControlInput entries, translated along
  * the pivot's local axes. ElectedUpdate first measures PivotDistance, which IncreaseSensitivity
- * then reads to scale any non-zero input. Zero input goes to EaseMovement instead. When no pivot
- * is assigned, the pivot falls back to this object's own transform, so the distance is zero and
- * the sensitivity multiplier stays at its base of 1.
+ * then reads to scale any non-zero input. With zero input, EaseMovement eases the previous
+ * update's movement instead. When no pivot is assigned, the pivot falls back to this object's own
+ * transform, so the distance is zero and the sensitivity multiplier stays at its base of 1.
  */
 using UnityEngine;
 
@@ -60,6 +60,10 @@ namespace Zenrovan.Control.Movement
         [SerializeField]
         [Tooltip("The friction to apply to momentum after movement stops")]
         private float drag = 0.05f;
+        /// <summary>
+        /// The movement of the last update, eased once input stops
+        /// </summary>
+        private Vector3 lastMovement;
 
         /// <summary>
         /// Update the position of the transform
@@ -81,11 +85,12 @@ namespace Zenrovan.Control.Movement
             }
             else
             {
-                movement = EaseMovement(movement);
+                movement = EaseMovement(lastMovement);
             }
             // Translate with a relative transform moves along the pivot's local axes, so forward
             // input follows the pivot's facing rather than the world's.
             transform.Translate(movement, Pivot);
+            lastMovement = movement;
         }
         /// <summary>
         /// Ease the movement input
