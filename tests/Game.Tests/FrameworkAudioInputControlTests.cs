@@ -544,12 +544,12 @@ namespace Game.Tests
             Assert.Same(ground, grounded.Contact);
 
             // Setting one local axis keeps the body's other local axes
-            RigidbodyExtension spun = Spawn<RigidbodyExtension>();
-            spun.transform.rotation = Quaternion.Euler(0, 90, 0);
-            spun.RigidBody.velocity = spun.RigidBody.angularVelocity = new Vector3(0, 0, 3);
-            spun.SetLocalZVelocity(2);
-            spun.SetLocalYAngularVelocity(2);
-            Assert.True(new Vector3(2, 0, 3) == spun.RigidBody.velocity && new Vector3(0, 2, 3) == spun.RigidBody.angularVelocity);
+            RigidbodyExtension turning = Spawn<RigidbodyExtension>();
+            turning.transform.rotation = Quaternion.Euler(0, 90, 0);
+            turning.RigidBody.velocity = turning.RigidBody.angularVelocity = new Vector3(0, 0, 3);
+            turning.SetLocalZVelocity(2);
+            turning.SetLocalYAngularVelocity(2);
+            Assert.True(new Vector3(2, 0, 3) == turning.RigidBody.velocity && new Vector3(0, 2, 3) == turning.RigidBody.angularVelocity);
         }
 
         [Fact]
