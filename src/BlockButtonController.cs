@@ -104,6 +104,7 @@ public class BlockButtonController : UnityEngine.UI.Selectable, IConfirmButtonHa
     {
         base.OnDestroy();
         controllers.Remove(this);
+        if (currentIndex >= controllers.Count) currentIndex = 0;
         tutorialData.SetTutorialStep(TutorialData.TutorialStepName.Default);
     }
 

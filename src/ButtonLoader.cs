@@ -30,6 +30,7 @@ public class ButtonLoader : MonoBehaviour
     private bool shaking;
     private float shakeStartTime;
     private float randomOffset;
+    private Coroutine flyout, flyin;
     private const float shakeDuration = 0.5f;
     private const float shakeAmount = 0.2f;
     private const float perlinSampleScale = 20.0f;
@@ -234,7 +235,7 @@ public class ButtonLoader : MonoBehaviour
 
     public void AnimateFlyout()
     {
-        StartCoroutine(DelayAnimateFlyout());
+        flyout = StartCoroutine(DelayAnimateFlyout());
     }
 
     IEnumerator DelayAnimateFlyout()
@@ -245,9 +246,11 @@ public class ButtonLoader : MonoBehaviour
 
     public void AnimateFlyin()
     {
-        StopCoroutine(DelayAnimateFlyout());
-        StopCoroutine(DelayAnimateFlyin());
-        StartCoroutine(DelayAnimateFlyin());
+        if (flyout != null)
+            StopCoroutine(flyout);
+        if (flyin != null)
+            StopCoroutine(flyin);
+        flyin = StartCoroutine(DelayAnimateFlyin());
     }
 
     IEnumerator DelayAnimateFlyin()

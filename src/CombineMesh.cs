@@ -23,7 +23,7 @@ public class CombineMesh : MonoBehaviour
 		for (int i = 0; i < meshFilters.Length; i++)
 		{
 			combine[i].mesh = meshFilters[i].sharedMesh;
-			combine[i].transform = meshFilters[i].transform.localToWorldMatrix;
+			combine[i].transform = transform.worldToLocalMatrix * meshFilters[i].transform.localToWorldMatrix;
 			meshFilters[i].gameObject.SetActive(false);
 		}
 

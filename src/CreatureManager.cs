@@ -11,7 +11,7 @@ public class CreatureManager : MonoBehaviour
 
     void Start()
     {
-        RandomNumber = Random.Range(0, 5); // Random number between 0 and 4
+        RandomNumber = Random.Range(0, 6); // Random number between 0 and 5
         switch (RandomNumber)
         {
             case 0:

@@ -528,7 +528,7 @@ public class HintsManager : MonoBehaviour, IShowHintHandler, IConfirmButtonHandl
 
     public void CheckHint(Action correctCallback, Action<int, BlockPlacement> incorrectCallback)
     {
-        if(blockPrefabs == null)
+        if(blockPrefabs == null || currentHintData.blockPlacements == null)
         {
             return;
         }

@@ -14,8 +14,9 @@ public class StateMachineEvents : StateMachineBehaviour
     {
         if (!string.IsNullOrEmpty(onStateEnterMethod))
         {
-            animator.SendMessage(onStateEnterMethod, SendMessageOptions.DontRequireReceiver);
-            if (sendMessageUpwards)
+            if (!sendMessageUpwards)
+                animator.SendMessage(onStateEnterMethod, SendMessageOptions.DontRequireReceiver);
+            else
                 animator.SendMessageUpwards(onStateEnterMethod, SendMessageOptions.DontRequireReceiver);
         }
     }
@@ -24,8 +25,9 @@ public class StateMachineEvents : StateMachineBehaviour
     {
         if (!string.IsNullOrEmpty(onStateExitMethod))
         {
-            animator.SendMessage(onStateExitMethod, SendMessageOptions.DontRequireReceiver);
-            if (sendMessageUpwards)
+            if (!sendMessageUpwards)
+                animator.SendMessage(onStateExitMethod, SendMessageOptions.DontRequireReceiver);
+            else
                 animator.SendMessageUpwards(onStateExitMethod, SendMessageOptions.DontRequireReceiver);
         }
     }

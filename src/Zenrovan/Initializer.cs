@@ -1,7 +1,7 @@
 /*
  * Forwards an Initialize call to a set of IInitializable receivers at the chosen lifecycle point.
  * Receivers come either from the assigned objects, converted through Validate, or from every
- * IInitializable in this object's hierarchy, inactive ones included. A receiver that reports
+ * other IInitializable in this object's hierarchy, inactive ones included. A receiver that reports
  * itself initialized is skipped unless forcing is on. This component itself always reports that it
  * is not initialized.
  */
@@ -96,8 +96,8 @@ namespace Zenrovan
             for (int i = 0; i < receivers.Length; i++)
             {
                 // Each receiver's Initialized answer decides whether it is called; forcing ignores
-                // that answer.
-                if (forceReceiverInitialization || !receivers[i].Initialized)
+                // that answer. This component is never its own receiver.
+                if (receivers[i] != (IInitializable)this && (forceReceiverInitialization || !receivers[i].Initialized))
                     receivers[i].Initialize();
             }
         }

@@ -74,6 +74,7 @@ namespace UnityEngine
             Screenshots.Clear();
             QuitRequests = 0;
             Application.systemLanguage = SystemLanguage.English;
+            Application.isPlaying = true;
             SetScreenSize(1920, 1080);
             SetDevice(false, 4096);
             Application.persistentDataPath = persistentDataPath ?? Application.defaultDataPath;
@@ -195,6 +196,12 @@ namespace UnityEngine
         public static void SetSystemLanguage(SystemLanguage language)
         {
             Application.systemLanguage = language;
+        }
+
+        /// <summary>False while the editor works on assets out of play mode.</summary>
+        public static void SetPlaying(bool playing)
+        {
+            Application.isPlaying = playing;
         }
 
         public static void ConnectGamepad(bool connected)

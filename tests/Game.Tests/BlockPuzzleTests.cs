@@ -237,6 +237,20 @@ namespace Game.Tests
         }
 
         [Fact]
+        public void D4_TheNextButtonAfterOneWasDestroyed()
+        {
+            // The search moved on to a button that is gone; with every button empty the next search ends with none
+            PuzzleLevel level = Load(2);
+            level.PressButton();
+            BlockButtonController copy = Object.Instantiate(level.Button, level.Button.transform.parent);
+            Assert.Same(copy, BlockButtonController.GetNextAvailableBlockButton(true, true));
+            Object.DestroyImmediate(copy.gameObject);
+            level.Inventory.RemoveItem(level.Block);
+            Assert.True(level.Button.IsEmpty());
+            Assert.True(System.Threading.Tasks.Task.Run(() => Assert.Null(BlockButtonController.GetNextAvailableBlockButton(true, true))).Wait(2000));
+        }
+
+        [Fact]
         public void D4_CutsceneAndStoreTakeTheGamepad()
         {
             PuzzleLevel level = Load(1);

@@ -379,7 +379,7 @@ namespace Game.Tests
             for (int seed = 0; seed < 8; seed++)
             {
                 Random.InitState(seed);
-                int pick = Random.Range(0, 5);
+                int pick = Random.Range(0, 6);
                 picks.Add(pick);
                 Random.InitState(seed);
                 CreatureManager manager = Spawn<CreatureManager>(c => (c.Prefab1, c.Prefab2, c.Prefab3, c.Prefab4, c.Prefab5, c.transform.position)
@@ -388,7 +388,7 @@ namespace Game.Tests
                 Assert.Equal(pick == 0 ? new string[0] : new[] { "Creature" + pick + "(Clone)" },
                     Object.FindObjectsOfType<Transform>().Where(t => t.name.StartsWith("Creature") && t.position.x == seed).Select(t => t.name));
             }
-            Assert.True(picks.Count > 2);
+            Assert.True(picks.Count > 2 && picks.Contains(5));
 
             // The sign flashes A and B in turn, goes dark, blinks "on" three times, then starts again
             FlashingSign sign = Spawn<FlashingSign>(f => (f.SignA, f.SignB, f.SignOn) = (new GameObject("A").transform, new GameObject("B").transform, new GameObject("On").transform));
@@ -501,6 +501,12 @@ namespace Game.Tests
             Set(events, "sendMessageUpwards", true);
             events.OnStateExit(animator, animator.GetCurrentAnimatorStateInfo(0), 0);
             Assert.False(outer.maskLeft.activeSelf);
+            // Sent upwards, the animator's own object hears each message once
+            EventsDataContextTests.Receiver heard = animator.gameObject.AddComponent<EventsDataContextTests.Receiver>();
+            Set(events, ("onStateEnterMethod", "Initialize"), ("onStateExitMethod", "Initialize"));
+            events.OnStateEnter(animator, animator.GetCurrentAnimatorStateInfo(0), 0);
+            events.OnStateExit(animator, animator.GetCurrentAnimatorStateInfo(0), 0);
+            Assert.Equal(2, heard.calls);
         }
 
         [Fact]
@@ -554,8 +560,8 @@ namespace Game.Tests
             wave.enabled = false;
             Assert.Empty(camera.GetCommandBuffers(UnityEngine.Rendering.CameraEvent.AfterEverything));
 
-            // Child meshes combined into one, the children hidden
-            CombineMesh combine = Spawn<CombineMesh>(c => c.gameObject.AddComponent<MeshFilter>());
+            // Child meshes combined into one in this object's space, the children hidden
+            CombineMesh combine = Spawn<CombineMesh>(c => (_, c.transform.position) = (c.gameObject.AddComponent<MeshFilter>(), new Vector3(1, 0, 0)));
             for (int i = 0; i < 2; i++)
             {
                 MeshFilter part = Spawn<MeshFilter>(f => f.sharedMesh = new Mesh { vertices = new[] { Vector3.zero, Vector3.up, Vector3.right }, triangles = new[] { 0, 1, 2 } }, "Part", combine.transform);
@@ -565,7 +571,7 @@ namespace Game.Tests
             combine.SendMessage("OnValidate");
             Assert.True(!combine.combineNow && combine.gameObject.activeSelf && combine.transform.GetChild(1).gameObject.activeSelf == false);
             Assert.Equal(new[] { 0, 1, 2, 3, 4, 5 }, combine.GetComponent<MeshFilter>().sharedMesh.triangles);
-            Assert.Equal(new Vector3(6, 0, 0), combine.GetComponent<MeshFilter>().sharedMesh.vertices[5]);
+            Assert.Equal(new Vector3(5, 0, 0), combine.GetComponent<MeshFilter>().sharedMesh.vertices[5]);
 
             // Values written each frame: a material float, the sorting, the sprite sheet's frame; a particle color by index
             Material material = new Material(Shader.Find("Wave"));
@@ -585,8 +591,10 @@ namespace Game.Tests
         [Fact]
         public void G5_Screenshots()
         {
-            // The manager hides its objects for the shot, drops those destroyed, puts it on the image, saves the PNG and tells who listens
+            // The manager hides its objects for the shot, drops those destroyed, puts it on the image, saves the PNG and tells who listens;
+            // its stored folder is gone, so it saves in the data folder
             System.IO.Directory.CreateDirectory(DataPath);
+            PlayerPrefs.SetString("ScreenShotWorkingFolder", System.IO.Path.Combine(DataPath, "Gone"));
             ScreenShotManager manager = ScreenShotManager.Instance;
             GameObject ui = new GameObject("UI"), gone = new GameObject("Gone");
             manager.AddHiddenObject(gone);

@@ -15,7 +15,7 @@ namespace Game.Tests
 {
     public class EventsDataContextTests : EngineTest
     {
-        private class Receiver : MonoBehaviour, IInitializable
+        internal class Receiver : MonoBehaviour, IInitializable
         {
             public int calls;
             public bool initialized;
@@ -97,6 +97,20 @@ namespace Game.Tests
             for (int wait = 0; running.Count + delayed.Count > 0 && wait < 1000; wait++) System.Threading.Thread.Sleep(10);
             StandIn.Frame();
             Assert.Equal((20001, 20001, 0, 0), (firsts, laters, running.Count, delayed.Count));
+            // Stopped while its timers fire, once they are done a locking timeline takes the next call
+            for (int round = 0; round < 10; round++)
+            {
+                Set(timeline, "lockWhenCalled", false);
+                for (int i = 0; i < 2000; i++) timeline.InvokeOn(agent);
+                timeline.Stop();
+                System.Threading.Thread.Sleep(50);
+                StandIn.Frame();
+                int heard = laters;
+                Set(timeline, "lockWhenCalled", true);
+                timeline.InvokeOn(agent);
+                StandIn.Frame();
+                Assert.Equal(heard + 1, laters);
+            }
         }
 
         [Fact]
@@ -174,8 +188,8 @@ namespace Game.Tests
             context.Clear();
             Assert.False(pointer.gameObject.activeSelf);
 
-            context.Add(follower);
             context.Add(target);
+            context.Add(follower);
             Assert.Equal((2, 1), (selected, deselected));
             Assert.True(context.IsInContext(target) && context.IsInContext(follower));
             context.Remove(target);
@@ -207,7 +221,7 @@ namespace Game.Tests
             ContextManager Chosen() => StandIn.Asset<ContextManager>(c => { c.name = "Chosen"; Set(c, "save", true); });
             ContextManager saving = Chosen();
             saving.Add(9);
-            saving.Add((object)"C1Level1");
+            saving.Add("C1Level1");
             StandIn.Quit();
             StandIn.Reset(DataPath);
 
@@ -295,6 +309,12 @@ namespace Game.Tests
             });
             forcing.Initialize();
             Assert.Equal(1, done.calls);
+
+            // Searching its hierarchy, it finds itself too but calls only the others
+            Initializer finder = Spawn<Initializer>(i => Set(i, "findReceiversOnInitialize", true));
+            Receiver child = Spawn<Receiver>(parent: finder.transform);
+            finder.Initialize();
+            Assert.Equal(1, child.calls);
         }
 
         [Fact]

@@ -68,6 +68,9 @@ namespace Game.Tests
             StandIn.Run(1.1f, 0.02f);
             Assert.Equal(0f, playing.volume);
             Assert.False(audio.IsPlaying(song.GetInstanceID()));
+            player.FadeToAudio(song);
+            StandIn.Run(0.5f, 0.02f);
+            Assert.InRange(audio.GetAudioSource(song.GetInstanceID()).volume, 0.45f, 0.55f);
 
             AudioCollection collection = Asset<AudioCollection>(("setting", sfx), ("audios", new[] { beep }));
             player.PlayRandomWorldAudioIfNotPlaying(collection);
@@ -80,7 +83,7 @@ namespace Game.Tests
         public void H1_MixerControlSavesAndRestoresItsValue()
         {
             AudioMixer mixer = new AudioMixer("Master");
-            MixerControl Control(bool withSlider)
+            MixerControl Control(bool withSlider, float value = 0)
             {
                 GameObject go = new GameObject("Volume");
                 go.SetActive(false);
@@ -90,6 +93,7 @@ namespace Game.Tests
                 Set(control, "audioMixer", mixer);
                 Set(control, "parameterName", "MusicVolume");
                 Set(control, "offValue", -80f);
+                control.value = value;
                 go.SetActive(true);
                 StandIn.Frame();
                 return control;
@@ -103,7 +107,7 @@ namespace Game.Tests
             StandIn.Quit();
             StandIn.Reset(DataPath);
             mixer = new AudioMixer("Master");
-            MixerControl restored = Control(true);
+            MixerControl restored = Control(true, -10f); // the scene's value gives way to the saved one
             Assert.Equal(-20f, restored.Value);
             Assert.Equal(-20f, restored.GetComponent<Slider>().value);
             restored.Toggle(false);
@@ -436,7 +440,7 @@ namespace Game.Tests
                 m.transform.position = new Vector3(-1, 0, 0);
                 Set(m, "target", source);
                 Set(m, "maintainOffset", true);
-                Set(m, "positionAxis", new AxisToggle { x = true, y = true, z = true });
+                Set(m, "positionAxis", new AxisToggle { x = true, y = true }); // z keeps its own place
                 Set(m, "updateMethod", UpdateMethod.LATE_UPDATE);
             });
             Camera camera = MainCamera();

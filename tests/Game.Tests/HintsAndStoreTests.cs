@@ -61,6 +61,22 @@ namespace Game.Tests
             Assert.True(PuzzleLevel.Slots[0] == BlockController.AllBlockControllers.Single(b => b.IsHint()).transform.position);
         }
 
+        [Fact]
+        public void E1_ASceneWithoutHintDataChecksNothing()
+        {
+            Button hint = new GameObject("Hint").AddComponent<Button>();
+            Spawn<HintsManager>(h =>
+            {
+                h.gameObject.AddComponent<Animator>();
+                h.blockButtonPlaceholders = new GameObject[0];
+                Set(h, "hintButtons", new[] { hint });
+                Set(h, "tutorialData", ScriptableObject.CreateInstance<TutorialData>());
+            });
+            StandIn.Frame();
+            HintsManager.UpdateHintsStatus();
+            Assert.False(hint.interactable);
+        }
+
         private static void Click(GameObject target)
         {
             ExecuteEvents.Execute(target, new PointerEventData(EventSystem.current), ExecuteEvents.pointerClickHandler);

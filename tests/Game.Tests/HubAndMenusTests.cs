@@ -230,6 +230,12 @@ namespace Game.Tests
             Assert.False(s.wheels[1].wheelButtons[0].GetComponent<Animator>().GetBool("Showing"));
             StandIn.Run(3f);
             Assert.False(s.wheels[1].hubPortalController.portalVineAnimators[0].gameObject.activeSelf);
+            // A fly-in soon after a fly-out stops the waiting fly-out
+            ButtonLoader stone = s.wheels[2].wheelButtons[0];
+            stone.AnimateFlyout();
+            stone.AnimateFlyin();
+            StandIn.Run(1f);
+            Assert.False(stone.GetComponent<Animator>().GetBool("Showing"));
 
             s.next.HighlightNextLevelButton();
             Assert.Equal(new[] { false, true, false }, s.buttons.Take(3).Select(b => b.highlight.activeSelf));
@@ -367,6 +373,11 @@ namespace Game.Tests
             }
             Assert.Equal(new[] { ScreenOrientation.LandscapeRight, ScreenOrientation.LandscapeLeft, ScreenOrientation.LandscapeRight }, steps);
             Assert.False(Screen.autorotateToPortrait);
+            // Portrait is a step too; with nothing allowed the screen stays
+            Asset<ApplicationUtilities>(("orientationSettings", new[] { new ApplicationUtilities.OrientationSetting { allowPortrait = true } })).ToggleDeviceOrientation();
+            Assert.Equal(ScreenOrientation.Portrait, Screen.orientation);
+            Asset<ApplicationUtilities>().ToggleDeviceOrientation();
+            Assert.Equal(ScreenOrientation.Portrait, Screen.orientation);
             PlayerPrefs.Save();
             StandIn.Reset(DataPath);
             Screen.orientation = ScreenOrientation.Portrait;

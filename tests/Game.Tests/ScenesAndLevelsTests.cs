@@ -65,7 +65,7 @@ namespace Game.Tests
                 Spawn<SceneBuilder>(b =>
                 {
                     Set(b, "sceneName", "C1Level1");
-                    Set(b, "sceneLoaderObjects", new Object[] { ui });
+                    Set(b, "sceneLoaderObjects", new Object[] { ui, controls }); // controls: no scene loader, left out
                 });
                 Spawn<SceneEvents>(e =>
                 {

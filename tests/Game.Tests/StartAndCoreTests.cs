@@ -101,6 +101,11 @@ namespace Game.Tests
             Assert.Equal(9, GameSaveManager.Instance.GetInt("Coins", 0));
             Assert.Equal(0, PlayerPrefs.GetInt("Music", -1));
 
+            // The editor's Reset message, out of play mode, wipes nothing
+            StandIn.SetPlaying(false);
+            control.Reset();
+            StandIn.SetPlaying(true);
+            Assert.Equal(9, PlayerPrefs.GetInt("Coins"));
             control.Reset();
             Assert.False(PlayerPrefs.HasKey("Coins"));
         }
@@ -111,6 +116,7 @@ namespace Game.Tests
             PlayerPrefs.SetInt("UnlockedLevel", 10);
             PlayerPrefs.SetInt("Muted", 1);
             int passed = 0, failed = 0;
+            DynamicValue on = new DynamicValue(true);
             PreferenceFilter filter = Spawn<PreferenceFilter>(f =>
             {
                 Type filterType = typeof(PreferenceFilter).GetNestedType("Filter", System.Reflection.BindingFlags.NonPublic);
@@ -121,7 +127,7 @@ namespace Game.Tests
                 Set(level, "compareMode", ComparisonMode.GREATER_THAN);
                 object muted = Activator.CreateInstance(filterType, true);
                 Set(muted, "key", "Muted");
-                Set(muted, "value", new DynamicValue(true));
+                Set(muted, "value", on);
                 filters.SetValue(level, 0);
                 filters.SetValue(muted, 1);
                 Set(f, "filters", filters);
@@ -137,6 +143,9 @@ namespace Game.Tests
             PlayerPrefs.SetInt("Muted", 0);
             filter.CheckFilter();
             Assert.Equal((1, 2), (passed, failed));
+            on.Value = false;
+            filter.CheckFilter();
+            Assert.Equal((2, 2), (passed, failed));
         }
 
         [Fact]

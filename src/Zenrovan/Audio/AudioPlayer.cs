@@ -118,15 +118,15 @@ namespace Zenrovan.Audio
 		}
 
 		/// <summary>
-		/// Plays the clip on this transform under its instance ID and passes the returned source to
-		/// a fade toward the setting's volume over fadeTime.
+		/// Plays the clip on this transform under its instance ID, fading it in from silence to the
+		/// setting's volume over fadeTime.
 		/// </summary>
 		public void FadeToAudio(AudioClip audio)
 		{
 			// Get ID
 			int id = audio.GetInstanceID();
 			// Play the clip
-			AudioManager.Instance.FadeAudio(AudioManager.Instance.PlayLocalAudio(audio, transform, setting, id), id, setting.volume, fadeTime);
+			FadeAudio(audio, 0, setting.volume, AudioSpace.LOCAL, id);
 		}
 
 		/// <summary>

@@ -56,8 +56,8 @@ namespace Zenrovan.Audio
 		/// <summary> The playerprefs key </summary>
 		private string playerprefsKey;
 		/// <summary>
-		/// Starts at 0, so a nonzero value in the inspector is written on the first Update, after
-		/// Start applied the saved value.
+		/// Set to the value field in Start, so the first Update keeps the saved value that Start
+		/// applied.
 		/// </summary>
 		private float lastValue;
 
@@ -69,6 +69,7 @@ namespace Zenrovan.Audio
 		{
 			// Initialize all variables
 			Initialize();
+			lastValue = value;
 
 			// Update toggle state
 			Toggle component = GetComponent<Toggle>();

@@ -91,7 +91,7 @@ namespace Zenrovan.Context
 
         public void Add(string obj)
         {
-            Set((object)obj);
+            Add((object)obj);
         }
 
         public void Set(GameObject gameObject)

@@ -21,26 +21,34 @@ namespace Zenrovan.Events
 
         public void Stop()
         {
-            // Stop all the timers
-            for (int i = 0; i < timers.Count; i++)
+            // The timers' callbacks change these lists and the count on pool threads, so under the
+            // same locks; a callback that still comes finds its routine gone and leaves the count.
+            lock (timers)
             {
-                timers[i].Dispose();
-            }
+                // Stop all the timers
+                for (int i = 0; i < timers.Count; i++)
+                {
+                    timers[i].Dispose();
+                }
 
-            // Stop all the routines
-            for (int i = routines.Count - 1; i >= 0; i--)
-            {
-                Singleton<ApplicationManager>.Instance.StopCoroutine(routines[i]);
-                routines.RemoveAt(i);
-            }
+                // Stop all the routines
+                for (int i = routines.Count - 1; i >= 0; i--)
+                {
+                    Singleton<ApplicationManager>.Instance.StopCoroutine(routines[i]);
+                    routines.RemoveAt(i);
+                }
 
-            for (int i = invokes.Count - 1; i >= 0; i--)
-            {
-                Singleton<ApplicationManager>.Instance.StopCoroutine(invokes[i]);
-                invokes.RemoveAt(i);
-            }
+                lock (invokes)
+                {
+                    for (int i = invokes.Count - 1; i >= 0; i--)
+                    {
+                        Singleton<ApplicationManager>.Instance.StopCoroutine(invokes[i]);
+                        invokes.RemoveAt(i);
+                    }
+                }
 
-            lockCount = 0;
+                lockCount = 0;
+            }
         }
 
         // Reset the object
@@ -72,17 +80,19 @@ namespace Zenrovan.Events
 
                     if (events[i].time != 0)
                     {
-                        lockCount++;
-                        lock (timers) routines.Add(routine);
+                        lock (timers)
+                        {
+                            lockCount++;
+                            routines.Add(routine);
+                        }
                 
-                        // Add the unlock time. The timer fires on a pool thread, maybe before it is
-                        // assigned and beside other timers, so the lists change under a lock.
+                        // Add the unlock time. The timer fires on a pool thread, maybe before it is assigned
+                        // and beside other timers, so the lists and the count change under a lock.
                         Timer timer = null;
                         timer = new Timer((obj) =>
                         {
                             lock (timers)
                             {
-                                Unlock();
                                 timer?.Dispose();
                                 if (timers.Contains(timer))
                                 {
@@ -91,6 +101,7 @@ namespace Zenrovan.Events
 
                                 if (routines.Contains(routine))
                                 {
+                                    Unlock();
                                     routines.Remove(routine);
                                 }
                             }

@@ -52,7 +52,10 @@ namespace Zenrovan.SceneUtility
             //Add all the scene loader scenes to load
             for (int i = 0; i < sceneLoaders.Length; i++)
             {
-                additiveScenes.AddRange(sceneLoaders[i].LoadingScenes);
+                if (sceneLoaders[i] != null)
+                {
+                    additiveScenes.AddRange(sceneLoaders[i].LoadingScenes);
+                }
             }
 
             SceneControls.RegisterScene(this);

@@ -189,20 +189,20 @@ namespace Zenrovan.Utility
 				{
 				// Landscape left rotates to
 				case ScreenOrientation.LandscapeLeft:
-					// Steps through LandscapeLeft, LandscapeRight, PortraitUpsideDown and back to
-					// LandscapeLeft, skipping disallowed entries by recursing; Portrait leads into
-					// LandscapeRight and is not itself a step. With only LandscapeLeft and
-					// PortraitUpsideDown allowed, LandscapeLeft recurses as LandscapeRight and
-					// lands on PortraitUpsideDown. Any other orientation value matches no case and
-					// leaves the screen unchanged.
-					if (allowLandscapeRight)
+					// Steps through Portrait, LandscapeRight, PortraitUpsideDown, LandscapeLeft and
+					// back to Portrait, skipping disallowed entries by recursing, and stops at the
+					// screen's own orientation. With only LandscapeLeft and PortraitUpsideDown
+					// allowed, LandscapeLeft recurses as Portrait and LandscapeRight and lands on
+					// PortraitUpsideDown; with none allowed the screen stays. Any other orientation
+					// value matches no case and leaves the screen unchanged.
+					if (allowPortrait)
 					{
-						Screen.orientation = ScreenOrientation.LandscapeRight;
+						Screen.orientation = ScreenOrientation.Portrait;
 					}
-					else
+					else if (Screen.orientation != ScreenOrientation.Portrait)
 					{
 						// Try the next rotation
-						NextOrientation(ScreenOrientation.LandscapeRight);
+						NextOrientation(ScreenOrientation.Portrait);
 					}
 					break;
 				// Portrait rotates to
@@ -211,7 +211,7 @@ namespace Zenrovan.Utility
 					{
 						Screen.orientation = ScreenOrientation.LandscapeRight;
 					}
-					else
+					else if (Screen.orientation != ScreenOrientation.LandscapeRight)
 					{
 						// Try the next rotation
 						NextOrientation(ScreenOrientation.LandscapeRight);
@@ -223,7 +223,7 @@ namespace Zenrovan.Utility
 					{
 						Screen.orientation = ScreenOrientation.PortraitUpsideDown;
 					}
-					else
+					else if (Screen.orientation != ScreenOrientation.PortraitUpsideDown)
 					{
 						// Try the next rotation
 						NextOrientation(ScreenOrientation.PortraitUpsideDown);
@@ -235,7 +235,7 @@ namespace Zenrovan.Utility
 					{
 						Screen.orientation = ScreenOrientation.LandscapeLeft;
 					}
-					else
+					else if (Screen.orientation != ScreenOrientation.LandscapeLeft)
 					{
 						// Try the next rotation
 						NextOrientation(ScreenOrientation.LandscapeLeft);

@@ -1,9 +1,10 @@
 /*
  * Each frame, copies chosen parts of a target's position, rotation and scale onto this object, in
  * whichever of Unity's update loops the updateMethod field selects. Awake records the
- * target-to-self offset once, and Move subtracts it when maintainOffset is set. Every loop checks
- * that the target still exists and that it is the selected method, so only one loop runs the Move,
- * Rotate and Scale sequence. Rotation is matched on raw quaternion components, not on angles.
+ * target-to-self offset once, and Move subtracts it on the matched axes when maintainOffset is
+ * set. Every loop checks that the target still exists and that it is the selected method, so only
+ * one loop runs the Move, Rotate and Scale sequence. Rotation is matched on raw quaternion
+ * components, not on angles.
  */
 using UnityEngine;
 
@@ -95,11 +96,12 @@ namespace Zenrovan.Utility
             float yPos = positionAxis.y ? target.position.y : transform.position.y; ;
             float zPos = positionAxis.z ? target.position.z : transform.position.z;
             var newPosition = new Vector3(xPos, yPos, zPos);
-            // Subtracting the saved offset keeps the starting gap: with offset (3,0,0) and the
-            // target at (10,0,0), this object is placed at (7,0,0).
+            // Subtracting the saved offset on the matched axes keeps the starting gap: with offset
+            // (3,0,0) and the target at (10,0,0), this object is placed at (7,0,0).
             if (maintainOffset)
             {
-                newPosition -= positionOffset;
+                newPosition -= Vector3.Scale(positionOffset,
+                    new Vector3(positionAxis.x ? 1 : 0, positionAxis.y ? 1 : 0, positionAxis.z ? 1 : 0));
             }
             transform.position = newPosition;
         }

@@ -33,6 +33,12 @@ namespace Zenrovan.Utility
         /// </summary>
         public void Reset()
         {
+            // Unity also sends Reset to a new asset and on the inspector's Reset, out of play
+            // mode; only a call in play wipes the preferences.
+            if (!Application.isPlaying)
+            {
+                return;
+            }
             // With the save manager, the early return leaves PlayerPrefs untouched. Otherwise
             // PlayerPrefs.DeleteAll runs, whether or not useEncryption is set.
             if(useGameSaveManager)

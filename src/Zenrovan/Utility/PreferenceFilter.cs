@@ -80,9 +80,9 @@ namespace Zenrovan.Utility
                 {
                     if (value.Value is bool)
                     {
-                        // For booleans neither the expected value nor compareMode is used: any
-                        // non-zero stored int passes and 0 fails.
-                        return PlayerPrefs.GetInt(key) != 0;
+                        // For booleans compareMode is not used: a non-zero stored int counts as
+                        // true and must equal the expected value.
+                        return (PlayerPrefs.GetInt(key) != 0) == (bool)value.Value;
                     }
                     else if (value.Value is int)
                     {

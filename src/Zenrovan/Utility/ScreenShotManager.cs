@@ -29,7 +29,7 @@ namespace Zenrovan.Utility
         /// <summary>
         /// The getter loads the folder from PlayerPrefs the first time it is read, falling back to
         /// persistentDataPath. The setter accepts only an existing directory and saves it;
-        /// otherwise it logs and keeps the current value.
+        /// otherwise it logs and keeps the current folder if that exists, else persistentDataPath.
         /// </summary>
         public static string workingFolderURL { get
             {
@@ -43,8 +43,9 @@ namespace Zenrovan.Utility
            {
                 if (!System.IO.Directory.Exists(value))
                 {
-                    // Reading workingFolderURL here goes through the getter, which loads the
-                    // stored folder if none is cached yet.
+                    // A previous folder that is missing too, or none cached yet, gives way to
+                    // persistentDataPath.
+                    if (!System.IO.Directory.Exists(_workingFolderURL)) _workingFolderURL = Application.persistentDataPath;
                     Debug.Log("Screenshot working folder " + value + " does not exist, reverting to previous folder " + workingFolderURL);
                     return;
                 }
@@ -173,6 +174,11 @@ namespace Zenrovan.Utility
             if (OnNewScreenCapture != null)
             {
                 OnNewScreenCapture(screenGrab);
+            }
+            // A shot that no image or subscriber took is not kept.
+            else if (image == null)
+            {
+                Destroy(screenGrab);
             }
             // Objects come back only after the subscribers have run, so handlers still see them
             // hidden.

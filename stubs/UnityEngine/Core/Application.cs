@@ -21,7 +21,7 @@ namespace UnityEngine
     {
         internal static readonly string defaultDataPath = Path.Combine(AppContext.BaseDirectory, "PersistentData");
 
-        public static bool isPlaying { get { return true; } }
+        public static bool isPlaying { get; internal set; } = true;
         public static string persistentDataPath { get; internal set; } = defaultDataPath;
         public static SystemLanguage systemLanguage { get; internal set; } = SystemLanguage.English;
         public static NetworkReachability internetReachability { get; internal set; } = NetworkReachability.ReachableViaLocalAreaNetwork;

@@ -91,6 +91,16 @@ namespace UnityEngine
             }
         }
 
+        public Matrix4x4 worldToLocalMatrix
+        {
+            get
+            {
+                Matrix4x4 local = Matrix4x4.TRS(Vector3.zero, Quaternion.identity, new Vector3(1 / localScl.x, 1 / localScl.y, 1 / localScl.z))
+                    * Matrix4x4.TRS(Vector3.zero, Quaternion.Inverse(localRot), Vector3.one) * Matrix4x4.TRS(-localPos, Quaternion.identity, Vector3.one);
+                return parentTransform == null ? local : local * parentTransform.worldToLocalMatrix;
+            }
+        }
+
         // ---- Hierarchy ----
 
         public Transform parent
