@@ -114,6 +114,15 @@ namespace Game.Tests
             level.Inventory.AddItem(level.Block);
             Assert.False(level.Button.IsEmpty());
             Assert.Single(level.Inventory.Items);
+            // A display whose item is gone goes too
+            Transform second = new GameObject("Second").AddComponent<RectTransform>();
+            ((List<GameObject>)Get(Object.FindObjectOfType<SamsaraInventoryDisplayBuilder>(), "placeholders")).Add(second.gameObject);
+            level.Inventory.AddItem(ScriptableObject.CreateInstance<PrefabConnection>());
+            Assert.Equal(1, second.childCount);
+            level.Inventory.Items.RemoveAt(1);
+            level.Inventory.RemoveItem(level.Block);
+            StandIn.Frame();
+            Assert.Equal(0, second.childCount);
 
             level.Inventory.Empty();
             StandIn.Frame();

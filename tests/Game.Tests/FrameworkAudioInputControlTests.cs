@@ -132,7 +132,8 @@ namespace Game.Tests
             Poolable ball = PoolablePrefab("Ball").GetComponent<Poolable>();
             Pool sized = Spawn<Pool>(p => { p.poolablePrefab = ball; Set(p, "desiredSize", 2); Set(p, "maxSize", 3); });
             Assert.Equal(2, sized.Poolables.Length);
-            Poolable[] balls = { sized.Spawn(), sized.Spawn(), sized.Spawn() };
+            Poolable[] balls = { sized.Spawn(), sized.Spawn(), sized.Spawn(null, null, false) };
+            Assert.False(balls[2].gameObject.activeSelf);
             Assert.Null(sized.Spawn());
             Assert.Same(sized, PoolManager.GetPool(ball));
             foreach (Poolable b in balls) b.Kill();

@@ -61,11 +61,18 @@ namespace Game.Tests
         public void H11_PropertiesPortalsAndNodes()
         {
             Object[] setters = { Asset<RotationSetter>(("axis", new AxisToggle { y = true })), Asset<ScaleSetter>(("minScale", 0.5f), ("maxScale", 2f)) };
-            Transform Place(float x, float z) => Spawn<PropertyController>(p => { p.transform.position = new Vector3(x, 0, z); Set(p, "propertyObjects", setters); }).transform;
+            Transform Place(float x, float z, float y = 0) => Spawn<PropertyController>(p => { p.transform.position = new Vector3(x, y, z); Set(p, "propertyObjects", setters); }).transform;
             Transform a = Place(1.5f, -2), b = Place(1.5f, -2), c = Place(7, 3);
             Assert.Equal((a.rotation, a.localScale), (b.rotation, b.localScale));
             Assert.NotEqual((a.rotation, a.localScale), (c.rotation, c.localScale));
             Assert.InRange(a.localScale.x, 0.5f, 2f);
+            // Far positions give ids past the long range; an id set before Start applies at once
+            Transform far = Place(40000, 30000, 20000), farther = Place(40000.5f, 30000, 20000);
+            Assert.NotEqual((far.rotation, far.localScale), (farther.rotation, farther.localScale));
+            PropertyController late = Spawn<PropertyController>(p => { Set(p, "initializeMethod", InitializeMethod.START); Set(p, "propertyObjects", setters); });
+            late.SetID(5);
+            a.GetComponent<PropertyController>().SetID(5);
+            Assert.Equal((a.rotation, a.localScale), (late.transform.rotation, late.transform.localScale));
 
             GameObject player = new GameObject("Player");
             player.transform.position = new Vector3(10, 0, 5);
@@ -75,11 +82,24 @@ namespace Game.Tests
             WorldPortalObject rider = Spawn<WorldPortalObject>(o => o.transform.position = new Vector3(12, 0, 5));
             WorldPortalObject parked = Spawn<WorldPortalObject>(o => o.transform.position = new Vector3(13, 0, 5));
             parked.gameObject.SetActive(false);
+            WorldPortalObject gone = Spawn<WorldPortalObject>(o => o.transform.position = new Vector3(14, 0, 5));
+            Object.DestroyImmediate(gone.gameObject);
             player.AddComponent<Rigidbody>();
             player.AddComponent<BoxCollider>();
             StandIn.Run(0.05f);
             Assert.Equal(new Vector3(102, 0, 0), rider.transform.position);
             Assert.Equal(new Vector3(13, 0, 5), parked.transform.position);
+            Assert.Equal(new Vector3(14, 0, 5), gone.transform.position);
+            // A companion entering the linked portal ahead of the player leaves it off for the player
+            Spawn<WorldPortal>(p => { p.transform.position = new Vector3(200, 0, 0); p.GetComponent<Collider>().isTrigger = true; Set(p, "portalTeleportPoint", exit); Set(p, "triggerObject", player); Set(p, "linkedPortal", true); });
+            GameObject companion = new GameObject("Companion");
+            companion.transform.position = new Vector3(200, 0, 0);
+            companion.AddComponent<Rigidbody>();
+            companion.AddComponent<BoxCollider>();
+            StandIn.Run(0.05f);
+            player.transform.position = new Vector3(200, 0, 0);
+            StandIn.Run(0.05f);
+            Assert.Equal(new Vector3(102, 0, 0), rider.transform.position);
 
             NodeData socket = Asset<NodeData>(), plug = Asset<NodeData>();
             socket.favouredConnections = new[] { plug };
@@ -196,8 +216,33 @@ namespace Game.Tests
             Assert.All(shown.normals, n => Assert.True(n == Vector3.up));
 
             target.position = new Vector3(-2.5f, 0, -2.5f);
-            Bounds moved = Built(m => m.bounds.min.x < 0).bounds;
+            Bounds moved = Built(m => m.bounds.min.x < 0 && generator.GetComponent<MeshCollider>().sharedMesh.bounds.min.x < 0).bounds;
             Assert.Equal((-3f, -3f), (moved.min.x, moved.min.z));
+
+            // Two moves before a frame: both updates run in one frame, and the second keeps the mesh
+            var queued = (Queue<Action>)typeof(Dispatcher).GetField("actions", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Instance).GetValue(Dispatcher.Instance);
+            target.position = new Vector3(2.5f, 0, 1.5f);
+            generator.UpdateMap();
+            target.position = new Vector3(-2.5f, 0, -2.5f);
+            generator.UpdateMap();
+            for (int i = 0; i < 400 && queued.Count < 4; i++) Thread.Sleep(5);
+            StandIn.Frame();
+            Assert.Equal((true, -3f), (shown.vertexCount > 0, shown.bounds.min.x));
+
+            // Moves faster than the meshes build: each shown mesh is whole, and the last one is right
+            Set(generator, "generationSize", new Int2(10, 10));
+            generator.Refresh();
+            Mesh whole = Built(m => m.vertexCount > 36);
+            for (int i = 0; i < 2000; i++)
+            {
+                target.position = new Vector3(i % 2 * 5 - 2.5f, 0, i % 2 * 4 - 2.5f);
+                generator.UpdateMap();
+                if (i % 5 > 0) continue;
+                StandIn.Frame();
+                Assert.Contains((whole.vertexCount, whole.triangles.Length), new[] { (288, 432), (324, 486) });
+            }
+            Built(m => m.vertexCount == 288);
+            Assert.DoesNotContain(StandIn.Log, l => l.Contains("Exception"));
         }
 
         [Fact]
@@ -226,6 +271,15 @@ namespace Game.Tests
             lod.enabled = true;
             StandIn.Run(0.3f);
             Assert.Equal(new[] { "near-", "exit", "far+" }, log);
+
+            // A destroyed listener hears no more
+            Object.Destroy(listener.gameObject);
+            StandIn.Frame();
+            log.Clear();
+            lod.enabled = false;
+            lod.enabled = true;
+            StandIn.Run(0.3f);
+            Assert.Equal(new[] { "near-", "exit" }, log);
         }
 
         [Fact]

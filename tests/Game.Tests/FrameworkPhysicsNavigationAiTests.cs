@@ -459,7 +459,7 @@ namespace Game.Tests
             Assert.Equal(100, map.Size);
             var wall = new List<Vector3>();
             for (int z = -5; z <= 2; z++) wall.Add(new Vector3(0, 0, z + 0.5f));
-            Spawn<MapObstacle>(o =>
+            MapObstacle obstacle = Spawn<MapObstacle>(o =>
             {
                 o.transform.position = new Vector3(0.5f, 0, 0);
                 Set(o, "map", map);
@@ -468,6 +468,9 @@ namespace Game.Tests
             Assert.False(map.GetNode(new Vector3(0.5f, 0, -4.5f)).available);
             Vector3[] path = map.FindPath(new Vector3(-3.5f, 0, 0.5f), new Vector3(3.5f, 0, 0.5f));
             Assert.Equal(new[] { new Vector3(0.5f, 0, 3.5f), new Vector3(3.5f, 0, 0.5f) }, path);
+            // A heavy node is walked around
+            map.GetNode(new Vector3(0.5f, 0, 4.5f)).weight = 50;
+            Assert.NotEqual(new[] { new Vector3(3.5f, 0, 4.5f) }, map.FindPath(new Vector3(-3.5f, 0, 4.5f), new Vector3(3.5f, 0, 4.5f)));
 
             // Agents walk around the wall, to the next cell, and stay in their own cell
             void Walk(Vector3 from, Vector3 to)
@@ -486,11 +489,15 @@ namespace Game.Tests
                 agent.onTargetReached += () => reached++;
                 agent.OurTarget = new Target(to);
                 StandIn.Run(10);
-                Assert.True(reached > 0 && !walker.CanMove && Vector3.Distance(walker.transform.position, to) < 0.5f);
+                Assert.True(reached == 1 && !walker.CanMove && Vector3.Distance(walker.transform.position, to) < 0.5f);
             }
             Walk(new Vector3(-3.5f, 0, 0.5f), new Vector3(3.5f, 0, 0.5f));
             Walk(new Vector3(2.5f, 0, 4.5f), new Vector3(3.5f, 0, 4.5f));
             Walk(new Vector3(2.5f, 0, 4.5f), new Vector3(2.4f, 0, 4.6f));
+            // A moved obstacle frees the nodes it blocked
+            obstacle.transform.position = new Vector3(5.5f, 0, 0);
+            obstacle.enabled = false;
+            Assert.True(map.GetNode(new Vector3(0.5f, 0, -4.5f)).available);
             Assert.DoesNotContain(StandIn.Log, l => l.Contains("Exception"));
         }
 
@@ -533,6 +540,7 @@ namespace Game.Tests
             walker.Move(new Target(new Vector3(3, 0, 4)));
             flyer.Move(new Target(new Vector3(0, 0, 5)));
             navigator.Move(new Target(new Vector3(-5, 0, 0)));
+            Assert.True(navigator.Moving);
             Assert.Equal("walker ", events);
             StandIn.Run(5);
             Assert.True(Vector3.Distance(walker.transform.position, new Vector3(3, 0, 4)) < 0.6f);
@@ -540,6 +548,26 @@ namespace Game.Tests
             Assert.True(new Vector3(-5, 0, 0) == navigator.transform.position);
             Assert.Contains("flyer", events);
             Assert.Contains("navigator", events);
+            // Avoid sends each mover away from the threat
+            flyer.Avoid(flyer.transform.position + Vector3.forward, 3);
+            navigator.Avoid(new Vector3(-4, 0, 0));
+            Assert.True(flyer.transform.position - Vector3.forward * 3 == flyer.Target.Position);
+            StandIn.Run(2);
+            Assert.True(new Vector3(-7, 0, 0) == navigator.transform.position);
+            // A turned mover goes where it faces, and stops when told
+            DirectionalMovement turned = Spawn<DirectionalMovement>(m => m.transform.rotation = Quaternion.Euler(0, 90, 0));
+            turned.Move(new Target(new Vector3(9, 0, 0)));
+            StandIn.Run(2);
+            Assert.True(Vector3.Distance(new Vector3(4, 0, 0), turned.transform.position) < 0.05f);
+            turned.Stop();
+            StandIn.Run(1);
+            Assert.True(Vector3.Distance(new Vector3(4, 0, 0), turned.transform.position) < 0.05f);
+            // A paused game gives root motion no velocity
+            Time.timeScale = 0;
+            StandIn.Frame();
+            navigator.SendMessage("OnAnimatorMove");
+            Assert.False(float.IsNaN(navigator.GetComponent<UnityEngine.AI.NavMeshAgent>().velocity.x));
+            Time.timeScale = 1;
 
             Entity car = ScriptableObject.CreateInstance<Entity>();
             ObstacleAvoidance driver = Driver(car, 50, true), other = Driver(ScriptableObject.CreateInstance<Entity>(), 100, false);
@@ -562,7 +590,8 @@ namespace Game.Tests
             }
             Step(10);
             Assert.Equal(-1f, driver.GetAxis("Horizontal"));
-            Assert.Equal(0f, other.GetAxis("Horizontal"));
+            Assert.Null(typeof(AIDriver).GetField("target", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Instance).GetValue(other));
+            Assert.Equal(1f, Mathf.Abs(other.GetAxis("Horizontal")));
         }
 
         private class RivalTargeter : Targeter

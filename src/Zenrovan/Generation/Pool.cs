@@ -132,7 +132,7 @@ namespace Zenrovan.Generation
                 // There is a chance that a null poolable will find its way into the pool through
                 // some weird destroy calls
                 if (!poolable)
-                    return Spawn(position, rotation, true);
+                    return Spawn(position, rotation, setActive);
                 // Activation comes before Poolable.Spawn, so onSpawn handlers already see the
                 // requested active state. Position and rotation are applied only when both are
                 // supplied.
@@ -151,10 +151,10 @@ namespace Zenrovan.Generation
                 if(debug)
                     Debug.LogWarning("Had to create poolable object in pool " + gameObject.name + " as there was not enough in the pool to take");
                 // The new instance is pushed active, and the recursive Spawn pops it straight back
-                // out. Example: with maxSize 15, 15 instances in existence and an empty stack,
+                // out and sets the requested state. Example: with maxSize 15, 15 instances in existence and an empty stack,
                 // this branch is skipped and null is returned.
                 NewPoolable(true);
-                return Spawn(position, rotation, true);
+                return Spawn(position, rotation, setActive);
             }
             Debug.LogWarning("Pool attached to " + gameObject.name + " has reached its max size and is still trying to spawn");
             return null;

@@ -2,9 +2,9 @@
  * Teleports a group of objects when a chosen object enters this portal's trigger. Activation
  * raises OnTeleportMove with the destination point and this portal's position, and each listening
  * WorldPortalObject keeps its offset to the portal. It then raises OnTeleport, which every portal
- * handles through DisablePortal. All portals share one static flag. A linked portal entered while
- * the flag is off ignores that entry and switches the flag back on, so arriving at the linked
- * portal does not immediately send the group back.
+ * handles through DisablePortal. All portals share one static flag. A linked portal that its
+ * trigger object enters while the flag is off ignores that entry and switches the flag back on, so
+ * arriving at the linked portal does not immediately send the group back.
  */
 namespace Zenrovan.Generation
 {
@@ -71,8 +71,8 @@ namespace Zenrovan.Generation
         {
             // Unlinked portals ignore the flag. Trace: the player enters linked portal A, the
             // group moves to B and the flag turns off. The entry into B is ignored and turns the
-            // flag back on, so the next entry works. Any collider entering a disabled linked
-            // portal turns the flag on, not only the trigger object.
+            // flag back on, so the next entry works. Other colliders entering a disabled linked
+            // portal leave the flag off.
             if (portalEnabled || !linkedPortal)
             {
                 if (collider.gameObject == triggerObject)
@@ -80,7 +80,7 @@ namespace Zenrovan.Generation
                     ActivatePortal();
                 }
             }
-            else
+            else if (collider.gameObject == triggerObject)
                 portalEnabled = true;
         }
 

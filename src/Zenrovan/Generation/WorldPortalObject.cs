@@ -1,6 +1,6 @@
 /*
  * Moves this object along with a portal teleport by subscribing to WorldPortal's static move
- * event.
+ * event, until it is destroyed.
  */
 namespace Zenrovan.Generation
 {
@@ -16,6 +16,11 @@ namespace Zenrovan.Generation
         private void Awake()
         {
             WorldPortal.OnTeleportMove += Teleport;
+        }
+
+        private void OnDestroy()
+        {
+            WorldPortal.OnTeleportMove -= Teleport;
         }
 
         #endregion

@@ -12,7 +12,7 @@ namespace Zenrovan.LOD
     {
         /// <summary>
         /// Shared by every level for the lifetime of the app domain; a listener registered twice is
-        /// called twice.
+        /// called twice, and a destroyed one leaves it.
         /// </summary>
         private static Dictionary<string, List<LODKeyLevelListener>> keyLODLevels = new Dictionary<string, List<LODKeyLevelListener>>();
 
@@ -23,6 +23,14 @@ namespace Zenrovan.LOD
                 keyLODLevels.Add(listener.key, new List<LODKeyLevelListener>());
             }
             keyLODLevels[listener.key].Add(listener);
+        }
+
+        public static void Deregister(LODKeyLevelListener listener)
+        {
+            foreach (List<LODKeyLevelListener> listeners in keyLODLevels.Values)
+            {
+                listeners.Remove(listener);
+            }
         }
 
         /// <summary>

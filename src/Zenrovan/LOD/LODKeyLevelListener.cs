@@ -1,6 +1,6 @@
 /*
- * A scene component that joins the keyed detail-level table when it wakes and relays enter and
- * exit calls to its own UnityEvents.
+ * A scene component that joins the keyed detail-level table when it wakes, leaves it when
+ * destroyed, and relays enter and exit calls to its own UnityEvents.
  */
 namespace Zenrovan.LOD
 {
@@ -25,6 +25,11 @@ namespace Zenrovan.LOD
             // Listeners only receive calls once Awake has run, and only from levels whose key
             // equals this one.
             LODKeyLevel.Register(this);
+        }
+
+        private void OnDestroy()
+        {
+            LODKeyLevel.Deregister(this);
         }
 
         public void EnterLOD()

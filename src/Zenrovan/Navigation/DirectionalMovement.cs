@@ -24,12 +24,13 @@ namespace Zenrovan.Navigation
         /// <summary>
         /// Finds the point avoidDistance away from the given position, on the opposite side. From
         /// the origin, with a threat at (3,0,4) and a distance of 2, that point is (-1.2,0,-1.6).
-        /// It is passed to Set on the Target value read into a local.
+        /// It is passed to Set on the Target value read into a local, which is then moved to.
         /// </summary>
         public void Avoid(Vector3 target, float avoidDistance = 2)
         {
             Target target1 = Target;
             target1.Set(transform.position + (-(target - transform.position).normalized * avoidDistance));
+            Move(target1);
         }
 
         protected override void UpdateRotation()
@@ -47,12 +48,12 @@ namespace Zenrovan.Navigation
 
         protected override void UpdateMovement()
         {
-            if (CanMove && RemainingDistance >= stoppingDistance)
+            if (CanMove && !Target.IsEmpty && RemainingDistance >= stoppingDistance)
             {
                 // Acceleration is added once per frame with no deltaTime, so with the defaults of
                 // 10 and max 2 the speed reaches its cap on the first moving frame.
                 Speed = Mathf.Clamp(Speed + acceleration, 0, maxSpeed);
-                transform.Translate(transform.forward * Speed * Time.deltaTime, Space.Self);
+                transform.Translate(transform.forward * Speed * Time.deltaTime, Space.World);
             }
         }
 

@@ -32,7 +32,7 @@ namespace Zenrovan.Navigation
             {
                 // Moving needs both a target and the move switch, so a paused mover that still has
                 // a target reports false.
-                return !Target.IsEmpty && canMove;
+                return !Target.IsEmpty && CanMove;
             }
         }
 

@@ -87,7 +87,7 @@ namespace Zenrovan.Navigation
 
         private void OnAnimatorMove()
         {
-            if (rootMotionMovement)
+            if (rootMotionMovement && Time.deltaTime > 0)
             {
                 // The animation's displacement divided by frame time is the velocity that root
                 // motion produced. For example, 0.05 units in a 0.02 s frame is 2.5 units per
@@ -121,6 +121,7 @@ namespace Zenrovan.Navigation
         {
             Target target1 = Target;
             target1.Set(transform.position + (-(target - transform.position).normalized * avoidDistance));
+            Move(target1);
         }
 
         protected virtual void UpdateAnimator()

@@ -50,6 +50,7 @@ namespace Zenrovan.Collections.InventorySystem
         {
             if (inventory.Items.Count < displays.Count)
             {
+                for (int i = inventory.Items.Count; i < displays.Count; i++) { Destroy(displays[i]); }
                 displays.RemoveRange(inventory.Items.Count, displays.Count - inventory.Items.Count);
             }
             

@@ -86,16 +86,20 @@ namespace Zenrovan.Generation.MapBuilding
         private void GenerateMap()
         {
             int index = 0;
-            displayedCells.Clear();
-
-            for (int x = minBounds.x; x <= maxBounds.x; x++)
+            // The workers read these cells under the same lock
+            lock (displayedCells)
             {
-                for (int y = minBounds.y; y <= maxBounds.y; y++)
+                displayedCells.Clear();
+
+                for (int x = minBounds.x; x <= maxBounds.x; x++)
                 {
-                    index = map.GetIndex(x, y);
-                    if (index != -1)
+                    for (int y = minBounds.y; y <= maxBounds.y; y++)
                     {
-                        displayedCells.Add(index);
+                        index = map.GetIndex(x, y);
+                        if (index != -1)
+                        {
+                            displayedCells.Add(index);
+                        }
                     }
                 }
             }
@@ -106,32 +110,36 @@ namespace Zenrovan.Generation.MapBuilding
 
         void UpdateMesh()
         {
-            renderMesh.Clear();
-
-            if (mapVersion < mapMesh.Version)
+            lock (mapMesh.threadLock)
             {
-                mapVersion = mapMesh.Version;
-                renderMesh.SetVertices(mapMesh.vertices);
-                renderMesh.SetTriangles(mapMesh.triangles, 0);
-                renderMesh.SetUVs(0, mapMesh.uvs);
-                renderMesh.RecalculateBounds();
-                renderMesh.RecalculateNormals();
-                meshFilter.sharedMesh = renderMesh;
+                if (mapVersion < mapMesh.Version)
+                {
+                    renderMesh.Clear();
+                    mapVersion = mapMesh.Version;
+                    renderMesh.SetVertices(mapMesh.vertices);
+                    renderMesh.SetTriangles(mapMesh.triangles, 0);
+                    renderMesh.SetUVs(0, mapMesh.uvs);
+                    renderMesh.RecalculateBounds();
+                    renderMesh.RecalculateNormals();
+                    meshFilter.sharedMesh = renderMesh;
+                }
             }
         }
 
         void UpdateCollider()
         {
-            colliderMesh.Clear();
-
-            if (colliderVersion < mapCollider.Version)
+            lock (mapCollider.threadLock)
             {
-                colliderVersion = mapCollider.Version;
-                colliderMesh.SetVertices(mapCollider.vertices);
-                colliderMesh.SetTriangles(mapCollider.triangles, 0);
-                colliderMesh.RecalculateBounds();
-                colliderMesh.RecalculateNormals();
-                meshCollider.sharedMesh = colliderMesh;
+                if (colliderVersion < mapCollider.Version)
+                {
+                    colliderMesh.Clear();
+                    colliderVersion = mapCollider.Version;
+                    colliderMesh.SetVertices(mapCollider.vertices);
+                    colliderMesh.SetTriangles(mapCollider.triangles, 0);
+                    colliderMesh.RecalculateBounds();
+                    colliderMesh.RecalculateNormals();
+                    meshCollider.sharedMesh = colliderMesh;
+                }
             }
         }
 

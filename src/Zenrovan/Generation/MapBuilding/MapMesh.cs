@@ -15,7 +15,7 @@ namespace Zenrovan.Generation.MapBuilding
         public List<int> triangles;
         public List<DynamicVertex> displayedVertices;
 
-        private object threadLock = new object();
+        internal object threadLock = new object();
 
         public event StateChanged onMeshUpdated;
 
@@ -62,9 +62,12 @@ namespace Zenrovan.Generation.MapBuilding
                     displayedVertices[i].showing = false;
                 }
                 displayedVertices.Clear();
-                for (int i = 0; i < indexes.Count; i++)
+                lock (indexes)
                 {
-                    tiles[indexes[i]].AddTile(this);
+                    for (int i = 0; i < indexes.Count; i++)
+                    {
+                        tiles[indexes[i]].AddTile(this);
+                    }
                 }
 
                 ++Version;

@@ -91,8 +91,8 @@ namespace Zenrovan.Generation.Properties
         /// <param name="id"></param>
         public void SetID(long id)
         {
-            // The id is applied at once with the setters from the last Validate. Before any
-            // Validate has run, the setter array is still null.
+            // The id is applied at once with the setters from the last Validate, or from a
+            // Validate run now if none has run yet.
             this.id = id;
             UpdateObjects();
         }
@@ -111,14 +111,14 @@ namespace Zenrovan.Generation.Properties
             var yPos = (int)(transform.position.y * POSITION_ACCURACY);
             // The three sign flags become the leading bitmask, and the absolute values are
             // appended as decimal digits, so the example becomes the bitmask followed by 12350200.
-            // long.Parse throws OverflowException once the text goes past the long range.
+            // Text past the long range, from coordinates in the tens of thousands, wraps into it.
             var zPos = (int)(transform.position.z * POSITION_ACCURACY);
 
             // Make sure every id is unique based on the value
             var bitmask = new bool[] { xPos >= 0, yPos >= 0, zPos >= 0 }.GetBitmask();
 
             // Get our id
-            id = long.Parse(bitmask + "" + Mathf.Abs(xPos) + "" + Mathf.Abs(yPos) + "" + Mathf.Abs(zPos));
+            id = (long)(System.Numerics.BigInteger.Parse(bitmask + "" + Mathf.Abs(xPos) + "" + Mathf.Abs(yPos) + "" + Mathf.Abs(zPos)) % long.MaxValue);
 
             // Update our objects
             UpdateObjects();
@@ -130,6 +130,8 @@ namespace Zenrovan.Generation.Properties
             // This is for default creation
             if(propertyObjects != null)
             {
+                if(propertySetters == null)
+                    Validate();
                 // Setters run in list order, and each receives the whole GameObject and the id. A
                 // null propertyObjects array skips all of them.
                 for (int i = 0; i < propertyObjects.Length; i++)

@@ -191,7 +191,7 @@ namespace Zenrovan.Navigation.AStar
                     else
                     {
 
-                        int costToNeighbour = currentNode.gCost + GetDistance(currentNode, neighbour);
+                        int costToNeighbour = currentNode.gCost + GetDistance(currentNode, neighbour) + neighbour.weight;
                         // A neighbour is updated when this route is cheaper or it has not been
                         // opened yet; its heuristic is the grid distance to the target.
                         if (costToNeighbour < neighbour.gCost || !openSet.Contains(neighbour))

@@ -2,7 +2,7 @@
  * Moves an object along an A* path on a map: on each interval it finds the map under itself if
  * none is set and plans a new path when its target moves or the map's version changes, and every
  * frame it advances to the next path point once the current turn boundary is crossed. Reaching the
- * final boundary stops movement and raises onTargetReached.
+ * final boundary ends the path, stops movement and raises onTargetReached once.
  */
 namespace Zenrovan.Navigation.AStar
 {
@@ -122,6 +122,7 @@ namespace Zenrovan.Navigation.AStar
 
         private void ReachedTarget()
         {
+            path = null;
             movement.CanMove = false;
             if (onTargetReached != null) { onTargetReached(); }
         }

@@ -4,7 +4,8 @@
  * a world position, and GetNode finds the node for that position, so the points move with the
  * object. If no map is assigned, OnEnable looks one up with Map.FindMap. If none is found, nothing
  * is marked and, with debug on, an error is logged. The component runs in edit mode too, so
- * marking also happens in the editor.
+ * marking also happens in the editor. Disabling frees the nodes marked last, where the object
+ * stood then.
  */
 using UnityEngine;
 using Zenrovan.Collections;
@@ -21,7 +22,7 @@ namespace Zenrovan.Navigation.AStar
         private LayerMask mapLayer;
         [SerializeField, Tooltip("All of the points in the object that will render a node unavailable")]
         private List<Vector3> points = new List<Vector3>();
-
+        private Matrix4x4 markedAt;
 
         private void OnEnable()
         {
@@ -68,9 +69,11 @@ namespace Zenrovan.Navigation.AStar
         /// </summary>
         private void MarkNodes(bool available)
         {
+            if (!available)
+                markedAt = transform.localToWorldMatrix;
             for (int i = 0; i < points.Count; i++)
             {
-                Node node = map.GetNode(transform.TransformPoint(points[i]));
+                Node node = map.GetNode(markedAt.MultiplyPoint3x4(points[i]));
                 node.available = available;
             }
         }

@@ -123,7 +123,7 @@ namespace Zenrovan.Navigation.Avoidance
             }
             else // Wander
             {
-                CreateRandomEvasionDirection();
+                SteeringInput = DesiredDirection = CreateRandomEvasionDirection();
                 SteeringInput = SteeringInput > 0 ? SteeringInput + centerLevel : SteeringInput - centerLevel;
             }
 
