@@ -242,6 +242,11 @@ namespace Game.Tests
                 Assert.Contains((whole.vertexCount, whole.triangles.Length), new[] { (288, 432), (324, 486) });
             }
             Built(m => m.vertexCount == 288);
+            // No generation may outlive the test: wait until the queued ones have all run
+            var flags = System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Instance;
+            MapMesh[] meshes = new[] { "mapMesh", "mapCollider" }.Select(f => (MapMesh)typeof(GridMapGenerator).GetField(f, flags).GetValue(generator)).ToArray();
+            int Versions() => meshes.Sum(m => { lock (typeof(MapMesh).GetField("threadLock", flags).GetValue(m)) return m.Version; });
+            for (int last = -1; last != Versions() || ThreadPool.PendingWorkItemCount > 0; Thread.Sleep(20)) last = Versions();
             Assert.DoesNotContain(StandIn.Log, l => l.Contains("Exception"));
         }
 
