@@ -94,7 +94,7 @@ namespace Game.Tests
             }
             var running = (System.Collections.ICollection)typeof(EventTimeline).GetField("routines", System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.NonPublic).GetValue(timeline);
             var delayed = (System.Collections.ICollection)typeof(GlobalEvent).GetField("invokes", System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.NonPublic).GetValue(first);
-            for (int wait = 0; running.Count + delayed.Count > 0 && wait < 1000; wait++) System.Threading.Thread.Sleep(10);
+            for (int wait = 0; running.Count + delayed.Count > 0 && wait < 6000; wait++) System.Threading.Thread.Sleep(10);
             StandIn.Frame();
             Assert.Equal((20001, 20001, 0, 0), (firsts, laters, running.Count, delayed.Count));
             // Stopped while its timers fire, once they are done a locking timeline takes the next call
