@@ -42,11 +42,6 @@ namespace Game.Tests
             StandIn.Frame();
         }
 
-        protected static object Get(object target, string field)
-        {
-            return target.GetType().GetField(field, System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.NonPublic).GetValue(target);
-        }
-
         protected static GameObject Selected
         {
             get { return EventSystem.current.currentSelectedGameObject; }

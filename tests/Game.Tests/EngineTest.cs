@@ -52,6 +52,11 @@ namespace Game.Tests
             StandIn.SetField(target, field, value);
         }
 
+        protected static object Get(object target, string field)
+        {
+            return target.GetType().GetField(field, System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.NonPublic).GetValue(target);
+        }
+
         /// <summary>An array of the owner's private serialized class, each entry's fields set from name, value pairs.</summary>
         protected static Array Entries(Type owner, string type, params object[][] entries)
         {

@@ -92,8 +92,8 @@ namespace Game.Tests
                 timeline.InvokeOn(agent);
                 first.InvokeGlobalAfter(0.0004f);
             }
-            var running = (System.Collections.ICollection)typeof(EventTimeline).GetField("routines", System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.NonPublic).GetValue(timeline);
-            var delayed = (System.Collections.ICollection)typeof(GlobalEvent).GetField("invokes", System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.NonPublic).GetValue(first);
+            var running = (System.Collections.ICollection)Get(timeline, "routines");
+            var delayed = (System.Collections.ICollection)Get(first, "invokes");
             for (int wait = 0; running.Count + delayed.Count > 0 && wait < 6000; wait++) System.Threading.Thread.Sleep(10);
             StandIn.Frame();
             Assert.Equal((20001, 20001, 0, 0), (firsts, laters, running.Count, delayed.Count));

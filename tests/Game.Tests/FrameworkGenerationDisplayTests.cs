@@ -220,7 +220,7 @@ namespace Game.Tests
             Assert.Equal((-3f, -3f), (moved.min.x, moved.min.z));
 
             // Two moves before a frame: both updates run in one frame, and the second keeps the mesh
-            var queued = (Queue<Action>)typeof(Dispatcher).GetField("actions", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Instance).GetValue(Dispatcher.Instance);
+            var queued = (Queue<Action>)Get(Dispatcher.Instance, "actions");
             target.position = new Vector3(2.5f, 0, 1.5f);
             generator.UpdateMap();
             target.position = new Vector3(-2.5f, 0, -2.5f);
@@ -243,9 +243,8 @@ namespace Game.Tests
             }
             Built(m => m.vertexCount == 288);
             // No generation may outlive the test: wait until the queued ones have all run
-            var flags = System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Instance;
-            MapMesh[] meshes = new[] { "mapMesh", "mapCollider" }.Select(f => (MapMesh)typeof(GridMapGenerator).GetField(f, flags).GetValue(generator)).ToArray();
-            int Versions() => meshes.Sum(m => { lock (typeof(MapMesh).GetField("threadLock", flags).GetValue(m)) return m.Version; });
+            MapMesh[] meshes = new[] { "mapMesh", "mapCollider" }.Select(f => (MapMesh)Get(generator, f)).ToArray();
+            int Versions() => meshes.Sum(m => { lock (Get(m, "threadLock")) return m.Version; });
             for (int last = -1; last != Versions() || ThreadPool.PendingWorkItemCount > 0; Thread.Sleep(20)) last = Versions();
             Assert.DoesNotContain(StandIn.Log, l => l.Contains("Exception"));
         }
