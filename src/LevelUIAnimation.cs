@@ -17,7 +17,7 @@ public class LevelUIAnimation : MonoBehaviour
     IEnumerator Start()
     {
 	transform.localEulerAngles = Vector3.zero;
-	bool isLeft = (bool)GameSettings.IsUIOptionLeft;
+	bool isLeft = GameSettings.IsUIOptionLeft;
 
 	if (isLeft != opposite)
 	    transform.parent.Translate(-distance, 0, 0) ;
@@ -42,7 +42,7 @@ public class LevelUIAnimation : MonoBehaviour
 
     IEnumerator Enter()
     {
-	bool isLeft = (bool)GameSettings.IsUIOptionLeft;
+	bool isLeft = GameSettings.IsUIOptionLeft;
 	if (isLeft != opposite )
 	    transform.Translate(- distance* transform.lossyScale.x, 0 ,0);
 	else
@@ -59,7 +59,7 @@ public class LevelUIAnimation : MonoBehaviour
 
     IEnumerator Exit()
     {
-	bool isLeft = (bool)GameSettings.IsUIOptionLeft;
+	bool isLeft = GameSettings.IsUIOptionLeft;
 	
 	yield return new WaitForSeconds((transform.GetSiblingIndex() + 1) * delayBetweenButtons);
 
