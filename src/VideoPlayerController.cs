@@ -38,7 +38,7 @@ public class VideoPlayerController : MonoBehaviour
             yield return null;
         }
         this.videoPlayer.Play();
-        while ((Object) this.videoPlayer.texture == (Object) null)
+        while (this.videoPlayer.texture == null)
         {
             if (Time.time - startTime > this.timeoutDuration)
             {
@@ -50,13 +50,13 @@ public class VideoPlayerController : MonoBehaviour
         yield return null;
         this.rawImage.color = Color.white;
         this.rawImage.texture = this.videoPlayer.texture;
-        if ((Object) this.audioClip != (Object) null)
+        if (this.audioClip != null)
             this.audioPlayer.PlayWorldAudio(this.audioClip);
     }
 
     private void VideoPlayer_errorReceived(VideoPlayer source, string message)
     {
-        Debug.LogError((object) message);
+        Debug.LogError(message);
         this.SkipVideo();
     }
 
@@ -72,7 +72,7 @@ public class VideoPlayerController : MonoBehaviour
 
     private void OnDestroy()
     {
-        if (!this.applicationQuiting && (Object) this.audioClip != (Object) null)
+        if (!this.applicationQuiting && this.audioClip != null)
             this.audioPlayer.FadeOutAudio(this.audioClip);
     }
 
@@ -87,7 +87,7 @@ public class VideoPlayerController : MonoBehaviour
         this.gameObject.SetActive(false);
         this.videoPlayer.loopPointReached -= new VideoPlayer.EventHandler(this.VideoPlayer_loopPointReached);
         this.videoPlayer.errorReceived -= new VideoPlayer.ErrorEventHandler(this.VideoPlayer_errorReceived);
-        if ((Object) this.audioClip != (Object) null)
+        if (this.audioClip != null)
             this.audioPlayer.FadeOutAudio(this.audioClip);
         this.videoPlayer.Stop();
     }
@@ -95,7 +95,7 @@ public class VideoPlayerController : MonoBehaviour
     public void StopAmbience()
     {
         GameObject gameObject = GameObject.Find("Music Loop");
-        if (!((Object) gameObject != (Object) null))
+        if (!(gameObject != null))
             return;
         gameObject.SetActive(false);
     }
