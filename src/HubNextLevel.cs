@@ -37,15 +37,15 @@ public class HubNextLevel : MonoBehaviour
 
     public void GoToNextLevel()
     {
-        int maxChapter = Zenrovan.LevelUnlocker.GetUnlockedLevel() + 1;
-        bool finalChapter = maxChapter > HubNextLevel.maxLevel;
-        if (maxChapter > HubNextLevel.maxLevel)
+        int nextLevel = Zenrovan.LevelUnlocker.GetUnlockedLevel() + 1;
+        bool finalChapter = nextLevel > HubNextLevel.maxLevel;
+        if (nextLevel > HubNextLevel.maxLevel)
         {
-            maxChapter = HubNextLevel.maxLevel;
+            nextLevel = HubNextLevel.maxLevel;
         }
 
-        int maxLoadedChapter = (maxChapter - HubNextLevel.prologueLevels - 1) / HubNextLevel.levelsPerChapter;
-        int levelIndex = maxChapter - HubNextLevel.prologueLevels - 1;
+        int maxLoadedChapter = (nextLevel - HubNextLevel.prologueLevels - 1) / HubNextLevel.levelsPerChapter;
+        int levelIndex = nextLevel - HubNextLevel.prologueLevels - 1;
 
         int currentLoadedChapter = hubController.CurrentChapter;
         if(currentLoadedChapter > maxLoadedChapter)
@@ -106,15 +106,15 @@ public class HubNextLevel : MonoBehaviour
     public IEnumerator HighlightNextLevel()
     {
         yield return new WaitForEndOfFrame();
-        int maxChapter = Zenrovan.LevelUnlocker.GetUnlockedLevel() + 1;
-        bool finalChapter = maxChapter > HubNextLevel.maxLevel;
-        if (maxChapter > HubNextLevel.maxLevel)
+        int nextLevel = Zenrovan.LevelUnlocker.GetUnlockedLevel() + 1;
+        bool finalChapter = nextLevel > HubNextLevel.maxLevel;
+        if (nextLevel > HubNextLevel.maxLevel)
         {
-            maxChapter = HubNextLevel.maxLevel;
+            nextLevel = HubNextLevel.maxLevel;
         }
 
-        int maxLoadedChapter = (maxChapter - HubNextLevel.prologueLevels - 1) / HubNextLevel.levelsPerChapter;
-        int levelIndex = ((maxChapter - HubNextLevel.prologueLevels - 1) % HubNextLevel.levelsPerChapter);
+        int maxLoadedChapter = (nextLevel - HubNextLevel.prologueLevels - 1) / HubNextLevel.levelsPerChapter;
+        int levelIndex = ((nextLevel - HubNextLevel.prologueLevels - 1) % HubNextLevel.levelsPerChapter);
 
         int currentLoadedChapter = hubController.CurrentChapter;
 
