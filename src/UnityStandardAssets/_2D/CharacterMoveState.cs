@@ -382,7 +382,7 @@ namespace UnityStandardAssets._2D
         // Timing for character renderers to disappear as vines wrap around the character
         IEnumerator VineDeathDelay()
         {
-            yield return new WaitForSeconds(GroundedRadius);
+            yield return new WaitForSeconds(0.4f);
             stateAnimator.SetBool("VineDeath", true);
             rbody2D.velocity = Vector2.zero;
             movement = 0;
