@@ -849,11 +849,11 @@ namespace Zenrovan
                                 // Step over the mirror line
                                 if (this.transform.position.y > -1.5f && this.transform.position.y < 0)
                                 {
-                                    this.transform.Translate(Vector3.up * (GridMirrorLineSize + 2.0f), Space.World);
+                                    this.transform.Translate(Vector3.up * (GridMirrorLineSize + GridStepSize), Space.World);
                                 }
                                 else
                                 {
-                                    this.transform.Translate(Vector3.up * 2.0f, Space.World);
+                                    this.transform.Translate(Vector3.up * GridStepSize, Space.World);
                                 }
                             }
 						break;
@@ -863,24 +863,24 @@ namespace Zenrovan
                                 // Step over the mirror line
                                 if (this.transform.position.y > 0 && this.transform.position.y < 1.5f)
                                 {
-                                    this.transform.Translate(Vector3.down *  (GridMirrorLineSize + 2.0f), Space.World);
+                                    this.transform.Translate(Vector3.down *  (GridMirrorLineSize + GridStepSize), Space.World);
                                 }
                                 else
                                 {
-                                    this.transform.Translate(Vector3.down *  2.0f, Space.World);
+                                    this.transform.Translate(Vector3.down *  GridStepSize, Space.World);
                                 }
                             }
 						break;
 					case MoveDirection.Left:
 						if (this.transform.position.x > GridMinX + 0.5f)
 						{
-							this.transform.Translate(Vector3.left * 2.0f, Space.World);
+							this.transform.Translate(Vector3.left * GridStepSize, Space.World);
 						}
 						break;
 					case MoveDirection.Right:
 						if (this.transform.position.x < GridMaxX - 0.5f)
 						{
-							this.transform.Translate(Vector3.right * 2.0f, Space.World);
+							this.transform.Translate(Vector3.right * GridStepSize, Space.World);
 						}
 						break;
 					}
@@ -1065,7 +1065,7 @@ namespace Zenrovan
         /// <returns>True if the block is within the Grid limits.</returns>
         public bool IsInGrid()
         {
-            return this.transform.position.x <= GridMaxX + 0.5f && this.transform.position.x >= GridMinX - 0.5f && this.transform.position.y <= 7.13f + 0.5f && this.transform.position.y >= GridMinY - 0.5f;
+            return this.transform.position.x <= GridMaxX + 0.5f && this.transform.position.x >= GridMinX - 0.5f && this.transform.position.y <= GridMaxY + 0.5f && this.transform.position.y >= GridMinY - 0.5f;
         }
 
         /// <summary>
