@@ -58,7 +58,7 @@ namespace Zenrovan.AnalyticData
         public void SetData(string key, object value, bool debug = false)
         {
             if (debug)
-                Debug.Log((object) ("Setting value " + key + " for analytic " + this.name + " to " + value));
+                Debug.Log("Setting value " + key + " for analytic " + this.name + " to " + value);
             this.data[key] = value;
             this.CheckData(key);
         }
@@ -88,7 +88,7 @@ namespace Zenrovan.AnalyticData
                 case AnalyticsResult.TooManyRequests:
                 case AnalyticsResult.InvalidData:
                 case AnalyticsResult.UnsupportedPlatform:
-                    Debug.LogError((object) (this.name + " sending analytics error:\n" + result.ToString()));
+                    Debug.LogError(this.name + " sending analytics error:\n" + result.ToString());
                     break;
                 default:
                     if (!this.debug)
@@ -105,14 +105,14 @@ namespace Zenrovan.AnalyticData
             this.Send();
             if (!this.debug)
                 return;
-            Debug.Log((object) ("Sending " + this.name + " analytic because we received an analytic matching " + this.sendAnalytic));
+            Debug.Log("Sending " + this.name + " analytic because we received an analytic matching " + this.sendAnalytic);
         }
 
         private void LogAnalytic(string prefix)
         {
             foreach (KeyValuePair<string, object> keyValuePair in this.data)
                 prefix = prefix + keyValuePair.Key + " = " + keyValuePair.Value + "\n";
-            Debug.Log((object) prefix);
+            Debug.Log(prefix);
         }
 
         private void Clear()

@@ -24,22 +24,22 @@ namespace Zenrovan.AnalyticData
 
         public void Set(bool value)
         {
-            this.SetData((object) value);
+            this.SetData(value);
         }
 
         public void Set(int value)
         {
-            this.SetData((object) value);
+            this.SetData(value);
         }
 
         public void Set(float value)
         {
-            this.SetData((object) value);
+            this.SetData(value);
         }
 
         public void Set(string value)
         {
-            this.SetData((object) value);
+            this.SetData(value);
         }
 
         public void Increment()
@@ -50,19 +50,19 @@ namespace Zenrovan.AnalyticData
         public void Increment(int amount)
         {
             for (int index = 0; index < this.analyticsManagers.Length; ++index)
-                this.analyticsManagers[index].SetData(this.name, (object) (this.analyticsManagers[index].GetData<int>(this.name) + amount), false);
+                this.analyticsManagers[index].SetData(this.name, this.analyticsManagers[index].GetData<int>(this.name) + amount, false);
         }
 
         public void Increment(float amount)
         {
             for (int index = 0; index < this.analyticsManagers.Length; ++index)
-                this.analyticsManagers[index].SetData(this.name, (object) (this.analyticsManagers[index].GetData<float>(this.name) + amount), false);
+                this.analyticsManagers[index].SetData(this.name, this.analyticsManagers[index].GetData<float>(this.name) + amount, false);
         }
 
         public void Append(string value)
         {
             for (int index = 0; index < this.analyticsManagers.Length; ++index)
-                this.analyticsManagers[index].SetData(this.name, (object) (this.analyticsManagers[index].GetData<string>(this.name) + value), false);
+                this.analyticsManagers[index].SetData(this.name, this.analyticsManagers[index].GetData<string>(this.name) + value, false);
         }
 
         public void StartTimer()
@@ -70,16 +70,16 @@ namespace Zenrovan.AnalyticData
             this.timerStart = Time.time;
             if (!this.debug)
                 return;
-            Debug.Log((object) (this.name + " timer started"));
+            Debug.Log(this.name + " timer started");
         }
 
         public void EndTimer()
         {
             this.timerEnd = Time.time;
-            this.SetData((object) this.Timer);
+            this.SetData(this.Timer);
             if (!this.debug)
                 return;
-            Debug.Log((object) (this.name + " timer ended"));
+            Debug.Log(this.name + " timer ended");
         }
 
         protected void SetData(object value)
