@@ -24,7 +24,7 @@ namespace Zenrovan.Animations
         case DotweenAnimation.AnimationLock.COMPLETE:
           return false;
         case DotweenAnimation.AnimationLock.SELF:
-          return ((Object) animation != (Object) this);
+          return (animation != this);
         case DotweenAnimation.AnimationLock.TYPE:
           return (animation.GetType() != this.GetType());
         default:

@@ -12,14 +12,14 @@ namespace Zenrovan.Animations
         {
             if (this.CanStartAnimation(animation))
             {
-                animation.StartAnimation(this, (TweenCallback)(() => this.AnimationFinished(animation)));
+                animation.StartAnimation(this, () => this.AnimationFinished(animation));
                 this.currentAnimations.Add(animation);
             }
             else
             {
                 if (!this.debug)
                     return;
-                Debug.Log((object)("Trying to play animation " + animation.name + " but the current animations have a lock on the animator"));
+                Debug.Log("Trying to play animation " + animation.name + " but the current animations have a lock on the animator");
             }
         }
 
@@ -33,7 +33,7 @@ namespace Zenrovan.Animations
             {
                 if (!this.debug)
                     return;
-                Debug.LogError((object)("Trying to remove animation " + animation.name + " from animator but it does not exist as a current animation"));
+                Debug.LogError("Trying to remove animation " + animation.name + " from animator but it does not exist as a current animation");
             }
         }
 

@@ -24,7 +24,7 @@ namespace Zenrovan.Animations
             Transform transform = animator.transform;
             Vector3 endValue = Quaternion.AngleAxis(this.degrees, this.axis).eulerAngles;
             endValue = !this.additive ? endValue : transform.eulerAngles + endValue;
-            if ((double)this.snapAngle != 0.0)
+            if (this.snapAngle != 0.0)
                 endValue = new Vector3(Mathf.Round(endValue.x / this.snapAngle) * this.snapAngle, Mathf.Round(endValue.y / this.snapAngle) * this.snapAngle, Mathf.Round(endValue.z / this.snapAngle) * this.snapAngle);
             transform.DORotate(endValue, this.duration, this.mode).OnComplete<Tweener>(onComplete);
         }
