@@ -193,7 +193,7 @@ namespace Zenrovan {
 				InvokeSpawnEvents (spawnedObject.gameObject);
 
 			} else {
-				GameObject spawnedObject = Object.Instantiate (prefabToSpawn, position, rotation) as GameObject;
+				GameObject spawnedObject = Object.Instantiate (prefabToSpawn, position, rotation);
 				spawnedObject.transform.SetParent (spawnParent);
 				spawnedObject.transform.localScale = scale;
 
