@@ -80,10 +80,10 @@ namespace Zenrovan
                 this.transform.parent = obj.transform;
 
                 // If the new parent has TransformExtension attached, invoke its callback functions
-                var mat = obj.GetComponent<TransformExtension>();
-                if (mat)
+                var parentExtension = obj.GetComponent<TransformExtension>();
+                if (parentExtension)
                 {
-                    mat.onHeirarchyChanged.Invoke();
+                    parentExtension.onHeirarchyChanged.Invoke();
                 }
             }
         }
