@@ -77,10 +77,10 @@ namespace Zenrovan.Generation.MapBuilding
 
         private void SetBounds()
         {
-            minBounds.x = (int)currentCoordinates.x - (generationSize.x / 2);
-            maxBounds.x = (int)currentCoordinates.x + (generationSize.x / 2);
-            minBounds.y = (int)currentCoordinates.y - (generationSize.y / 2);
-            maxBounds.y = (int)currentCoordinates.y + (generationSize.y / 2);
+            minBounds.x = currentCoordinates.x - (generationSize.x / 2);
+            maxBounds.x = currentCoordinates.x + (generationSize.x / 2);
+            minBounds.y = currentCoordinates.y - (generationSize.y / 2);
+            maxBounds.y = currentCoordinates.y + (generationSize.y / 2);
         }
 
         private void GenerateMap()
