@@ -29,7 +29,7 @@ namespace Zenrovan.Behavioural
 
         public override void Attack()
         {
-            int damage = attackData.Get(DAMAGE_KEY, 10);
+            int damage = attackData.Get(DAMAGE_KEY, DEFAULT_DAMAGE);
             float force = attackData.Get(FORCE_KEY, 0f);
             StartCoroutine(ScheduleDamage(Delay, damage, force));
         }
