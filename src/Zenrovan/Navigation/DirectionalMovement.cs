@@ -28,9 +28,9 @@ namespace Zenrovan.Navigation
         /// </summary>
         public void Avoid(Vector3 target, float avoidDistance = 2)
         {
-            Target target1 = Target;
-            target1.Set(transform.position + (-(target - transform.position).normalized * avoidDistance));
-            Move(target1);
+            Target avoidTarget = Target;
+            avoidTarget.Set(transform.position + (-(target - transform.position).normalized * avoidDistance));
+            Move(avoidTarget);
         }
 
         protected override void UpdateRotation()
