@@ -255,13 +255,13 @@ namespace Zenrovan.FauxPhysics.Triggers
         {
             if (is2D)
             {
-                Bounds b1 = ((Collider2D)collider).bounds;
-                return b1.Intersects(((Collider2D)trigger).bounds);
+                Bounds colliderBounds = ((Collider2D)collider).bounds;
+                return colliderBounds.Intersects(((Collider2D)trigger).bounds);
             }
             else
             {
-                Bounds b1 = ((Collider)collider).bounds;
-                return b1.Intersects(((Collider)trigger).bounds);
+                Bounds colliderBounds = ((Collider)collider).bounds;
+                return colliderBounds.Intersects(((Collider)trigger).bounds);
             }
         }
     }

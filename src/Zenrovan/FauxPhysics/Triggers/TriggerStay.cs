@@ -58,9 +58,9 @@ namespace Zenrovan.FauxPhysics.Triggers
             {
                 if (is2D)
                 {
-                    Bounds b1 = ((Collider2D)trigger).bounds;
+                    Bounds triggerBounds = ((Collider2D)trigger).bounds;
                     // In 2D the test point is the collider's own position.
-                    bool inside = b1.Contains((Vector2)collider.transform.position);
+                    bool inside = triggerBounds.Contains((Vector2)collider.transform.position);
                     if (!inside)
                     {
                         return false;
@@ -68,10 +68,10 @@ namespace Zenrovan.FauxPhysics.Triggers
                 }
                 else
                 {
-                    Bounds b1 = ((Collider)trigger).bounds;
+                    Bounds triggerBounds = ((Collider)trigger).bounds;
                     // In 3D the root's position is tested, so a child collider counts only when
                     // its root lies within the zone's bounds.
-                    bool inside = b1.Contains(collider.transform.root.position);
+                    bool inside = triggerBounds.Contains(collider.transform.root.position);
                     if (!inside)
                     {
                         return false;
