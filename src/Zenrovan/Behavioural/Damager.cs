@@ -120,8 +120,7 @@ namespace Zenrovan.Behavioural
 
         protected override void IntervalUpdate()
         {
-            var target = OurTarget;
-            if (!target.IsEmpty && InRange(OurTarget.Position))
+            if (!OurTarget.IsEmpty && InRange(OurTarget.Position))
             {
                 if (CooldownReady())
                 {

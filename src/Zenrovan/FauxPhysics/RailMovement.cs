@@ -68,8 +68,7 @@ namespace Zenrovan.FauxPhysics{
 		///<summary>Auto rotate the rigidbody towards the target with dampening.</summary>
 		public void AutoRotate(){
 			if(CanRotate){
-				Target target = TargetObject;
-				if(!target.IsEmpty){
+				if(!TargetObject.IsEmpty){
 					Vector3 dampening = LocalAngularVelocity.y * steerStiffness * Vector3.up;
 					if(!matchTargetDirection){
 						Vector3 targetPosition = transform.InverseTransformPoint(TargetObject.Position);

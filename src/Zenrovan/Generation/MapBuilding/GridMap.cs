@@ -111,8 +111,7 @@ namespace Zenrovan.Generation.MapBuilding
 
         public Vector3 GetZFightFix(int x, int y)
         {
-            Vector3 fix = Z_FIGHT_FIX;
-            return new Vector3(fix.x * x, 0, Z_FIGHT_FIX.z * y);
+            return new Vector3(Z_FIGHT_FIX.x * x, 0, Z_FIGHT_FIX.z * y);
         }
 
         public void SetCellID(int index, byte id)
