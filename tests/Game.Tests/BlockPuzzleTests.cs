@@ -1,4 +1,4 @@
-// Jobs D1-D9: spawning blocks from their buttons, dragging and snapping, the block rules,
+// Spawning blocks from their buttons, dragging and snapping, the block rules,
 // gamepad play, match targets, rewind and the tutorial steps, on the puzzle level that the start plays.
 using System.Collections.Generic;
 using System.Linq;

@@ -1,4 +1,4 @@
-// Jobs G1-G5: the player character and its states, the level pieces, the Spine and animator helpers, the
+// The player character and its states, the level pieces, the Spine and animator helpers, the
 // camera and render effects, and the screenshots.
 using System.Collections.Generic;
 using System.Linq;

@@ -1,4 +1,4 @@
-// Jobs B1-B4: global events, relays, data and context.
+// Global events, relays, data and context.
 using System;
 using System.Collections.Generic;
 using UnityEngine;

@@ -1,5 +1,5 @@
-// Jobs H1-H5 and H16: audio, pooling, input sources, controls, follow helpers and tween animations;
-// MixerControl's saved value (F3).
+// Audio, pooling, input sources, controls, follow helpers and tween animations;
+// MixerControl's saved value.
 using System.Linq;
 using UnityEngine;
 using UnityEngine.Audio;

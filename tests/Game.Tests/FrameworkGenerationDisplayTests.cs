@@ -1,4 +1,4 @@
-// Jobs H11-H15 and H17: generation, recording and persistence, LOD, particles and rendering, scores
+// Generation, recording and persistence, LOD, particles and rendering, scores
 // and displays, networked input.
 using System;
 using System.Collections.Generic;

@@ -1,4 +1,4 @@
-// Jobs H6-H10: the framework's vehicle kit, faux physics, trigger zones, movers and paths, and AI.
+// The framework's vehicle kit, faux physics, trigger zones, movers and paths, and AI.
 using System.Collections.Generic;
 using UnityEngine;
 using UnityEngine.Events;

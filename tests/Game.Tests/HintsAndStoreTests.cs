@@ -1,4 +1,4 @@
-// Jobs E1-E5: hints, the store behind the pay bridge, analytics, rating the app and local notifications.
+// Hints, the store behind the pay bridge, analytics, rating the app and local notifications.
 using System;
 using System.Linq;
 using TMPro;

@@ -1,4 +1,4 @@
-// Jobs F1-F8: the hub and its chapters, level buttons, settings, pause, credits, localization,
+// The hub and its chapters, level buttons, settings, pause, credits, localization,
 // opening and the Xbox screens.
 using System;
 using System.Collections.Generic;

@@ -1,4 +1,4 @@
-// Jobs C1-C3: scene control, launching a level, progress and achievements.
+// Scene control, launching a level, progress and achievements.
 using System.Collections.Generic;
 using System.Linq;
 using UnityEngine;

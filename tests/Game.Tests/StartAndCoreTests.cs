@@ -1,4 +1,4 @@
-// Jobs A1-A3: the start, save data and the application's lifecycle.
+// The start, save data and the application's lifecycle.
 using System;
 using System.Collections;
 using System.IO;
