@@ -492,8 +492,7 @@ namespace Zenrovan.UserInput
 				// then only for the first touch in Input.touches.
 				if (id == 0)
 				{
-					Vector2 position = Input.touches[id].position;
-					CrossPlatformInputManager.SetVirtualMousePositionX(position.x);
+					CrossPlatformInputManager.SetVirtualMousePositionX(Input.touches[id].position.x);
 					CrossPlatformInputManager.SetVirtualMousePositionY(Input.touches[id].position.y);
 				}
 			}
@@ -517,8 +516,7 @@ namespace Zenrovan.UserInput
 			if (id == 0)
 			{
 				// Keeps the virtual mouse on the first touch while it drags.
-				Vector2 position = Input.touches[id].position;
-				CrossPlatformInputManager.SetVirtualMousePositionX(position.x);
+				CrossPlatformInputManager.SetVirtualMousePositionX(Input.touches[id].position.x);
 				CrossPlatformInputManager.SetVirtualMousePositionY(Input.touches[id].position.y);
 			}
 		}
