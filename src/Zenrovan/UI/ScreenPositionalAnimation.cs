@@ -59,9 +59,9 @@ namespace Zenrovan.UI
 			}
 			else if ( magnitude < centerPoint - nullZone )
 			{
-				float upperOutAmount = ( ( centerPoint - magnitude - nullZone ) / ( centerPoint - nullZone ) );
+				float lowerOutAmount = ( ( centerPoint - magnitude - nullZone ) / ( centerPoint - nullZone ) );
 
-				animator.SetFloat( floatHash, Mathf.Pow( 1f - upperOutAmount, multiplier ) );
+				animator.SetFloat( floatHash, Mathf.Pow( 1f - lowerOutAmount, multiplier ) );
 			}
 			else
 			{
