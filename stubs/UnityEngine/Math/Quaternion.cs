@@ -207,11 +207,11 @@ namespace UnityEngine
                 return identity;
             }
             float d = Vector3.Dot(from, to);
-            if (d >= 1f - 1E-6f)
+            if (d >= 1f - kEpsilon)
             {
                 return identity;
             }
-            if (d <= -1f + 1E-6f)
+            if (d <= -1f + kEpsilon)
             {
                 Vector3 axis = Vector3.AnyPerpendicular(from);
                 return new Quaternion(axis.x, axis.y, axis.z, 0f);
