@@ -279,12 +279,11 @@ namespace UnityEngine
                 wa = Math.Sin((1.0 - t) * theta) / sinTheta;
                 wb = Math.Sin(t * theta) / sinTheta;
             }
-            Quaternion r = new Quaternion(
+            return Normalize(new Quaternion(
                 (float)(a.x * wa + b.x * wb),
                 (float)(a.y * wa + b.y * wb),
                 (float)(a.z * wa + b.z * wb),
-                (float)(a.w * wa + b.w * wb));
-            return Normalize(r);
+                (float)(a.w * wa + b.w * wb)));
         }
 
         public static Quaternion operator *(Quaternion lhs, Quaternion rhs)

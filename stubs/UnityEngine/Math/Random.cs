@@ -103,8 +103,7 @@ namespace UnityEngine
         {
             get
             {
-                Vector3 dir = onUnitSphere;
-                return dir * MathF.Cbrt(NextFloat());
+                return onUnitSphere * MathF.Cbrt(NextFloat());
             }
         }
 
