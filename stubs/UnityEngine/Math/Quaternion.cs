@@ -207,11 +207,11 @@ namespace UnityEngine
                 return identity;
             }
             float d = Vector3.Dot(from, to);
-            if (d >= 1f - 1E-6f)
+            if (d >= 1f - kEpsilon)
             {
                 return identity;
             }
-            if (d <= -1f + 1E-6f)
+            if (d <= -1f + kEpsilon)
             {
                 Vector3 axis = Vector3.AnyPerpendicular(from);
                 return new Quaternion(axis.x, axis.y, axis.z, 0f);
@@ -279,12 +279,11 @@ namespace UnityEngine
                 wa = Math.Sin((1.0 - t) * theta) / sinTheta;
                 wb = Math.Sin(t * theta) / sinTheta;
             }
-            Quaternion r = new Quaternion(
+            return Normalize(new Quaternion(
                 (float)(a.x * wa + b.x * wb),
                 (float)(a.y * wa + b.y * wb),
                 (float)(a.z * wa + b.z * wb),
-                (float)(a.w * wa + b.w * wb));
-            return Normalize(r);
+                (float)(a.w * wa + b.w * wb)));
         }
 
         public static Quaternion operator *(Quaternion lhs, Quaternion rhs)
