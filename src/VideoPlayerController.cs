@@ -95,7 +95,7 @@ public class VideoPlayerController : MonoBehaviour
     public void StopAmbience()
     {
         GameObject gameObject = GameObject.Find("Music Loop");
-        if (!(gameObject != null))
+        if (gameObject == null)
             return;
         gameObject.SetActive(false);
     }
